@@ -118,5 +118,6 @@ public class Bullet : MonoBehaviour {
         Enemy,
         Player,
         All,
+        Bleed,
     }
 }

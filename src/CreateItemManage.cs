@@ -30,7 +30,7 @@ public class CreateItemManage : MonoBehaviour
         }
         #endregion
 
-        GridClass.Instance.Awake();
+        GridClass.FindPath.Instance.InitGrid();
 
         FogManage.Instance.InitFogs();
     }

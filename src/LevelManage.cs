@@ -1,4 +1,4 @@
-using Data;
+using GridClass;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -218,7 +218,7 @@ public class SoldierBase : MoveBase
         else if (other.gameObject.tag == "Bullet")
         {
             // Bleed bullets deal no damage on contact here.
-            if (other.gameObject.GetComponent<Bullet>().BulletType != BulletType.Bleed)
+            if (other.gameObject.GetComponent<Bullet>().BulletType != Bullet.BulletTypeEnum.Bleed)
             {
                 HP -= other.gameObject.GetComponent<Bullet>().Harm;
             }

@@ -283,7 +283,7 @@ public class player : MonoBehaviour {
     /// stays at zero Hp.
     /// </summary>
     private void PlayerDie() {
-        MonoSingletonBase<GameStatistics>.Instance.SomethingDie("Player", "Kill");
+        MonoSingletonBase<GameStatistics>.Instance.SomethingDie("Player", "Kill", string.Empty);
         if (OnHeartChangeNotify != null) {
             OnHeartChangeNotify(-1);
             Hp = MaxHp;

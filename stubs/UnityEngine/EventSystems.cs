@@ -1,0 +1,46 @@
+// Stands in for UnityEngine.EventSystems: the pointer event data and the drag handler interfaces
+// that UI scripts implement. The host delivers drags by calling these handlers.
+
+namespace UnityEngine.EventSystems
+{
+    /// <summary>Marker for anything that receives UI events.</summary>
+    public interface IEventSystemHandler { }
+
+    public interface IBeginDragHandler : IEventSystemHandler
+    {
+        void OnBeginDrag(PointerEventData eventData);
+    }
+
+    public interface IDragHandler : IEventSystemHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
+
+    public interface IEndDragHandler : IEventSystemHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
+
+    /// <summary>
+    /// A pointer event: screen positions in pixels (one UI unit per pixel here).
+    /// </summary>
+    public class PointerEventData
+    {
+        /// <summary>Where the pointer is now.</summary>
+        public Vector2 position { get; set; }
+        /// <summary>How far the pointer moved since the last event.</summary>
+        public Vector2 delta { get; set; }
+        /// <summary>Where the pointer went down.</summary>
+        public Vector2 pressPosition { get; set; }
+        /// <summary>True while a drag is going on.</summary>
+        public bool dragging { get; set; }
+
+        public PointerEventData() { }
+
+        public PointerEventData(Vector2 position)
+        {
+            this.position = position;
+            pressPosition = position;
+        }
+    }
+}

@@ -1,0 +1,157 @@
+// Stands in for UnityEngine.Tilemaps: tile assets (TileBase, Tile), the data a tile hands over when
+// drawn (TileData), the read-only map view a tile gets (ITilemap) and the Tilemap component that holds
+// tiles by cell. Cells are 1 unit square; nothing is drawn, but GetSprite asks the tile as drawing would.
+using System.Collections.Generic;
+
+namespace UnityEngine.Tilemaps
+{
+    /// <summary>What a tile tells the map to draw in a cell.</summary>
+    public struct TileData
+    {
+        public Sprite sprite;
+        public Color color;
+    }
+
+    /// <summary>Base of all tile assets.</summary>
+    public class TileBase : ScriptableObject
+    {
+        /// <summary>Fills in what to draw at position. The base draws nothing.</summary>
+        public virtual void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData)
+        {
+        }
+    }
+
+    /// <summary>A tile that draws one sprite in its colour.</summary>
+    public class Tile : TileBase
+    {
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Color m_Color = new Color(1, 1, 1, 1);
+
+        public Sprite sprite
+        {
+            get { return m_Sprite; }
+            set { m_Sprite = value; }
+        }
+
+        public Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        public override void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData)
+        {
+            tileData.sprite = m_Sprite;
+            tileData.color = m_Color;
+        }
+    }
+
+    /// <summary>The view of a Tilemap that is passed to a tile's GetTileData.</summary>
+    public class ITilemap
+    {
+        private readonly Tilemap map;
+
+        internal ITilemap(Tilemap map)
+        {
+            this.map = map;
+        }
+
+        public TileBase GetTile(Vector3Int position) => map != null ? map.GetTile(position) : null;
+
+        public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
+    }
+
+    /// <summary>
+    /// Tiles by cell. A cell is 1 unit square with its corner at the map's position; WorldToCell
+    /// floors x and y (z is 0).
+    /// </summary>
+    public class Tilemap : Component
+    {
+        // Parallel lists so that a copied map keeps its own tiles.
+        [SerializeField] private List<Vector3Int> m_Cells = new List<Vector3Int>();
+        [SerializeField] private List<TileBase> m_Tiles = new List<TileBase>();
+
+        private Dictionary<Vector3Int, int> index;
+        private List<Vector3Int> indexOf;
+        private int indexCount = -1;
+
+        private Dictionary<Vector3Int, int> Index()
+        {
+            if (m_Cells == null) m_Cells = new List<Vector3Int>();
+            if (m_Tiles == null) m_Tiles = new List<TileBase>();
+            if (index == null || !ReferenceEquals(indexOf, m_Cells) || indexCount != m_Cells.Count)
+            {
+                index = new Dictionary<Vector3Int, int>();
+                for (int i = 0; i < m_Cells.Count; i++) index[m_Cells[i]] = i;
+                indexOf = m_Cells;
+                indexCount = m_Cells.Count;
+            }
+            return index;
+        }
+
+        /// <summary>Puts tile in the cell; null empties it.</summary>
+        public void SetTile(Vector3Int position, TileBase tile)
+        {
+            var idx = Index();
+            if (idx.TryGetValue(position, out int i))
+            {
+                if ((object)tile != null)
+                {
+                    m_Tiles[i] = tile;
+                    return;
+                }
+                int last = m_Cells.Count - 1;
+                if (i != last)
+                {
+                    m_Cells[i] = m_Cells[last];
+                    m_Tiles[i] = m_Tiles[last];
+                    idx[m_Cells[i]] = i;
+                }
+                m_Cells.RemoveAt(last);
+                m_Tiles.RemoveAt(last);
+                idx.Remove(position);
+                indexCount = m_Cells.Count;
+            }
+            else if ((object)tile != null)
+            {
+                m_Cells.Add(position);
+                m_Tiles.Add(tile);
+                idx[position] = m_Cells.Count - 1;
+                indexCount = m_Cells.Count;
+            }
+        }
+
+        /// <summary>The tile in the cell, or null.</summary>
+        public TileBase GetTile(Vector3Int position)
+        {
+            if (Index().TryGetValue(position, out int i))
+            {
+                TileBase tile = m_Tiles[i];
+                return tile != null ? tile : null;
+            }
+            return null;
+        }
+
+        public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
+
+        public bool HasTile(Vector3Int position) => GetTile(position) != null;
+
+        /// <summary>The cell holding the world point: floor of x and y relative to the map's position.</summary>
+        public Vector3Int WorldToCell(Vector3 worldPosition)
+        {
+            Vector3 origin = transform != null ? transform.position : Vector3.zero;
+            return new Vector3Int((int)System.Math.Floor(worldPosition.x - origin.x),
+                                  (int)System.Math.Floor(worldPosition.y - origin.y), 0);
+        }
+
+        /// <summary>The sprite drawn in the cell: the tile's GetTileData is asked, as when drawing.</summary>
+        public Sprite GetSprite(Vector3Int position)
+        {
+            TileBase tile = GetTile(position);
+            if (tile == null) return null;
+            TileData data = new TileData { sprite = null, color = new Color(1, 1, 1, 1) };
+            tile.GetTileData(position, new ITilemap(this), ref data);
+            return data.sprite;
+        }
+    }
+}
