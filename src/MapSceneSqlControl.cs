@@ -228,7 +228,8 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
             {
 
                 // With no matching row, a new row is built from the table's defaults. The updated
-                // columns and the key are overwritten.
+                // columns take their expressions with the column read as its default, and the key
+                // is overwritten.
                 Table t = tables.Find(x => x.tableName == tableName);
 
                 if (t != null)
@@ -239,11 +240,12 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
 
                     for (int i = 0; i < inserRow.Length; i++)
                     {
+                        colValue[i] = QuoteValue(colValue[i]);
                         for (int j = 0; j < updateCol.Length; j++)
                         {
                             if (inserRow[i] == updateCol[j])
                             {
-                                colValue[i] = updateColValue[j];
+                                colValue[i] = updateColValue[j].Replace(updateCol[j], colValue[i]);
                             }
                         }
                         if (inserRow[i] == key)
@@ -405,7 +407,7 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
     public void ClearAllCurrBattleStatistics()
     {
         InitSql();
-        UpdateData("CurrBattle", new string[] { "Num" }, new string[] { " 0" }, string.Empty, string.Empty, string.Empty);
+        sql.ExecuteQuery("update CurrBattle set Num = 0").Close();
     }
 
     /// <summary>

@@ -121,6 +121,7 @@ public class WeaponManage : MonoSingletonBase<WeaponManage>
                 weaponList[i].GetComponent<Weapon>().ReSetdirection(direc * (i + 1));
             }
         }
+        SetWeaponControl();
         //播放音效
         SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.EquipWeapon);
     }

@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public const float FrameTime = 1f / 60f;
         public static int CurrentScene { get; private set; } = -1;
-        public static bool Quit { get; internal set; }
+        public static bool Quit { get; set; }
         public static IEnumerable<GameObject> SceneObjects => scene.Where(g => !g.destroyed).ToList();
 
         /// <summary>Resets the engine: destroys the running scene, clears time, input and the seed.</summary>

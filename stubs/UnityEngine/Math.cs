@@ -241,6 +241,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public RequireComponent(Type type) { }
+        public readonly Type m_Type0;
+        public RequireComponent(Type type) { m_Type0 = type; }
     }
 }

@@ -111,6 +111,8 @@ namespace UnityEngine
                 transform = rt;
                 return rt;
             }
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (r.m_Type0 == typeof(RectTransform) && !(transform is RectTransform)) AddComponent(r.m_Type0);
             var c = AddComponentRaw(type);
             Host.ComponentAdded(c);
             return c;

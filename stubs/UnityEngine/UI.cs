@@ -1,5 +1,4 @@
-// Stands in for UnityEngine.UI: Graphic, Image, Text, Slider and ScrollRect, plus CircleImage (the
-// project's round Image, which src/ uses but does not contain). Nothing is drawn; each keeps the state
+// Stands in for UnityEngine.UI: Graphic, Image, Text, Slider and ScrollRect. Nothing is drawn; each keeps the state
 // the game sets and reads (colour, sprite, fill, text, slider value, dragged content).
 using UnityEngine.EventSystems;
 
@@ -38,11 +37,6 @@ namespace UnityEngine.UI
             get { return m_FillAmount; }
             set { m_FillAmount = Mathf.Clamp01(value); }
         }
-    }
-
-    /// <summary>The project's circular image (an Image drawn as a disc); here simply an Image.</summary>
-    public class CircleImage : Image
-    {
     }
 
     /// <summary>A label.</summary>
@@ -186,14 +180,14 @@ namespace UnityEngine.UI
             Vector2 position = content.anchoredPosition;
             Vector2 contentSize = content.sizeDelta;
 
-            float offX = horizontal ? Offset(position.x, contentSize.x, viewSize.x) : 0f;
-            float offY = vertical ? Offset(position.y, contentSize.y, viewSize.y) : 0f;
+            float targetX = horizontal ? Target(position.x, contentSize.x, viewSize.x) : position.x;
+            float targetY = vertical ? Target(position.y, contentSize.y, viewSize.y) : position.y;
 
             Vector2 next = position;
             float vx = m_Velocity.x, vy = m_Velocity.y;
-            if (offX != 0f) next.x = Spring(position.x, position.x + offX, ref vx, dt);
+            if (targetX != position.x) next.x = Spring(position.x, targetX, ref vx, dt);
             else vx = 0f;
-            if (offY != 0f) next.y = Spring(position.y, position.y + offY, ref vy, dt);
+            if (targetY != position.y) next.y = Spring(position.y, targetY, ref vy, dt);
             else vy = 0f;
             m_Velocity = new Vector2(vx, vy);
 
@@ -202,17 +196,18 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// How far content centred at pos must move on one axis to lie within the viewport. Content
-        /// smaller than the viewport is treated as viewport-sized, so it must come back to the centre.
+        /// Where content centred at pos must be on one axis to lie within the viewport (pos itself if
+        /// it does). Content smaller than the viewport is treated as viewport-sized, so its place is
+        /// the centre, 0.
         /// </summary>
-        private static float Offset(float pos, float contentSize, float viewSize)
+        private static float Target(float pos, float contentSize, float viewSize)
         {
-            float size = Mathf.Max(Mathf.Abs(contentSize), Mathf.Abs(viewSize));
-            float min = pos - size / 2f, max = pos + size / 2f;
-            float viewMin = -Mathf.Abs(viewSize) / 2f, viewMax = Mathf.Abs(viewSize) / 2f;
-            if (min > viewMin) return viewMin - min;
-            if (max < viewMax) return viewMax - max;
-            return 0f;
+            float half = Mathf.Max(Mathf.Abs(contentSize), Mathf.Abs(viewSize)) / 2f;
+            float viewHalf = Mathf.Abs(viewSize) / 2f;
+            if (half <= viewHalf) return 0f;
+            if (pos - half > -viewHalf) return half - viewHalf;   // bottom/left edge pulled inside
+            if (pos + half < viewHalf) return viewHalf - half;    // top/right edge pulled inside
+            return pos;
         }
 
         /// <summary>One step of a critically damped spring from current towards target.</summary>
