@@ -10,11 +10,11 @@ static partial class Scenes
     {
         var game = Menu(-1);
         var about = Kit.Obj("AboutPanel").AddComponent<AboutPanel>();
-        about.aboutPanelObj = Kit.Ui("AboutPanelObj", about.transform);
+        about.aboutPanelObj = Hidden("AboutPanelObj", about.transform);
         Kit.Text("AboutText", about.aboutPanelObj.transform, "Surreal Adventures");
 
         var sound = Kit.Obj("SoundPanel").AddComponent<SoundPanel>();
-        var panel = sound.soundPanelObj = Kit.Ui("SoundPanelObj", sound.transform);
+        var panel = sound.soundPanelObj = Hidden("SoundPanelObj", sound.transform);
         Slider S(string n) { var s = Kit.Ui(n, panel.transform).AddComponent<Slider>(); s.maxValue = 100; return s; }
         sound.masterSlider = S("MasterSlider"); sound.masterVolumeText = Kit.Text("MasterVolumeText", panel.transform);
         sound.bgmSlider = S("BgmSlider"); sound.bgmVolumeText = Kit.Text("BgmVolumeText", panel.transform);
@@ -42,11 +42,19 @@ static partial class Scenes
         var game = Kit.Obj("MainGame").AddComponent<MainGame>();
         var exit = Kit.Obj("ExitGamePanel").AddComponent<ExitGamePanel>();
         exit.ExitTypeValue = exitType;
-        exit.ExitGamePanelObj = Kit.Ui("ExitGamePanelObj", exit.transform);
+        exit.ExitGamePanelObj = Hidden("ExitGamePanelObj", exit.transform);
         exit.SpeakObj = Kit.Ui("Speak", exit.ExitGamePanelObj.transform);
         exit.speakText = Kit.Text("SpeakText", exit.SpeakObj.transform);
         exit.TextExitBtnText = Kit.Text("ExitBtnText", exit.ExitGamePanelObj.transform);
         return game;
+    }
+
+    /// <summary>A panel that starts hidden, as its script's Start leaves it.</summary>
+    static GameObject Hidden(string name, Transform parent)
+    {
+        var go = Kit.Ui(name, parent);
+        go.SetActive(false);
+        return go;
     }
 
     /// <summary>SoundManage with a Normal and a Boss bgm, a clip for every effect, two sources and a mixer.</summary>

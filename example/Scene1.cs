@@ -1,7 +1,7 @@
 // Scene 1, the adventure map: the database, the map camera, three level icons (open, needing medals,
 // needing level 1), the place panel (on "PlaceInfo") and the honor panel; Escape offers the way back to scene 0.
 using UnityEngine;
-using UnityEngine.UI;
+using Lock = Battle.BattleLockTypeEnum; // inside Scenes, "Battle" is the scene-2 builder
 
 static partial class Scenes
 {
@@ -16,7 +16,7 @@ static partial class Scenes
         var info = Kit.Obj("PlaceInfo");
         info.AddComponent<MapSceneManage>();
         var place = info.AddComponent<PlaceInfoManage>();
-        var panel = place.placeInfoObj = Kit.Ui("PlaceInfoPanel", info.transform);
+        var panel = place.placeInfoObj = Hidden("PlaceInfoPanel", info.transform);
         place.placeNameText = Kit.Text("PlaceName", panel.transform);
         place.placeInfoText = Kit.Text("PlaceInfoText", panel.transform);
         place.lockText = Kit.Text("LockText", panel.transform);
@@ -24,7 +24,7 @@ static partial class Scenes
         place.battleBtnObj = Kit.Image("BattleBtn", panel.transform).gameObject;
 
         var honor = Kit.Obj("BattleHonorInfo").AddComponent<BattleHonorInfo>();
-        honor.battleHonorPanelObj = Kit.Ui("HonorPanel", honor.transform);
+        honor.battleHonorPanelObj = Hidden("HonorPanel", honor.transform);
         honor.honorValues = new int[3];
         honor.honorObjs = new GameObject[3];
         for (int i = 0; i < 3; i++)
@@ -34,13 +34,13 @@ static partial class Scenes
         }
 
         var icons = place.IconGridObj = Kit.Obj("Icons");
-        Level(icons, 1, "草原", global::Battle.BattleLockTypeEnum.NoLock, "", "");
-        Level(icons, 2, "森林", global::Battle.BattleLockTypeEnum.LockNeedStar, "2", "");
-        Level(icons, 3, "城堡", global::Battle.BattleLockTypeEnum.LockNeedCompleteBat, "B1", "草原");
+        Level(icons, 1, "草原", Lock.NoLock, "", "");
+        Level(icons, 2, "森林", Lock.LockNeedStar, "2", "");
+        Level(icons, 3, "城堡", Lock.LockNeedCompleteBat, "B1", "草原");
     }
 
     /// <summary>Level icon "Level{n}" with battle id B{n} loading battle level n.</summary>
-    static void Level(GameObject icons, int n, string name, global::Battle.BattleLockTypeEnum lockType, string lockStr, string preName)
+    static void Level(GameObject icons, int n, string name, Lock lockType, string lockStr, string preName)
     {
         var go = Kit.Obj("Level" + n, icons.transform, new Vector3(3 * n - 6, 0, 0));
         var item = go.AddComponent<BattleItem>();

@@ -22,8 +22,7 @@ static partial class Scenes
         {
             var item = Kit.Ui(h, pavilion.transform).AddComponent<HonorShowItem>();
             item.Set("honorShowType", type).HonorName = h;
-            item.showPanelObj = Kit.Ui(h + "Panel", item.transform);
-            item.showPanelObj.SetActive(false);
+            item.showPanelObj = Hidden(h + "Panel", item.transform);
             item.showText = Kit.Text(h + "Text", item.showPanelObj.transform);
             item.getStarNums = new[] { 1, 10, 100 };
             item.starObjs = new GameObject[3];

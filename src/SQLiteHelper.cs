@@ -128,29 +128,17 @@ public class SQLiteHelper
     /// <param name="values">已是SQL文本，如 'abc' 或 0</param>
     public void InsertValues(string tableName, string[] colNames, string[] values)
     {
-        // The values are selected from one row of the table's defaults, so an expression such as
-        // Num+3 reads the default of Num and gives 3.
-        string defaultRow = string.Empty;
-        using (SqliteDataReader reader = ExecuteQuery("PRAGMA table_info(" + QuoteName(tableName) + ")"))
-        {
-            while (reader.Read())
-            {
-                string defaultValue = reader["dflt_value"] is System.DBNull ? "NULL" : reader["dflt_value"].ToString();
-                defaultRow += (defaultRow.Length > 0 ? ", " : string.Empty) + defaultValue + " AS " + QuoteName(reader["name"].ToString());
-            }
-        }
-
         string queryString = "INSERT INTO " + QuoteName(tableName) + " (";
         for (int i = 0; i < colNames.Length; i++)
         {
             queryString += (i > 0 ? ", " : string.Empty) + QuoteName(colNames[i]);
         }
-        queryString += ") SELECT ";
+        queryString += ") VALUES (";
         for (int i = 0; i < values.Length; i++)
         {
             queryString += (i > 0 ? ", " : string.Empty) + values[i];
         }
-        queryString += " FROM (SELECT " + defaultRow + ")";
+        queryString += ")";
         ExecuteNonQuery(queryString);
     }
 

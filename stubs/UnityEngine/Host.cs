@@ -82,6 +82,7 @@ namespace UnityEngine
         /// <summary>A button on that object calls its handler, as the scene wires it.</summary>
         public static void Click(string objectName, string method, params object[] args)
         {
+            StartPending();
             var go = GameObject.Find(objectName) ?? throw new ArgumentException("no active object " + objectName);
             foreach (var c in go.components)
             {
@@ -128,7 +129,15 @@ namespace UnityEngine
             destroyQueue.Clear();
             foreach (var o in dq) DestroyNow(o);
             Input.EndFrame();
-            if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; Open(s); }
+            if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; Open(s); StartPending(); }
+        }
+
+        /// <summary>Start for behaviours that have not had it, right after a scene loads and before a click: nothing
+        /// the player sees or clicks in a scene precedes its Starts.</summary>
+        static void StartPending()
+        {
+            foreach (var b in Live().ToList())
+                if (!b.started && Runs(b)) { b.started = true; Send(b, "Start"); }
         }
 
         static bool Runs(MonoBehaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;

@@ -1,0 +1,265 @@
+// Scene 2, the battle: the templates and data books GameManage holds (weapons, bullets, bombs, altar,
+// flag, hole, stars, signs, speech bubble, control area, fog, buffer/task/rune/drop items and books,
+// NPCs, enemies, effects, the slow circle, crops, the blood trail) and the things placed in the level
+// to play with. Battle() in Scene2.cs calls BattleTemplates right after GameManage and BattlePlaced
+// once the hero and the named parents exist.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using RT = RewardManage.RewardType;
+using NT = NPC.NPCTypeEnum;
+using BT = Buffer.BufferTypeEnum;
+
+static partial class Scenes
+{
+    static void BattleTemplates(GameManage gm)
+    {
+        // A component with inspector fields given as name, value pairs.
+        T Add<T>(GameObject g, params object[] f) where T : Component
+        {
+            var c = g.AddComponent<T>();
+            for (int i = 0; i < f.Length; i += 2) c.Set((string)f[i], f[i + 1]);
+            return c;
+        }
+        // A template with a sprite and a trigger (r > 0) or solid (r < 0) circle.
+        GameObject Temp(string name, float r = 0, string tag = null, string layer = null)
+        {
+            var g = Kit.Prefab(name, tag);
+            g.Renderer();
+            if (r != 0) g.Circle(Mathf.Abs(r), r > 0);
+            if (layer != null) g.Layer(layer);
+            return g;
+        }
+        GameObject Child(GameObject parent, string name, float x = 0, float y = 0)
+        {
+            var c = Kit.Obj(name, parent.transform, new Vector3(x, y));
+            c.Renderer();
+            return c;
+        }
+        GameObject Ui(string name) { var g = Kit.Prefab(name); g.AddComponent<Image>(); return g; }
+        DropClass Dc(string name, float pro) => new DropClass { DropName = name, DropPro = pro };
+
+        // Weapons orbit the hero; a trigger ring hurts enemies (Type 1) or turns bullets (Type 2).
+        GameObject Wpn(string name, int type = 1, params object[] f)
+        {
+            var g = Kit.Prefab(name, "Weapon").Layer("Weapon");
+            g.Circle(0.7f);
+            var blade = Child(g, "Blade", 0.6f);
+            Add<Weapon>(g, new object[] { "weaponName", name, "Type", type, "colorItem", blade, "EffectPointObj", blade }.Concat(f).ToArray());
+            return g;
+        }
+        GameObject Armor(string name, Weapon.DefensePartEnum part) => Wpn(name, 2, "defensePart", part, "defenseType", 2, "hP", 3f);
+        gm.Weapons = new List<GameObject> {
+            Wpn("Knife"), Wpn("Guard", 2), // [0] the dagger and [1] the defence piece RewardManage hands out
+            Wpn("SnailSword"), Wpn("PhoenixSword"), Wpn("MeteorSword", 1, "fireRate", 2f),
+            Wpn("BombKnife", 1, "iscreateBomb", true, "createBombProb", 1f),
+            Wpn("ControlSword"), // steered by the skill stick, see BattlePlaced
+            Armor("StellArmorHead", Weapon.DefensePartEnum.Head), Armor("StellArmorChest", Weapon.DefensePartEnum.Chest),
+            Armor("StellArmorShield", Weapon.DefensePartEnum.Shield) };
+
+        GameObject Blt(string name, Bullet.BulletTypeEnum type, float speed)
+        {
+            var g = Temp(name, 0.1f, "Bullet", "Bullet");
+            Add<Bullet>(g, "bulletName", name, "bulletType", type, "speed", speed);
+            return g;
+        }
+        gm.bulletTemps = new List<GameObject> { Blt("MeteorBullte", Bullet.BulletTypeEnum.Player, 1), Blt("TurretBullet", Bullet.BulletTypeEnum.Enemy, 2) };
+
+        var bomb = Temp("Bomb", 0.1f);
+        Add<Bomb>(bomb, "fx_bomb", Kit.Obj("Boom", bomb.transform).AddComponent<ParticleSystem>(), "fx_flame", Kit.Obj("Flame", bomb.transform).AddComponent<ParticleSystem>(),
+            "exploreRangeSprite", Child(bomb, "Range"), "harm", 2f, "harm_range", 1f, "delay_time", 2f);
+        gm.BombTemps = new[] { bomb };
+
+        gm.AltarTemp = Temp("Altar", 0.4f);
+        Add<Altar>(gm.AltarTemp, "targetColor", Color.yellow, "UsedColor", Color.gray);
+        gm.flag = Temp("Flag");
+        gm.hole = Temp("hole", 0.5f);
+        gm.Stars = new[] { 1, 3, 9, 27 }.Select(v =>
+        {
+            var s = Temp("star" + v, 0.15f);
+            s.AddComponent<Animator>();
+            Add<StarManage>(s, "startype", (StarManage.StarType)v);
+            return s;
+        }).ToArray();
+        gm.staticSigns = new[] { Temp("SlowSign"), Temp("BurnSign") };
+        gm.controlAreaTemp = Temp("ControlArea");
+        gm.fogTemp = Temp("Fog", 0.25f);
+        gm.fogTemp.AddComponent<Fog>();
+
+        var speak = Ui("SpeakDialog");
+        Add<SpeakDialog>(speak, "speakText", Kit.Text("Words", speak.transform));
+        gm.speakDialogTemp = speak;
+
+        gm.bufferItemTemp = Ui("BufferItem");
+        Add<BufferItem>(gm.bufferItemTemp, "mask", Kit.Image("Mask", gm.bufferItemTemp.transform), "TimeObj", Kit.Text("Time", gm.bufferItemTemp.transform));
+        Buffer Buf(string id, float time, BT[] types = null, float value = 1, string name = null) => new Buffer
+        {
+            BufferID = id, BufferName = name ?? id, BufferTime = time, IsUseBufferTime = time > 0, IsGoodBuffer = true, RewardType = RT.Give,
+            BufferTypes = (types ?? new BT[0]).ToList(), BufferValues = (types ?? new BT[0]).Select(_ => value).ToList(),
+            BufferIcon = Kit.Sprite(id), IconColor = Color.white
+        };
+        // SlowMagic only shows its icon: MagicCircle changes the speed itself.
+        gm.bufferBook = new List<Buffer> { Buf("AddHearthBuffer", 10), Buf("SlowMagic", 0), Buf("SpeedUp", 10, new[] { BT.PlayerSpeed }, 1.5f),
+            Buf("HarmUp", 10, new[] { BT.PlayerHarm }, 2), Buf("Mantuoluo", 10, new[] { BT.ViewEffect }, 1, "曼陀罗") };
+
+        var task = gm.taskItemTemp = Ui("TaskItem");
+        Add<TaskItem>(task, "mask", Kit.Image("Mask", task.transform), "btnText", Kit.Text("TaskBtnText", task.transform),
+            "TaskTitle", Kit.Text("TaskTitle", task.transform), "TaskProgress", Kit.Text("TaskProgress", task.transform), "TaskReward", Kit.Text("TaskReward", task.transform));
+        Task Tsk(string id, Task.TaskType type, string[] names, string[] types, float num, string reward) => new Task
+        {
+            TaskId = id, TaskName = id, TaskType1 = type, TargetNames = names.ToList(), TargetTypes = types.ToList(), TargetNum = num,
+            RewardType1 = RT.Give, RewardName = reward, RewardNum = 1
+        };
+        gm.taskBook = new List<Task> { Tsk("KillSoldiers", Task.TaskType.Kill, new[] { "Soldier", "SoldierSir" }, new string[0], 2, "GiveSnailSword"),
+            Tsk("CollectStars", Task.TaskType.Collect, new string[0], new[] { "Star" }, 5, "AddHearthBuffer") };
+
+        gm.runeItemTemp = Kit.Prefab("RuneItem");
+        gm.runeItemTemp.AddComponent<CircleImage>();
+        gm.runeItemTemp.AddComponent<RunePageItem>();
+        Rune Rn(string id, string name, RT type, int consume) => new Rune { RuneID = id, RuneName = name, Ins = name, RewardType = type, Consume = consume, Icon = Kit.Sprite(id) };
+        gm.runeBook = new List<Rune> { Rn("GiveSnailSword", "蜗牛剑", RT.Give, 3), Rn("AddHearthBuffer", "生命祝福", RT.Give, 5),
+            Rn("RebirthPoint", "重生点", RT.Give, 1), Rn("GiveStellArmorChest", "星之胸甲", RT.Give, 9), Rn("FireRune", "火焰法阵", RT.Rune, 2) };
+
+        gm.dropItemTemp = Temp("DropItem", -0.2f);
+        Add<DropItem>(gm.dropItemTemp, "dropSpriteObj", Child(gm.dropItemTemp, "Icon"));
+        Drop Drp(RT type, string name) => new Drop { RewardType = type, DropName = name, DropItemIcon = Kit.Sprite(name) };
+        gm.dropBook = new List<Drop> { Drp(RT.Title, "Title"), Drp(RT.Give, "Star"), Drp(RT.Give, "GiveKnife"), Drp(RT.Give, "AddHearthBuffer"),
+            Drp(RT.Rune, "FireRune"), Drp(RT.CreateItem, "ControlArea"), Drp(RT.CreateEnemy, "Soldier"), Drp(RT.CreateNpc, "TaskNpc") };
+
+        // NPCs talk on contact; their choice items (hidden until the talk ends) sit below them.
+        GameObject Npc(NT type, params (string name, int choose)[] items)
+        {
+            var g = Temp(type.ToString(), -0.3f, "NPC", "NPC");
+            var objs = items.Select((it, i) =>
+            {
+                var o = Kit.Obj(it.name, g.transform, new Vector3(0.8f * i - 0.4f * (items.Length - 1), -0.9f));
+                o.Circle(0.2f);
+                Add<NPCItemManage>(o, "nPCType", type, "item", Child(o, "Item"), "npcObj", g, "chooseOptions", it.choose);
+                return o;
+            }).ToArray();
+            Add<NPC>(g, "nPCType", type, "diags", new List<string> { "你好，旅行者！", "走到我下面的物品上做选择。" }, "completeDiags", new List<string> { "祝你好运！" },
+                "worldSpeaks", new List<string> { type.ToString() }, "npcItemObjs", objs, "controlObjList", new List<GameObject>(), "distance_EndDialog", 1.5f);
+            return g;
+        }
+        gm.npcTempList = new List<GameObject> { Npc(NT.TaskNpc, ("Accept", 1)), Npc(NT.LuckNpc, ("Lottery", 1)), Npc(NT.MercenaryMan, ("Hire", 1)),
+            Npc(NT.RobberMan, ("Pay", 1), ("Refuse", 2)), Npc(NT.DialogNpc), Npc(NT.HouseVillageNpc, ("Buy", 1)) };
+        Child(gm.npcTempList[2], "Weapon", 0.3f); // the hired mercenary swings it
+        gm.npcTempList[3].GetComponent<NPC>().Set("distance_EndDialog", 1f);
+        Add<HouseVillager>(gm.npcTempList[5], "hangingObj", Child(gm.npcTempList[5], "Hanging", 0, 0.5f), "dropClasses", new List<DropClass> { Dc("GiveKnife", 1) });
+
+        T Enemy<T>(string name, float hp, float drop, params object[] f) where T : SoldierBase => Add<T>(Temp(name, -0.3f, "Enemy", "Enemy"),
+            new object[] { "enemyName", name, "enemyShowName", name, "hP", hp, "maxhP", hp, "DropValue", drop, "dropClasses", new List<DropClass> { Dc("Star", 30) } }.Concat(f).ToArray());
+        GameObject Eye(Component owner)
+        {
+            var eye = Child(owner.gameObject, "Eye", 0, 0.1f);
+            Add<Eyes>(eye, "eyeballObj", Child(eye, "Eyeball"), "isSetEyeBall", true);
+            return eye;
+        }
+        var sir = Enemy<SoldierSir>("SoldierSir", 3, 3);
+        sir.ani = sir.gameObject.AddComponent<Animator>();
+        Eye(sir);
+        var guard = Enemy<SoldierGuard>("SoldierGuard", 5, 5);
+        guard.EyeObj = Eye(guard);
+        guard.eyeball1Obj = guard.EyeObj.transform.GetChild(0).gameObject;
+        var boss = Enemy<SoldierBoss>("SoldierBoss", 20, 30, "CautionScope", 4f, "mask", (LayerMask)LayerMask.GetMask("Player", "Wall"), "enemyMask", (LayerMask)LayerMask.GetMask("Enemy"));
+        boss.FistObjs = new[] { -1, 1 }.Select(s => { var f = Child(boss.gameObject, "Fist", 0.5f * s); f.AddComponent<ParticleSystem>(); return f; }).ToArray();
+        boss.LasterLineObj = Kit.Obj("Laser", boss.transform);
+        boss.LasterLineObj.AddComponent<LineRenderer>();
+        gm.EnemyTempList = new List<GameObject> { Enemy<Soldier>("Soldier", 2, 1).gameObject, sir.gameObject, guard.gameObject, boss.gameObject };
+
+        gm.effectTempList = System.Enum.GetValues(typeof(Effect.EffectTypeEnum)).Cast<Effect.EffectTypeEnum>()
+            .Select(t => Add<Effect>(Temp(t.ToString()), "effectType", t, "destoryTime", 1f).gameObject).ToList();
+        gm.magicCircleTempList = new List<GameObject> { Add<MagicCircle>(Temp("SlowCircle", 0.6f), "magicType", MagicCircle.MagicTypeEnum.Slow, "targetColor", new Color(0.3f, 0.3f, 1, 1)).gameObject };
+        gm.crops = new List<Crop> {
+            new Crop { CropType = Crop.CropTypeEnum.Coffee, CropName = "咖啡", SpeedEffect = 1.5f, Probaility = 50, MatureTime = 3, EffectTime = 10, cropSprite = Kit.Sprite("Coffee") },
+            new Crop { CropType = Crop.CropTypeEnum.Datura, CropName = "曼陀罗", IsCameraEx = true, Probaility = 50, MatureTime = 3, EffectTime = 10, cropSprite = Kit.Sprite("Datura") } };
+        gm.trails = new List<GameObject> { Add<Trail>(Temp("bloodTrail", 0.2f), "trailName", "bloodTrail", "destoryTime", 3f, "harm", 1f,
+            "bulletTypeEnum", Bullet.BulletTypeEnum.Bleed, "harmInterval", 0.5f, "color", Color.red).gameObject };
+    }
+
+    /// <summary>
+    /// Things to play with, apart along the axes from the hero at (0,0): east the task NPC (2.2), the
+    /// AutoLaster pair (4.4, ±1.5), the chest with its guard (6.6) and a transfer door (8.8); west the
+    /// dialog NPC, the Laster beam, the cropland and the other transfer door; north the luck NPC, the
+    /// mercenary, the villager and the CompleteDoor; south the CrossCompleteDoor, the robber and the
+    /// turret (-8.8); walls on the diagonals.
+    /// </summary>
+    static void BattlePlaced()
+    {
+        var gm = GameManage.Instance;
+        GameObject Thing(string name, float x, float y, string tag = null, string layer = null, Transform parent = null)
+        {
+            var g = Kit.Obj(name, parent, new Vector3(x, y), tag);
+            g.Renderer();
+            if (layer != null) g.Layer(layer);
+            return g;
+        }
+        GameObject Spawn(List<GameObject> temps, string name, float x, float y, string parent)
+        {
+            var g = Object.Instantiate(temps.Find(t => t.name == name), new Vector3(x, y), Quaternion.identity, GameObject.Find(parent).transform);
+            g.name = name;
+            return g;
+        }
+        LineRenderer Beam(GameObject owner) => Kit.Obj("Beam", owner.transform).AddComponent<LineRenderer>();
+
+        var (s, n) = (2.2f, "NPCs");
+        Spawn(gm.npcTempList, "TaskNpc", s, 0, n);
+        Spawn(gm.npcTempList, "DialogNpc", -s, 0, n);
+        Spawn(gm.npcTempList, "LuckNpc", 0, s, n);
+        Spawn(gm.npcTempList, "MercenaryMan", 0, 2 * s, n);
+        Spawn(gm.npcTempList, "HouseVillageNpc", 0, 3 * s, n);
+        Spawn(gm.npcTempList, "RobberMan", 0, -2 * s, n);
+
+        // AutoLasters find each other on a layer of their own and beam at the hero between them.
+        int traps = 1 << Host.Layer("Trap");
+        foreach (var y in new[] { -1.5f, 1.5f })
+        {
+            var a = Thing("AutoLaster", 2 * s, y, null, "Trap");
+            a.Circle(0.2f);
+            a.AddComponent<AutoLaster>().Set("mask", (LayerMask)traps).Set("playermask", (LayerMask)LayerMask.GetMask("Player")).lineObj = Beam(a).gameObject;
+        }
+        var laster = Thing("Laster", -2 * s, 1.5f).AddComponent<Laster>();
+        laster.mask = LayerMask.GetMask("Player", "Wall");
+        laster.lineObj = Beam(laster.gameObject).gameObject;
+        laster.Receivepoint = Thing("LasterEnd", -2 * s, -1.5f);
+
+        var chest = Thing("Chest", 3 * s, 0);
+        chest.Box(0.6f, 0.5f);
+        chest.AddComponent<Chest>().Set("OpenSprite", Kit.Sprite("ChestOpen")).Set("dropClasses", new List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 } })
+            .rayObj = Thing("Ray", 0, 0, null, null, chest.transform);
+        Spawn(gm.EnemyTempList, "SoldierGuard", 3 * s, 1.5f, "Enemys").GetComponent<SoldierGuard>().GuardItemObj = chest;
+
+        var land = Thing("Cropland", -3 * s, 0);
+        land.Box(1.2f, 1.2f, true);
+        var crop = land.AddComponent<Cropland>();
+        crop.ex_Mature = land.AddComponent<ParticleSystem>();
+        crop.cropObjs = new[] { -0.3f, 0.3f }.Select(x => { var c = Kit.Obj("Crop", land.transform, new Vector3(x, 0)); Thing("Head", 0, 0, null, null, c.transform); return c; }).ToArray();
+
+        // Standing in a door casts spell 0, then carries the hero to its partner.
+        var doors = new[] { 4 * s, -4 * s }.Select(x =>
+        {
+            var d = Thing("TransferDoor", x, 0);
+            d.Circle(0.4f);
+            d.AddComponent<TransferDoor>().gameObjects = new[] { Thing("Swirl", 0, 0, null, null, d.transform) };
+            return d;
+        }).ToArray();
+        doors[0].GetComponent<TransferDoor>().cpObj = doors[1];
+        doors[1].GetComponent<TransferDoor>().cpObj = doors[0];
+        var tdm = Object.FindObjectOfType<TransferDoorManage>();
+        if (tdm != null) tdm.TransferDoorCp = doors.Select(d => d.transform).ToArray();
+
+        Thing("CompleteDoor", 0, 4 * s, "CompleteDoor", "CompleteDoor").Box(1, 1, true);
+        Thing("CrossCompleteDoor", 0, -s).Box(1, 1, true);
+        var turret = Thing("Turret", 0, -4 * s).AddComponent<Shooter>();
+        turret.bulletTemplate = gm.bulletTemps[1];
+        turret.direcSpeed = 60;
+        foreach (var (x, y) in new[] { (1, 1), (-1, 1), (1, -1), (-1, -1) }) Thing("Wall", 2 * s * x, 2 * s * y, "Wall", "Wall").Box(2, 0.4f);
+
+        // The controllable sword turns with the skill stick, wherever the scene keeps it.
+        var stick = Host.SceneObjects.SelectMany(g => g.GetComponents<SkillControl>()).FirstOrDefault();
+        var sword = gm.Weapons.Find(w => w.name == "ControlSword").GetComponent<Weapon>();
+        sword.skillControl = stick;
+        sword.isCanControl = stick != null;
+    }
+}
