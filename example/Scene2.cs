@@ -161,11 +161,12 @@ static partial class Scenes
         var page = rc.choosePanelGameObject = Kit.Ui("RuneChoosePanel", rc.transform);
         rc.choosePanel = (RectTransform)page.transform;
         rc.center = (RectTransform)Kit.Ui("RuneCenter", rc.transform).transform;
-        rc.InsName = Kit.Text("RuneName", rc.transform);
-        rc.InsContent = Kit.Text("RuneIns", rc.transform);
-        rc.InsConsume = Kit.Text("RuneConsume", rc.transform);
         rc.star = Kit.Image("RuneStar", rc.transform).gameObject;
         var runes = new[] { ("AddHearth", "生命", "获得一颗心", 3), ("RebirthPoint", "重生", "在此处重生", 1), ("GiveKnife", "匕首", "获得一把匕首", 2) };
+        // The texts start on the first rune, which the picker selects first without writing them.
+        rc.InsName = Kit.Text("RuneName", rc.transform, runes[0].Item2);
+        rc.InsContent = Kit.Text("RuneIns", rc.transform, runes[0].Item3);
+        rc.InsConsume = Kit.Text("RuneConsume", rc.transform, "X" + runes[0].Item4);
         rc.elements = new RectTransform[runes.Length];
         for (int i = 0; i < runes.Length; i++)
         {

@@ -49,12 +49,12 @@ static partial class Scenes
             Add<Weapon>(g, new object[] { "weaponName", name, "Type", type, "colorItem", blade, "EffectPointObj", blade }.Concat(f).ToArray());
             return g;
         }
-        GameObject Armor(string name, Weapon.DefensePartEnum part) => Wpn(name, 2, "defensePart", part, "defenseType", 2, "hP", 3f);
+        GameObject Armor(string name, Weapon.DefensePartEnum part) => Wpn(name, 2, "defensePart", part, "defenseType", 2, "hP", 3f, "maxHp", 3f);
         gm.Weapons = new List<GameObject> {
-            Wpn("Knife"), Wpn("Guard", 2), // [0] the dagger and [1] the defence piece RewardManage hands out
+            Wpn("Knife"), Wpn("Guard", 2, "defensePart", Weapon.DefensePartEnum.Around), // [0] the dagger and [1] the defence piece RewardManage hands out
             Wpn("SnailSword"), Wpn("PhoenixSword"), Wpn("MeteorSword", 1, "fireRate", 2f),
             Wpn("BombKnife", 1, "iscreateBomb", true, "createBombProb", 1f),
-            Wpn("ControlSword"), // steered by the skill stick, see BattlePlaced
+            Wpn("ControlSword", 1, "isCanControl", true), // Battle() hands every weapon the skill stick
             Armor("StellArmorHead", Weapon.DefensePartEnum.Head), Armor("StellArmorChest", Weapon.DefensePartEnum.Chest),
             Armor("StellArmorShield", Weapon.DefensePartEnum.Shield) };
 
@@ -104,7 +104,7 @@ static partial class Scenes
             Buf("HarmUp", 10, new[] { BT.PlayerHarm }, 2), Buf("Mantuoluo", 10, new[] { BT.ViewEffect }, 1, "曼陀罗") };
 
         var task = gm.taskItemTemp = Ui("TaskItem");
-        Add<TaskItem>(task, "mask", Kit.Image("Mask", task.transform), "btnText", Kit.Text("TaskBtnText", task.transform),
+        Add<TaskItem>(task, "mask", Kit.Image("Mask", task.transform), "btnText", Kit.Text("TaskItemBtn", task.transform),
             "TaskTitle", Kit.Text("TaskTitle", task.transform), "TaskProgress", Kit.Text("TaskProgress", task.transform), "TaskReward", Kit.Text("TaskReward", task.transform));
         Task Tsk(string id, Task.TaskType type, string[] names, string[] types, float num, string reward) => new Task
         {
@@ -174,92 +174,84 @@ static partial class Scenes
         gm.crops = new List<Crop> {
             new Crop { CropType = Crop.CropTypeEnum.Coffee, CropName = "咖啡", SpeedEffect = 1.5f, Probaility = 50, MatureTime = 3, EffectTime = 10, cropSprite = Kit.Sprite("Coffee") },
             new Crop { CropType = Crop.CropTypeEnum.Datura, CropName = "曼陀罗", IsCameraEx = true, Probaility = 50, MatureTime = 3, EffectTime = 10, cropSprite = Kit.Sprite("Datura") } };
-        gm.trails = new List<GameObject> { Add<Trail>(Temp("bloodTrail", 0.2f), "trailName", "bloodTrail", "destoryTime", 3f, "harm", 1f,
+        gm.trails = new List<GameObject> { Add<Trail>(Temp("bloodTrail", 0.2f), "trailName", "bloodTrail", "destoryTime", 3f, "harm", 0.25f,
             "bulletTypeEnum", Bullet.BulletTypeEnum.Bleed, "harmInterval", 0.5f, "color", Color.red).gameObject };
     }
 
     /// <summary>
-    /// Things to play with, apart along the axes from the hero at (0,0): east the task NPC (2.2), the
-    /// AutoLaster pair (4.4, ±1.5), the chest with its guard (6.6) and a transfer door (8.8); west the
-    /// dialog NPC, the Laster beam, the cropland and the other transfer door; north the luck NPC, the
-    /// mercenary, the villager and the CompleteDoor; south the CrossCompleteDoor, the robber and the
-    /// turret (-8.8); walls on the diagonals.
+    /// Things to play with, 2.2 apart from where the hero starts (outside the levels' range, where
+    /// holes fall), in units of 2.2 (x, y): west the dialog NPC (-1,0), the Laster beam (-2, ±0.7), the
+    /// AutoLaster beam (-3, ±0.7) and the cropland (-4,0); north the task NPC (0,1), the luck NPC (0,2),
+    /// the mercenary (0,3) and the CompleteDoor (0,4); south the CrossCompleteDoor (0,-1), the robber
+    /// (0,-2), the villager (0,-3) and a transfer door (0,-4) whose partner is at (-2,2); the chest at
+    /// (-2,-2) with its guard above, the turret at (-3,-3) and walls at (-3,-2), (-1,-3), (-1,3).
     /// </summary>
     static void BattlePlaced()
     {
         var gm = GameManage.Instance;
-        GameObject Thing(string name, float x, float y, string tag = null, string layer = null, Transform parent = null)
+        var o = gm.player.transform.position;
+        const float s = 2.2f;
+        GameObject Thing(string name, float x, float y, string tag = null, string layer = null)
         {
-            var g = Kit.Obj(name, parent, new Vector3(x, y), tag);
+            var g = Kit.Obj(name, null, o + new Vector3(x, y) * s, tag);
             g.Renderer();
             if (layer != null) g.Layer(layer);
             return g;
         }
+        GameObject Part(string name, GameObject owner) { var g = Kit.Obj(name, owner.transform); g.Renderer(); return g; }
         GameObject Spawn(List<GameObject> temps, string name, float x, float y, string parent)
         {
-            var g = Object.Instantiate(temps.Find(t => t.name == name), new Vector3(x, y), Quaternion.identity, GameObject.Find(parent).transform);
+            var g = Object.Instantiate(temps.Find(t => t.name == name), o + new Vector3(x, y) * s, Quaternion.identity, GameObject.Find(parent).transform);
             g.name = name;
             return g;
         }
-        LineRenderer Beam(GameObject owner) => Kit.Obj("Beam", owner.transform).AddComponent<LineRenderer>();
+        GameObject Beam(GameObject owner) { var b = Kit.Obj("Beam", owner.transform); b.AddComponent<LineRenderer>(); return b; }
 
-        var (s, n) = (2.2f, "NPCs");
-        Spawn(gm.npcTempList, "TaskNpc", s, 0, n);
-        Spawn(gm.npcTempList, "DialogNpc", -s, 0, n);
-        Spawn(gm.npcTempList, "LuckNpc", 0, s, n);
-        Spawn(gm.npcTempList, "MercenaryMan", 0, 2 * s, n);
-        Spawn(gm.npcTempList, "HouseVillageNpc", 0, 3 * s, n);
-        Spawn(gm.npcTempList, "RobberMan", 0, -2 * s, n);
+        foreach (var (name, x, y) in new[] { ("DialogNpc", -1, 0), ("TaskNpc", 0, 1), ("LuckNpc", 0, 2), ("MercenaryMan", 0, 3), ("RobberMan", 0, -2), ("HouseVillageNpc", 0, -3) })
+            Spawn(gm.npcTempList, name, x, y, "NPCs");
 
-        // AutoLasters find each other on a layer of their own and beam at the hero between them.
-        int traps = 1 << Host.Layer("Trap");
-        foreach (var y in new[] { -1.5f, 1.5f })
-        {
-            var a = Thing("AutoLaster", 2 * s, y, null, "Trap");
-            a.Circle(0.2f);
-            a.AddComponent<AutoLaster>().Set("mask", (LayerMask)traps).Set("playermask", (LayerMask)LayerMask.GetMask("Player")).lineObj = Beam(a).gameObject;
-        }
-        var laster = Thing("Laster", -2 * s, 1.5f).AddComponent<Laster>();
+        var laster = Thing("Laster", -2, 0.7f).AddComponent<Laster>();
         laster.mask = LayerMask.GetMask("Player", "Wall");
-        laster.lineObj = Beam(laster.gameObject).gameObject;
-        laster.Receivepoint = Thing("LasterEnd", -2 * s, -1.5f);
+        laster.lineObj = Beam(laster.gameObject);
+        laster.Receivepoint = Thing("LasterEnd", -2, -0.7f);
+        // AutoLasters find each other on a layer of their own, then beam at the hero between them.
+        int traps = 1 << Host.Layer("Trap");
+        foreach (var y in new[] { -0.7f, 0.7f })
+        {
+            var a = Thing("AutoLaster", -3, y, null, "Trap");
+            a.Circle(0.2f);
+            a.AddComponent<AutoLaster>().Set("mask", (LayerMask)traps).Set("playermask", (LayerMask)LayerMask.GetMask("Player")).lineObj = Beam(a);
+        }
 
-        var chest = Thing("Chest", 3 * s, 0);
-        chest.Box(0.6f, 0.5f);
-        chest.AddComponent<Chest>().Set("OpenSprite", Kit.Sprite("ChestOpen")).Set("dropClasses", new List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 } })
-            .rayObj = Thing("Ray", 0, 0, null, null, chest.transform);
-        Spawn(gm.EnemyTempList, "SoldierGuard", 3 * s, 1.5f, "Enemys").GetComponent<SoldierGuard>().GuardItemObj = chest;
-
-        var land = Thing("Cropland", -3 * s, 0);
+        var land = Thing("Cropland", -4, 0);
         land.Box(1.2f, 1.2f, true);
         var crop = land.AddComponent<Cropland>();
         crop.ex_Mature = land.AddComponent<ParticleSystem>();
-        crop.cropObjs = new[] { -0.3f, 0.3f }.Select(x => { var c = Kit.Obj("Crop", land.transform, new Vector3(x, 0)); Thing("Head", 0, 0, null, null, c.transform); return c; }).ToArray();
+        crop.cropObjs = new[] { -0.3f, 0.3f }.Select(x => { var c = Kit.Obj("Crop", land.transform, new Vector3(x, 0)); Part("Head", c); return c; }).ToArray();
+
+        var chest = Thing("Chest", -2, -2);
+        chest.Box(0.6f, 0.5f);
+        chest.AddComponent<Chest>().Set("OpenSprite", Kit.Sprite("ChestOpen")).Set("dropClasses", new List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 } })
+            .rayObj = Part("Ray", chest);
+        Spawn(gm.EnemyTempList, "SoldierGuard", -2, -1.3f, "Enemys").GetComponent<SoldierGuard>().GuardItemObj = chest;
 
         // Standing in a door casts spell 0, then carries the hero to its partner.
-        var doors = new[] { 4 * s, -4 * s }.Select(x =>
+        var doors = new[] { (0, -4), (-2, 2) }.Select(p =>
         {
-            var d = Thing("TransferDoor", x, 0);
+            var d = Thing("TransferDoor", p.Item1, p.Item2);
             d.Circle(0.4f);
-            d.AddComponent<TransferDoor>().gameObjects = new[] { Thing("Swirl", 0, 0, null, null, d.transform) };
+            d.AddComponent<TransferDoor>().gameObjects = new[] { Part("Swirl", d) };
             return d;
         }).ToArray();
         doors[0].GetComponent<TransferDoor>().cpObj = doors[1];
         doors[1].GetComponent<TransferDoor>().cpObj = doors[0];
-        var tdm = Object.FindObjectOfType<TransferDoorManage>();
-        if (tdm != null) tdm.TransferDoorCp = doors.Select(d => d.transform).ToArray();
+        Object.FindObjectOfType<TransferDoorManage>().TransferDoorCp = doors.Select(d => d.transform).ToArray();
 
-        Thing("CompleteDoor", 0, 4 * s, "CompleteDoor", "CompleteDoor").Box(1, 1, true);
-        Thing("CrossCompleteDoor", 0, -s).Box(1, 1, true);
-        var turret = Thing("Turret", 0, -4 * s).AddComponent<Shooter>();
+        Thing("CompleteDoor", 0, 4, "CompleteDoor", "CompleteDoor").Box(1, 1, true);
+        Thing("CrossCompleteDoor", 0, -1).Box(1, 1, true);
+        var turret = Thing("Turret", -3, -3).AddComponent<Shooter>();
         turret.bulletTemplate = gm.bulletTemps[1];
         turret.direcSpeed = 60;
-        foreach (var (x, y) in new[] { (1, 1), (-1, 1), (1, -1), (-1, -1) }) Thing("Wall", 2 * s * x, 2 * s * y, "Wall", "Wall").Box(2, 0.4f);
-
-        // The controllable sword turns with the skill stick, wherever the scene keeps it.
-        var stick = Host.SceneObjects.SelectMany(g => g.GetComponents<SkillControl>()).FirstOrDefault();
-        var sword = gm.Weapons.Find(w => w.name == "ControlSword").GetComponent<Weapon>();
-        sword.skillControl = stick;
-        sword.isCanControl = stick != null;
+        foreach (var (x, y) in new[] { (-3, -2), (-1, -3), (-1, 3) }) Thing("Wall", x, y, "Wall", "Wall").Box(2, 0.4f);
     }
 }

@@ -28,7 +28,7 @@ namespace UnityEngine
         /// <summary>Resets the engine: destroys the running scene, clears time, input and the seed.</summary>
         public static void Boot(string dataPath, int seed = 1)
         {
-            foreach (var g in scene) g.destroyed = true;
+            foreach (var g in scene) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             scene = new List<GameObject>();
             awakeQueue.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); timed.Clear();
             pendingScene = -1; CurrentScene = -1; Quit = false;

@@ -89,6 +89,7 @@ namespace UnityEngine
         public Transform transform => collider?.transform;
     }
 
+    [Serializable]
     public struct LayerMask
     {
         public int value;
