@@ -39,14 +39,12 @@ public class BattleItem : MonoBehaviour
         // Field 4 of the returned row is treated as the completion count; an empty value counts as
         // zero.
         BattleInfos = MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleInfoData(battle.BattleId,battle. BattleName);
-        // A completed level is unlocked here, but the lock rule below runs anyway and can lock it
-        // again.
+        // A completed level is unlocked here, whatever its lock rule.
         if (System.Convert.ToInt32(BattleInfos[4]==string.Empty?"0": BattleInfos[4]) > 0)
         {
             SetLockShow(false, false);
         }
-
-        if (battle.BattleLockType == Battle.BattleLockTypeEnum.NoLock)
+        else if (battle.BattleLockType == Battle.BattleLockTypeEnum.NoLock)
         {
             SetLockShow(false,false);
         }
