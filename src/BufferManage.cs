@@ -74,7 +74,7 @@ public class BufferManage : MonoSingletonBase<BufferManage>
         // IDs without a case here use the per-type default handling.
         switch (buffer.BufferID)
         {
-            case "AddHearth":
+            case "AddHearthBuffer":
                 MonoSingletonBase<GameManage>.Instance.player.GetComponent<SpriteRenderer>().color = Color.red;
                 break;
             case "AddArmor":

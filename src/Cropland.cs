@@ -131,6 +131,7 @@ public class Cropland : MonoBehaviour
             {
                 isStaying = true;
                 StayTime = 0;
+                GameManage.Instance.spellBook.StopCasting();
                 // Resetting timer restarts growth from the smallest scale.
                 timer = 0;
                 IsMature = false;

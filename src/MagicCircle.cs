@@ -103,9 +103,10 @@ public class MagicCircle : MonoBehaviour
         if (other.gameObject.name.Contains("player")&&MagicType==MagicTypeEnum.Slow)
         {
             // Runs every frame of contact and sets speed to two thirds of the captured value, so
-            // repeated calls do not compound; with 6 the player moves at 4.
+            // repeated calls do not compound; with 6 the player moves at 4. The SlowMagic buff is
+            // created once per stay.
             MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed*2/3f;
-            IsStaying = true;
+            if (!IsStaying) IsStaying = true;
         }
     }
 
@@ -119,9 +120,8 @@ public class MagicCircle : MonoBehaviour
     {
         if (other.gameObject.name.Contains("player") && MagicType == MagicTypeEnum.Slow)
         {
-            // Exit and destroy set speed to one and a half times the captured value, not back to
-            // it; with 6 the player ends at 9.
-            MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed*3/2f;
+            // Exit and destroy set speed back to the captured value.
+            MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed;
             IsStaying = false;
         }
     }
@@ -132,7 +132,7 @@ public class MagicCircle : MonoBehaviour
         // are changed whenever a slow circle expires.
         if (MagicType == MagicTypeEnum.Slow)
         {
-            MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed*3/2f;
+            MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed;
             IsStaying = false;
         }
     }

@@ -1,0 +1,175 @@
+// J22–J25: buffs, croplands, the slow circle, transfer doors.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BuffTests
+{
+    static void Battle(int seed = 1)
+    {
+        Play.Start(seed: seed);
+        Play.Do("click MainGame OnClickBeginAdventureMode", "click Level1 OnClickIcon", "click PlaceInfo OnClickBeginBattle");
+    }
+    static player Hero => GameManage.Instance.player;
+    static BufferManage Buffs => BufferManage.Instance;
+    static BufferItem[] Items => Buffs.BufferItemGrid.transform.Cast<Transform>().Select(t => t.GetComponent<BufferItem>()).ToArray();
+    static void Near(Vector2 a, Vector2 b) => Assert.True((a - b).magnitude < 0.05f, a + " vs " + b);
+    // Round the laser traps to the plot at (-14.8,0).
+    static void ToCropland() => Play.Do("key A 1", "key W 2.5", "key A 7.8", "key S 2.5");
+
+    [Fact]
+    public void J22_Buffs()
+    {
+        Battle();
+        ToCropland();
+        Play.Do("wait 1.5");
+        var item = Assert.Single(Items);
+        Assert.Equal("Coffee", item.Buffer.BufferID);
+        Assert.Same(GameManage.Instance.crops[0].cropSprite, item.GetComponent<Image>().sprite);
+        Assert.Contains("[Time] 9", Play.Do("show"));
+        Assert.Equal(1.5f, Hero.MoveSpeed, 3);
+        Play.Do("wait 9.5");
+        Assert.Empty(Items);
+        Assert.Equal(1f, Hero.MoveSpeed, 3);
+    }
+
+    [Fact]
+    public void J22_MultipliersViewHeartReplaceClear()
+    {
+        Battle();
+        WeaponManage.Instance.AddWeapon(GameManage.Instance.Weapons[0]);
+        var w = WeaponManage.Instance.weaponList[0].GetComponent<Weapon>();
+        float power = w.Power;
+        Buffs.CreateBuffer("HarmUp", false);
+        Buffs.CreateBuffer("SpeedUp", false);
+        Buffs.CreateBuffer("SpeedUp", false); // may not repeat: replaces its twin
+        Buffs.CreateBuffer("Mantuoluo", false);
+        Play.Do("wait 0.1");
+        Assert.Equal(3, Items.Length);
+        Assert.Equal(2 * power, w.Power, 3);
+        Assert.Equal(1.5f, Hero.MoveSpeed, 3);
+        Assert.Contains("[CameraExText] 曼陀罗", Play.Do("show"));
+
+        Hero.GetHearth(-1); // a lost heart clears them all, undoing each
+        Play.Do("wait 0.1");
+        Assert.Empty(Items);
+        Assert.Equal(power, w.Power, 3);
+        Assert.Equal(1f, Hero.MoveSpeed, 3);
+        Assert.DoesNotContain("CameraExText", Play.Do("show"));
+
+        Buffs.CreateBuffer("AddHearthBuffer", true);
+        Buffs.CreateBuffer("AddHearthBuffer", true); // may repeat: both run
+        Play.Do("wait 0.1");
+        Assert.Equal(2, Items.Length);
+        Assert.Equal(Color.red, Hero.GetComponent<SpriteRenderer>().color);
+        Assert.Contains("[HeartText] 2", Play.Do("show"));
+        Play.Do("wait 10.5"); // running out gives a heart each
+        Assert.Empty(Items);
+        Assert.Contains("[HeartText] 4", Play.Do("show"));
+        Assert.Equal(Color.white, Hero.GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
+    public void J23_Croplands()
+    {
+        Battle();
+        var land = Play.Find<Cropland>("Cropland");
+        Assert.Equal(0.1f, land.cropObjs[0].transform.localScale.x, 3);
+        Play.Do("wait 1.5");
+        Assert.InRange(land.cropObjs[0].transform.localScale.x, 0.3f, 0.6f); // growing towards 1 at 3 s
+        ToCropland();
+        var show = Play.Do("show");
+        Assert.Contains("[SpellName] 收获", show);
+        Assert.True(land.IsMature);
+        Play.Do("wait 1.5");
+        var item = Assert.Single(Items);
+        Assert.Equal(Crop.CropTypeEnum.Coffee.ToString(), item.Buffer.BufferID);
+        Assert.False(land.IsMature); // harvested: grows again
+        Assert.DoesNotContain("收获", Play.Do("show")); // the cast bar is put away
+        Play.Do("wait 3");
+        Assert.Single(Items); // one harvest per stay
+    }
+
+    [Fact]
+    public void Cropland_RipeOnlyCancelAndWeight()
+    {
+        Battle();
+        var land = Play.Find<Cropland>("Cropland");
+        Hero.transform.position = land.transform.position; // unripe: nothing to cast
+        Play.Do("wait 1");
+        Assert.DoesNotContain("收获", Play.Do("show"));
+        Play.Do("wait 2.2");
+        Assert.Contains("收获", Play.Do("show"));
+        Hero.transform.position += Vector3.left * 2; // leaving mid-cast cancels it
+        Play.Do("wait 1.5");
+        Assert.DoesNotContain("收获", Play.Do("show"));
+        Assert.Empty(Items);
+
+        GameManage.Instance.crops[0].Probaility = 0; // only the second crop has weight
+        for (int i = 0; i < 4; i++)
+        {
+            var plot = Object.Instantiate(land.gameObject).GetComponent<Cropland>();
+            Play.Do("wait 0.1");
+            Assert.Same(GameManage.Instance.crops[1].cropSprite, plot.cropObjs[0].transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
+        }
+    }
+
+    [Fact]
+    public void J25_TransferDoors()
+    {
+        Battle();
+        // Round the hall's NPCs and the boss door to the south door (-6,-8.8).
+        Play.Do("key D 1", "key S 8.8", "key A 0.8");
+        Assert.Contains("[SpellName] 传送", Play.Do("show"));
+        Play.Do("wait 0.5");
+        Near(new Vector2(-5.8f, -8.8f), Hero.transform.position);
+        Play.Do("wait 0.7");
+        Near(new Vector2(-10.4f, 4.4f), Hero.transform.position); // its partner
+    }
+
+    [Fact]
+    public void TransferDoor_LeaveCancelsAndPairing()
+    {
+        Battle();
+        var doors = Host.SceneObjects.Select(g => g.GetComponent<TransferDoor>()).Where(d => d != null).ToArray();
+        var south = doors.First(d => d.transform.position.y < 0).gameObject;
+        Hero.transform.position = south.transform.position;
+        Play.Do("wait 0.5");
+        Hero.transform.position += Vector3.right * 2; // out before the cast ends
+        Play.Do("wait 0.1");
+        Assert.DoesNotContain("传送", Play.Do("show"));
+        Play.Do("wait 1");
+        Assert.True(Hero.transform.position.y < -8);
+
+        var m = TransferDoorManage.Instance;
+        Assert.Same(doors.First(d => d.gameObject != south).transform, m.GetTransferDoorCP(south.transform));
+        Assert.Same(Hero.transform, m.GetTransferDoorCP(Hero.transform)); // not a listed door: itself
+        south.GetComponent<TransferDoor>().cpObj = null; // unpaired: the hero stays
+        Hero.transform.position = south.transform.position;
+        Play.Do("wait 1.5");
+        Near(south.transform.position, Hero.transform.position);
+    }
+
+    [Fact]
+    public void J24_MagicCircle()
+    {
+        Battle();
+        // The boss's second attack step lays a slow circle where the hero stands.
+        GameManage.Instance.GetComponent<MagicCircleManage>().CreateMagicCircle(MagicCircle.MagicTypeEnum.Slow, Hero.transform.position);
+        Play.Do("wait 0.5");
+        Assert.Equal(2 / 3f, Hero.MoveSpeed, 3);
+        var item = Assert.Single(Items);
+        Assert.Equal("SlowMagic", item.Buffer.BufferID);
+        Assert.Equal("SlowMagic", item.GetComponent<Image>().sprite?.name);
+        Play.Do("key D 1.5"); // out of it
+        Assert.Equal(1f, Hero.MoveSpeed, 3);
+        Assert.Empty(Items);
+        Play.Do("key A 1.5", "wait 0.5");
+        Assert.Equal(2 / 3f, Hero.MoveSpeed, 3);
+        Play.Do("wait 3"); // expires after 5 s
+        Assert.Null(GameObject.Find("SlowCircle(Clone)"));
+        Assert.Equal(1f, Hero.MoveSpeed, 3);
+        Assert.Empty(Items);
+    }
+}
