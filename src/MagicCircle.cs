@@ -103,10 +103,9 @@ public class MagicCircle : MonoBehaviour
         if (other.gameObject.name.Contains("player")&&MagicType==MagicTypeEnum.Slow)
         {
             // Runs every frame of contact and sets speed to two thirds of the captured value, so
-            // repeated calls do not compound; with 6 the player moves at 4. The SlowMagic buff is
-            // created once per stay.
+            // repeated calls do not compound; with 6 the player moves at 4.
             MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed*2/3f;
-            if (!IsStaying) IsStaying = true;
+            IsStaying = true;
         }
     }
 

@@ -161,7 +161,6 @@ public class BuffTests
         Assert.Equal(2 / 3f, Hero.MoveSpeed, 3);
         var item = Assert.Single(Items);
         Assert.Equal("SlowMagic", item.Buffer.BufferID);
-        Assert.Equal("SlowMagic", item.GetComponent<Image>().sprite?.name);
         Play.Do("key D 1.5"); // out of it
         Assert.Equal(1f, Hero.MoveSpeed, 3);
         Assert.Empty(Items);

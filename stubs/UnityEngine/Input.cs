@@ -23,13 +23,12 @@ namespace UnityEngine
         static float scroll, scrollNow;
         static Touch[] touches = new Touch[0];
         static Vector2[] touchFeed = new Vector2[0];
-        static bool touchFed;
 
         internal static void Reset()
         {
             held.Clear(); before.Clear(); down.Clear(); once.Clear();
             mouseHeld = mouseBefore = mouseDown = false; scroll = scrollNow = 0;
-            touches = new Touch[0]; touchFeed = new Vector2[0]; touchFed = false;
+            touches = new Touch[0]; touchFeed = new Vector2[0];
             mousePosition = Vector3.zero;
         }
 
@@ -40,7 +39,7 @@ namespace UnityEngine
         public static void SetMouse(Vector3 position, bool? button = null) { mousePosition = position; if (button.HasValue) mouseHeld = button.Value; }
         public static void SetScroll(float delta) => scroll = delta;
         /// <summary>The fingers now on the screen; none lifts them all.</summary>
-        public static void SetTouches(params Vector2[] positions) { touchFeed = positions; touchFed = true; }
+        public static void SetTouches(params Vector2[] positions) => touchFeed = positions;
 
         internal static void BeginFrame()
         {
@@ -78,10 +77,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static Vector3 mousePosition { get; private set; }
-        public static float GetAxis(string axis) =>
-            axis == "Mouse ScrollWheel" ? scrollNow :
-            axis == "Horizontal" ? (GetKey(KeyCode.D) ? 1 : 0) - (GetKey(KeyCode.A) ? 1 : 0) :
-            axis == "Vertical" ? (GetKey(KeyCode.W) ? 1 : 0) - (GetKey(KeyCode.S) ? 1 : 0) : 0;
+        public static float GetAxis(string axis) => axis == "Mouse ScrollWheel" ? scrollNow : 0;
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
     }
