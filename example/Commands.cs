@@ -11,6 +11,8 @@ public static class Commands
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static float F(string s) => float.Parse(s, Inv);
+    // A static argument that the scene gives a button, e.g. false for a property setter.
+    static object Arg(string s) => bool.TryParse(s, out var b) ? b : int.TryParse(s, out var i) ? i : (object)s;
 
     /// <summary>Starts the game: the host's builders, the save folder, scene 0.</summary>
     public static void Boot(string dataPath, int seed = 1)
@@ -32,7 +34,7 @@ public static class Commands
                 var k = Enum.Parse<KeyCode>(a[1], true);
                 Input.SetKey(k, true); Host.Run(F(a[2])); Input.SetKey(k, false); Host.Frame(); break;
             case "press": Input.PressKey(Enum.Parse<KeyCode>(a[1], true)); Host.Frame(); break;
-            case "click": Host.Click(a[1], a[2]); Host.Frame(); break;
+            case "click": Host.Click(a[1], a[2], a.Skip(3).Select(Arg).ToArray()); Host.Frame(); break;
             case "drag": Drag(a[1], new Vector2(F(a[2]), F(a[3])), false); Host.Frame(); break;
             case "release": Drag(a[1], Vector2.zero, true); Host.Frame(); break;
             case "slider": Find(a[1]).GetComponent<Slider>().value = F(a[2]); Host.Frame(); break;

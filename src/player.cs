@@ -396,7 +396,7 @@ public class player : MonoBehaviour {
             GameManage.Instance.spellBook.StopCasting();
         }
 
-        if (other.gameObject.name.Contains("CrossCompleteDoor")) {
+        if (other.gameObject.tag == "CompleteDoor") {
             StayTime = 0;
             isStaying = false;
             isSpelling = false;

@@ -1,0 +1,179 @@
+// J26–J29, J32: level end, settlement, notices, mini map, copies.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class EndTests
+{
+    static string Txt(string name) => Play.Find<Text>(name)?.text;
+    static bool Shown(string name) => GameObject.Find(name) != null;
+    static bool[] Lit() => new[] { 1, 2, 3 }.Select(i => Play.Find<Image>("SettlementStar" + i).color.b < 0.5f).ToArray(); // yellow
+    static int Count(string prefix) => Host.SceneObjects.Count(g => g.activeInHierarchy && g.name.StartsWith(prefix));
+    static void Battle(int level) => Play.Do("click MainGame OnClickBeginAdventureMode", $"click Level{level} OnClickIcon", "click PlaceInfo OnClickBeginBattle");
+    // Stands in for the blows that bring an enemy down (SoldierBase: HP -= weapon power).
+    static void Kill(string name) => GameObject.Find(name).GetComponent<SoldierBase>().HP = 0;
+    static string[] Record(string id) => MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleInfoData(id, "");
+
+    [Fact]
+    public void J26_LevelEnd()
+    {
+        Play.Start();
+        Battle(1);
+        Play.Do("key D 1", "key S 2.2", "key A 0.3", "key D 0.3", "key A 0.3"); // into the CrossCompleteDoor twice
+        Assert.Equal(1, Count("SoldierBoss"));
+        Play.Do("key D 0.3", "key W 11", "key A 0.5", "wait 2.5");               // the CompleteDoor, boss alive
+        Assert.False(Shown("SettlementPanel"));
+        Assert.False(Shown("CastingBar"));
+        Kill("SoldierBoss(Clone)");
+        Play.Do("wait 1");
+        Assert.Equal("通关", Txt("SpellName"));
+        Play.Do("key D 0.5");                                                     // leaving stops the cast
+        Assert.False(Shown("CastingBar"));
+        Play.Do("key A 0.5", "wait 1.5");
+        Assert.False(Shown("SettlementPanel"));                                  // a fresh 2 s cast
+        Play.Do("wait 0.6");
+        Assert.Equal("完成", Txt("TitleText"));
+        Assert.Equal(0, Count("SoldierBoss"));
+    }
+
+    [Fact]
+    public void J27_Settlement()
+    {
+        Play.Start();
+        Battle(1);
+        Play.Do("key D 1", "key S 2.2", "key A 0.3", "key W 0.7", "key D 1.53"); // boss called, a star picked up
+        Assert.Equal("1", Txt("StarText"));
+        Kill("SoldierGuard"); Kill("SoldierBoss(Clone)");
+        Play.Do("key A 1.23", "key W 10.3", "key A 0.5", "wait 5");
+        Assert.Equal(new[] { "完成", "2", "1", "0" }, new[] { "TitleText", "KillNum", "CollectNum", "DieNum" }.Select(Txt));
+        Assert.Equal(new[] { true, false, true }, Lit());
+        Assert.Equal(new[] { "1", "0", "1", "1" }, Record("B1").Skip(1));     // AllDie, Peace, NoInjury, CompleteNum
+
+        Play.Do("click FinalSettlement OnClickBackBtn", "click Level1 OnClickIcon");
+        Assert.Equal(1, Host.CurrentScene);
+        Assert.Equal("完成关卡次数：1", Txt("CompleteText"));
+        Assert.Equal(new[] { "全歼\nx1", "和平", "无伤\nx1" }, new[] { 0, 1, 2 }.Select(i => Txt("HonorText" + i)));
+        Assert.Equal(new[] { "森林", "城堡" }, new[] { Txt("LevelName2"), Txt("LevelName3") }); // 2 medals; level 1 done
+
+        Play.Do("click MainGame OnClickBackMain", "click MainGame OnClickGloryShowRoomButton");
+        Assert.Equal(3, Host.CurrentScene);
+        Assert.Equal("收集x1", Txt("StarText"));
+        Assert.False(Shown("DiePanel"));
+    }
+
+    [Fact]
+    public void J27_PeaceAndFailure()
+    {
+        // Completed with no kills: Peace and NoInjury, no AllDie; stars 1 and 2 lit.
+        Play.Start();
+        Battle(1);
+        Play.Find<FinalSettlement>("FinalSettlement").SetFinalSettlement(true);
+        Play.Do("wait 3");
+        Assert.Equal(new[] { "0", "1", "1", "1" }, Record("B1").Skip(1));
+        Assert.Equal(new[] { true, true, false }, Lit());
+
+        // Failed after a death: the counts are saved and shown, nothing recorded for the battle.
+        Play.Start();
+        Battle(1);
+        MonoSingletonBase<GameStatistics>.Instance.SomethingDie("Player", "Kill", "");
+        Play.Find<FinalSettlement>("FinalSettlement").SetFinalSettlement(false);
+        Play.Do("wait 3");
+        Assert.Equal(new[] { "失败", "0", "0", "1" }, new[] { "TitleText", "KillNum", "CollectNum", "DieNum" }.Select(Txt));
+        Assert.Equal(new[] { "0", "0", "0", "0" }, Record("B1").Skip(1));
+        Assert.Equal(new[] { false, false, false }, Lit());
+        var saved = MonoSingletonBase<MapSceneSqlControl>.Instance.GetGameStatisticsByType("Item").Select("Name = 'Die'");
+        Assert.Equal("1", saved.Single()["Num"]);
+        Play.Do("click FinalSettlement OnClickBackBtn");
+        Assert.Equal(1, Host.CurrentScene);
+    }
+
+    [Fact]
+    public void J28_Notices()
+    {
+        Play.Start();
+        Battle(1);
+        Play.Do("key W 1.8", "click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "key S 0.3", "key W 0.3"); // the task taken: a notice
+        var notice = MonoSingletonBase<SystemNotice>.Instance;
+        notice.ShowSystemNotice("甲");
+        notice.ShowSystemNotice("乙");
+        var text = Play.Find<Text>("NoticeText");
+        var shown = new List<(string text, float at)>();
+        float top = 0, brightest = 0;
+        for (int i = 0; i < 110; i++)
+        {
+            if (shown.Count == 0 || shown[^1].text != text.text) shown.Add((text.text, Time.time));
+            top = Mathf.Max(top, text.rectTransform.localPosition.y);
+            brightest = Mathf.Max(brightest, text.color.a);
+            Play.Do("wait 0.1");
+        }
+        Assert.Equal(new[] { "任务领取成功！", "甲", "乙" }, shown.Select(s => s.text));
+        Assert.InRange(shown[2].at - shown[1].at, 2.9f, 3.2f);                  // 0.5 rise, 2 hold, 0.5 rise
+        Assert.Equal(100, top, 1);
+        Assert.Equal(1, brightest, 2);
+        Assert.Equal(0, text.color.a, 2);                                        // all faded, the panel too
+        Assert.Equal(0, Play.Find<Image>("SystemNotice").color.a, 2);
+    }
+
+    [Fact]
+    public void J29_MiniMap()
+    {
+        Play.Start();
+        Battle(1);
+        var map = Play.Find<Transform>("MapCamera");
+        var hero = Play.Find<Transform>("player");
+        Play.Do("click MiniMap ShowMiniMap", "key D 1", "drag PlayerControl 0 100", "wait 1", "release PlayerControl");
+        Assert.True(Shown("MiniMapPanel"));
+        Assert.Equal(1, map.position.x, 1);                                     // the map camera pans
+        Assert.Equal(0, hero.position.y, 2);                                    // the stick does nothing
+        Play.Do("click MiniMap set_IsShowPanel false", "key D 1", "drag PlayerControl 0 100", "wait 1", "release PlayerControl");
+        Assert.False(Shown("MiniMapPanel"));
+        Assert.Equal(1, map.position.x, 1);
+        Assert.InRange(hero.position.y, 0.9f, 1.1f);
+    }
+
+    public class Inner { public int N; public string S; }
+    public class Outer { public int A; public string B; public Inner In; private int p = 1; public int P => p; public void SetP(int v) => p = v; }
+
+    [Fact]
+    public void J32_Copies()
+    {
+        // The game's use: a statistic seen for the first time is inserted from copies of the table's
+        // defaults, so every new row still starts from them.
+        Play.Start();
+        Battle(1);
+        var sql = MonoSingletonBase<MapSceneSqlControl>.Instance;
+        sql.SaveGameStatistics("A", 2); sql.SaveGameStatistics("B", 3); sql.SaveGameStatistics("A", 1);
+        var rows = sql.GetGameStatisticsByType("Item");
+        Assert.Equal(new[] { "3", "3" }, new[] { "A", "B" }.Select(n => (string)rows.Select($"Name = '{n}'").Single()["Num"]));
+
+        var src = new Outer { A = 1, B = "b", In = new Inner { N = 2, S = "s" } };
+        src.SetP(7);
+        var deep = CloneHelper.DeepCopy(src);                                   // every field, private too
+        Assert.Equal((1, "b", 2, "s", 7), (deep.A, deep.B, deep.In.N, deep.In.S, deep.P));
+        Assert.NotSame(src.In, deep.In);
+        var clone = (Outer)CloneHelper.Clone(src);                              // public fields only
+        Assert.Equal((1, "b", 2, 1), (clone.A, clone.B, clone.In.N, clone.P));
+        Assert.NotSame(src.In, clone.In);
+
+        var list = new List<Inner> { new Inner { N = 5 } };
+        var xml = CloneHelper.DeepCopyByXmlSeri(list);
+        var copied = new List<Inner>();
+        CloneHelper.Copy(copied, list);
+        Assert.All(new[] { xml, copied }, l => { Assert.Equal(5, l.Single().N); Assert.NotSame(list[0], l[0]); });
+        var arr = new[] { "x", "y" };
+        Assert.Equal(arr, CloneHelper.DeepCopyByXmlSeri(arr));
+
+        var key = new Inner { N = 1 };
+        var dict = new Dictionary<Inner, Inner> { [key] = new Inner { N = 2 } };
+        var dst = new Dictionary<Inner, Inner>();
+        CloneHelper.Copy(dst, dict);                                            // keys and values both cloned
+        Assert.Equal((1, 2), (dst.Keys.Single().N, dst.Values.Single().N));
+        Assert.False(dst.ContainsKey(key));
+        var plain = new Dictionary<string, Inner> { ["k"] = null };
+        var dst2 = new Dictionary<string, Inner>();
+        CloneHelper.Copy(dst2, plain);                                          // a null value is kept as is
+        Assert.Null(dst2["k"]);
+    }
+}
