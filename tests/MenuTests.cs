@@ -106,10 +106,12 @@ public class MenuTests
     {
         Play.Start();
         Play.Do("click MainGame OnClickBeginAdventureMode");
-        Play.Find<MapSceneSqlControl>("MapSceneSqlControl").SaveGameStatistics("Star", 100); // a battle's save: Type stays Item
+        var sql = Play.Find<MapSceneSqlControl>("MapSceneSqlControl");
+        sql.SaveGameStatistics("Star", 100); // a new row: Type Item
+        sql.SaveGameStatistics("Soldier", 12); // the shipped database types the enemies' rows
         Play.Do("click MainGame OnClickBackMain"); // the map's connection closes
         var db = new SQLiteHelper("URI=file:" + Path.Combine(Play.SaveDir, "SurrealAdventuresDB.db"));
-        foreach (var (name, type, num) in new[] { ("Soldier", "Enemy", 12), ("SoldierSir", "Enemy", 0), ("Robber", "NPC", 1), ("SoldierGuard", "Item", 5) })
+        foreach (var (name, type, num) in new[] { ("Robber", "NPC", 1), ("Die", "Enemy", 5) })
             db.InsertValues("GameStatistics", new[] { "Name", "Type", "Num" }, new[] { "'" + name + "'", "'" + type + "'", num.ToString() });
         db.CloseConnection();
         Play.Do("click MainGame OnClickGloryShowRoomButton");
@@ -122,6 +124,6 @@ public class MenuTests
         Assert.Equal(Color.yellow, Star("Star", 2));
         Assert.Equal(new[] { Color.yellow, Color.white }, new[] { Star("Robber", 0), Star("Robber", 1) });
         // zero count, no row, or a row of another type: hidden
-        Assert.False(Shown("SoldierSirPanel") || Shown("DiePanel") || Shown("SoldierGuardPanel") || Shown("SoldierBoss1Panel"));
+        Assert.False(Shown("SoldierSirPanel") || Shown("DiePanel") || Shown("SoldierGuardPanel") || Shown("SoldierBossPanel"));
     }
 }

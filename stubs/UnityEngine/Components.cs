@@ -141,7 +141,8 @@ namespace UnityEngine
         public static bool HasKey(string key) => Values.ContainsKey(key);
     }
 
-    /// <summary>Reads a local file named by the URL; a missing file gives no bytes.</summary>
+    /// <summary>Reads a local file named by the URL; a missing file gives no bytes. A "!/" opens the
+    /// package (dataPath) as a folder.</summary>
     public class WWW
     {
         public byte[] bytes { get; }
@@ -151,6 +152,7 @@ namespace UnityEngine
             string path = url;
             foreach (var prefix in new[] { "jar:file://", "file://" })
                 if (path.StartsWith(prefix)) { path = path.Substring(prefix.Length); break; }
+            path = path.Replace("!/", "/");
             bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
         }
     }

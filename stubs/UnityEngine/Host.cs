@@ -26,16 +26,16 @@ namespace UnityEngine
         public static IEnumerable<GameObject> SceneObjects => scene.Where(g => !g.destroyed).ToList();
 
         /// <summary>Resets the engine: destroys the running scene, clears time, input and the seed.</summary>
-        public static void Boot(string dataPath, int seed = 1)
+        public static void Boot(string savePath, int seed = 1)
         {
             foreach (var g in scene) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             scene = new List<GameObject>();
             awakeQueue.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); timed.Clear();
             pendingScene = -1; CurrentScene = -1; Quit = false;
             Time.time = 0; Time.deltaTime = FrameTime; Time.frameCount = 0;
-            Directory.CreateDirectory(dataPath);
-            Application.persistentDataPath = dataPath;
-            Application.dataPath = dataPath;
+            Directory.CreateDirectory(savePath);
+            Application.persistentDataPath = savePath;
+            Application.dataPath = AppContext.BaseDirectory.TrimEnd('/');
             PlayerPrefs.Reload();
             Random.InitState(seed);
             Input.Reset();
