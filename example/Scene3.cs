@@ -9,7 +9,7 @@ static partial class Scenes
         Kit.Obj("MapSceneSqlControl").AddComponent<MapSceneSqlControl>();
         Menu(0);
         var manage = Kit.Obj("HonorShowManage").AddComponent<HonorShowManage>();
-        manage.EnemyPavilionObj = Pavilion("EnemyPavilion", HonorShowItem.HonorShowTypeEnum.EnemyShow, "Soldier", "SoldierSir", "SoldierGuard", "SoldierBoss");
+        manage.EnemyPavilionObj = Pavilion("EnemyPavilion", HonorShowItem.HonorShowTypeEnum.EnemyShow, "Soldier", "SoldierSir", "SoldierGuard", "SoldierBoss1");
         manage.CollectPavilionObj = Pavilion("CollectPavilion", HonorShowItem.HonorShowTypeEnum.CollectShow, "Star", "Die");
         manage.NPCPavilionObj = Pavilion("NPCPavilion", HonorShowItem.HonorShowTypeEnum.NPCShow, "Robber");
     }

@@ -59,7 +59,7 @@ public class EndTests
 
         Play.Do("click MainGame OnClickBackMain", "click MainGame OnClickGloryShowRoomButton");
         Assert.Equal(3, Host.CurrentScene);
-        Assert.Equal("收集x1", Txt("StarText"));
+        Assert.Equal(new[] { "收集x1", "击杀x1", "击杀x1" }, new[] { "StarText", "SoldierGuardText", "SoldierBoss1Text" }.Select(Txt));
         Assert.False(Shown("DiePanel"));
     }
 

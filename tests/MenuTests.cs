@@ -124,6 +124,6 @@ public class MenuTests
         Assert.Equal(Color.yellow, Star("Star", 2));
         Assert.Equal(new[] { Color.yellow, Color.white }, new[] { Star("Robber", 0), Star("Robber", 1) });
         // zero count, no row, or a row of another type: hidden
-        Assert.False(Shown("SoldierSirPanel") || Shown("DiePanel") || Shown("SoldierGuardPanel") || Shown("SoldierBossPanel"));
+        Assert.False(Shown("SoldierSirPanel") || Shown("DiePanel") || Shown("SoldierGuardPanel") || Shown("SoldierBoss1Panel"));
     }
 }
