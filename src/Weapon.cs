@@ -239,7 +239,8 @@ public class Weapon : MonoBehaviour
         }
     }
 
-    void Start()
+    // Awake, as Start would run after AddWeapon's ReSetdirection and undo the new weapon's place.
+    void Awake()
     {
         direction = this.transform.rotation.z;
         // MaxHp is taken from the inspector HP, overriding the serialized maxHp.

@@ -1,0 +1,263 @@
+// J14 enemies, J15 weapons, J16 turrets, bullets, bombs, lasers and trails.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CombatTests
+{
+    static readonly string[] Battle = { "click MainGame OnClickBeginAdventureMode", "click Level1 OnClickIcon", "click PlaceInfo OnClickBeginBattle" };
+    static GameManage Gm => GameManage.Instance;
+    static player Hero => Gm.player;
+    static int Hearts => UIScoreShow.Instance.HeartNum;
+    static GameObject[] Under(string parent) => GameObject.Find(parent).transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+    static T Spawn<T>(string name, float x, float y) where T : SoldierBase
+    {
+        EnemyManage.Instance.CreateEnemy(name, new Vector3(x, y));
+        return Under("Enemys").Select(g => g.GetComponent<T>()).Last(e => e != null);
+    }
+    /// <summary>An inspector field, as the scene builder sets it.</summary>
+    static void SetF(object o, string field, object v)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly) is { } f) { f.SetValue(o, v); return; }
+    }
+    /// <summary>In the battle, the hero put at (x, y) (inside the level's range for the path grid).</summary>
+    static void Battle0(float x = -6, float y = 0)
+    {
+        Play.Start();
+        Play.Do(Battle);
+        Hero.transform.position = new Vector3(x, y);
+    }
+
+    [Fact]
+    public void J14_Enemies()
+    {
+        Play.Start();
+        // To the chest (it opens on touch), then up towards its guard.
+        Play.Do(Battle);
+        Play.Do("drag PlayerControl -50 -50", "wait 6.22", "release PlayerControl", "key W 0.6", "wait 0.2");
+        var guard = Play.Find<SoldierGuard>("SoldierGuard");
+        Assert.True(Play.Find<Chest>("Chest").IsOpened);
+        Assert.Equal(2, guard.Step);
+        Assert.Equal(5, guard.CautionScope);
+        Assert.Equal("SoldierGuard", Play.Find<Text>("EnemyName").text);
+    }
+
+    [Fact]
+    public void EnemyDeathLeavesSmokeStarsDropsAndIsCounted()
+    {
+        Battle0();
+        var boss = Spawn<SoldierBoss>("SoldierBoss", -20, 0); // far from the hero: it stays put
+        SetF(boss, "dropClasses", new System.Collections.Generic.List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 } });
+        Play.Do("wait 0.1");
+        int stars = Under("Stars").Length, items = Under("Items").Length;
+        boss.HP -= 100;
+        Play.Do("wait 0.1");
+        Assert.Null(GameObject.Find("SoldierBoss(Clone)"));
+        Assert.Contains(Under("Effects"), g => g.name == "EnemyDie(Clone)");
+        // 30 = 27 + 3
+        Assert.Equal(new[] { "star27(Clone)", "star3(Clone)" }, Under("Stars").Skip(stars).Select(g => g.name).OrderByDescending(n => n.Length).ThenBy(n => n));
+        Assert.Equal(items + 1, Under("Items").Length);
+        Assert.Equal(1, Gm.gameStatistics.StatisticsList.Single(s => s.Name == "SoldierBoss1").Num);
+        Assert.True(LevelManage.Instance.LevelBossClasses[0].IsKilledBoss);
+    }
+
+    [Fact]
+    public void SoldierSirChasesAlongThePathGrid()
+    {
+        Battle0(2.5f, -2.5f);
+        var sir = Spawn<SoldierSir>("SoldierSir", 2.5f, -1.7f);
+        var far = Spawn<SoldierSir>("SoldierSir", -3.5f, 2.5f);
+        Play.Do("wait 0.3");
+        Assert.Equal("Soldier2AnimOpenEye", sir.ani.lastTrigger);
+        Assert.Null(far.ani.lastTrigger);
+        Play.Do("wait 1");
+        Assert.Equal(2, Hearts);
+    }
+
+    static bool RunUntil(System.Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 1 / 60f) Host.Frame();
+        return done();
+    }
+
+    [Fact]
+    public void BossAttacksAndTurnsToPhase2BelowHalfHp()
+    {
+        Battle0(0, -2.5f);
+        Hero.IsGod = true;
+        var boss = Spawn<SoldierBoss>("SoldierBoss", 2.5f, -2.5f);
+        boss.MoveTime = 4; // quicker steps and fists
+        Play.Do("wait 0.5");
+        Assert.True(boss.transform.position.x < 2.3f);
+        Assert.True(RunUntil(() => boss.LasterLineObj.activeSelf, 10));
+        Hero.IsGod = false;
+        Play.Do("wait 1.5");
+        Assert.Equal(2, Hearts);
+        Play.Do("wait 1");
+        Hero.transform.position = boss.transform.position + new Vector3(-1.5f, 0);
+        Hero.IsGod = true;
+        boss.HP = 9; // below half of 20
+        Play.Do("wait 0.1");
+        Assert.Equal(2, boss.Step);
+        Assert.All(boss.FistObjs, f => Assert.True(f.GetComponent<ParticleSystem>().isPlaying));
+        Assert.True(RunUntil(() => Under("Enemys").Any(g => g.name == "SoldierSir(Clone)"), 20));
+        Assert.True(RunUntil(() => Under("MagicCircles").Length > 0, 10));
+    }
+
+    [Fact]
+    public void J15_Weapons()
+    {
+        Play.Start();
+        // The chest gives a knife; it orbits the hero and hurts the guard it touches.
+        Play.Do(Battle);
+        Play.Do("drag PlayerControl -50 -50", "wait 6.22", "release PlayerControl", "wait 0.1");
+        var knife = WeaponManage.Instance.weaponList.Single().GetComponent<Weapon>();
+        Assert.Equal("Knife", knife.WeaponName);
+        float z = knife.transform.eulerAngles.z;
+        Play.Do("wait 0.5");
+        Assert.NotEqual(z, knife.transform.eulerAngles.z);
+        Assert.Equal((Vector2)Hero.transform.position, (Vector2)knife.transform.position);
+        Play.Do("key W 0.6", "wait 0.2");
+        var guard = Play.Find<SoldierGuard>("SoldierGuard");
+        Assert.True(guard.HP < 10); // 5, doubled in phase 2, less a blow
+    }
+
+    /// <summary>A soldier with 10 HP put beside the hero, inside the weapons' ring.</summary>
+    static Soldier Target()
+    {
+        var s = Spawn<Soldier>("Soldier", -4.5f, 3);
+        SetF(s, "hP", 10f);
+        s.transform.position = Hero.transform.position + new Vector3(0.5f, 0);
+        return s;
+    }
+    static void Only(string weapon)
+    {
+        var wm = WeaponManage.Instance;
+        foreach (var w in wm.weaponList.ToArray()) { wm.RemovePlayerWeapon(w); Object.Destroy(w); }
+        wm.AddWeapon(weapon);
+        Play.Do("wait 0.1");
+    }
+
+    [Fact]
+    public void WeaponEffectsSpreadSteeringAndArmor()
+    {
+        Battle0();
+        var wm = WeaponManage.Instance;
+        Hero.IsGod = true; // the soldiers beside it
+        Only("SnailSword");
+        var slowed = Target();
+        Play.Do("wait 0.1");
+        Assert.Equal(0.64f, slowed.MoveSpeed, 3);
+        Assert.Contains(slowed.transform.Cast<Transform>(), c => c.name == "SlowSign(Clone)");
+        Only("PhoenixSword");
+        var burnt = Target();
+        Play.Do("wait 1.1");
+        Assert.True(burnt.HP <= 10 - 1 - 3 * 0.4f + 0.01f);
+        Only("BombKnife");
+        Target();
+        Play.Do("wait 0.1");
+        Assert.NotEmpty(Under("Bombs"));
+        // Three weapons spread 120 degrees apart; MeteorSword fires the hero's bullets.
+        Assert.False(wm.AddWeapon("NoSuch"));
+        foreach (var e in Under("Enemys")) Object.Destroy(e);
+        Play.Do("wait 0.1");
+        Hero.IsGod = false;
+        wm.AddWeapon("SnailSword"); wm.AddWeapon("MeteorSword");
+        Play.Do("wait 0.6");
+        var z = wm.weaponList.Select(w => w.transform.eulerAngles.z).ToArray();
+        Assert.All(new[] { z[1] - z[0], z[2] - z[1] }, d => Assert.Equal(240, (d + 720) % 360, 0)); // clockwise
+        Assert.Contains(Under("Bullets"), b => b.name == "MeteorBullte(Clone)");
+        Assert.Equal(3, Hearts);
+        // A controllable weapon shows the skill stick and points where it is pushed.
+        Assert.False(Gm.WeaponControl.activeSelf);
+        wm.AddWeapon("ControlSword");
+        Play.Do("wait 0.1", "drag SkillControl 0 50", "wait 0.1");
+        Assert.True(Gm.WeaponControl.activeSelf);
+        Assert.Equal(270, wm.weaponList.Last().transform.eulerAngles.z, 0);
+        // Armor: one piece a part, and it takes the blow first.
+        wm.AddDefense("StellArmorChest"); wm.AddDefense("StellArmorChest"); wm.AddDefense("StellArmorHead");
+        Assert.Equal(2, wm.weaponDefenseList.Count);
+        Play.Do("wait 0.1");
+        Hero.Hurt(1);
+        Assert.Equal(3, Hearts);
+        Assert.Equal(5, UIScoreShow.Instance.CurrArmorValue);
+    }
+
+    [Fact]
+    public void J16_TurretsBulletsBombsLasersTrails()
+    {
+        Play.Start();
+        // Into the Laster beam (x -10.4): one blow, the heart is lost and the hero comes back.
+        Play.Do(Battle);
+        Play.Do("key S 1", "key A 4.4");
+        Assert.True(RunUntil(() => Hearts == 2, 2.5f));
+        Play.Do("wait 1.5");
+        Assert.Equal(new Vector3(-6, 0), Hero.transform.position);
+    }
+
+    [Fact]
+    public void TurretFiresInRangeAndBulletsHurtTheOtherSide()
+    {
+        Battle0();
+        Play.Do("wait 1");
+        Assert.Empty(Under("Bullets")); // turret 9.3 away
+        Hero.IsGod = true;
+        Hero.transform.position = new Vector3(-9.5f, -5);
+        Play.Do("wait 1.1");
+        var shots = Under("Bullets");
+        Assert.Equal(2, shots.Length); // one in 0.5 s
+        Play.Do("wait 3");
+        Assert.DoesNotContain(shots[0], Under("Bullets").ToList()); // gone after 3 s
+        // A turret bullet hurts the hero, passes through an enemy; the hero's bullets hurt enemies.
+        Hero.IsGod = false;
+        var soldier = Spawn<Soldier>("Soldier", 0, -2.5f);
+        SetF(soldier, "hP", 5f);
+        BulletManage.Instance.CreateBullet("TurretBullet", new Vector3(0.5f, -2.5f), Vector3.zero, 2);
+        BulletManage.Instance.CreateBullet("MeteorBullte", new Vector3(0.5f, -2.5f), Vector3.zero, 2);
+        Play.Do("wait 0.4");
+        Assert.True(soldier.HP <= 4);
+        var left = Under("Bullets").Where(b => b.transform.position.x > -3);
+        Assert.Equal(new[] { "TurretBullet(Clone)" }, left.Select(b => b.name)); // passed through
+        Hero.transform.position = left.Single().transform.position + new Vector3(-0.5f, 0);
+        Play.Do("wait 0.3");
+        Assert.Equal(2, Hearts);
+        // Walls stop bullets: one fired at the wall at (-8.2, -6.6).
+        BulletManage.Instance.CreateBullet("TurretBullet", new Vector3(-6.5f, -6.6f), Vector3.zero, 2);
+        var shot = Under("Bullets").Last();
+        Play.Do("wait 0.2");
+        Assert.True(shot != null);
+        Play.Do("wait 0.5");
+        Assert.True(shot == null);
+    }
+
+    [Fact]
+    public void BombsHurtInRangeAfterTheirDelay()
+    {
+        Battle0();
+        var near = Spawn<Soldier>("Soldier", 0.5f, -2.5f);
+        var far = Spawn<Soldier>("Soldier", 3f, -2.5f);
+        SetF(near, "hP", 5f); SetF(far, "hP", 5f);
+        Gm.GetComponent<BombManage>().createBomb(new Vector3(0, -2.5f));
+        near.MoveSpeed = far.MoveSpeed = 0;
+        Play.Do("wait 1.5");
+        Assert.Equal(5, near.HP);
+        Play.Do("wait 0.6");
+        Assert.Equal(3, near.HP);
+        Assert.Equal(5, far.HP);
+    }
+
+    [Fact]
+    public void AutoLasterAndBloodTrailHurtTheHero()
+    {
+        Battle0(-12.6f, 0); // between the AutoLaster pair
+        Assert.True(RunUntil(() => Hearts == 2, 8));
+        Play.Do("wait 1.5");
+        var tm = Hero.gameObject.AddComponent<TrailManage>();
+        tm.CreateTrail("bloodTrail", Hero.gameObject, 1, 0.5f);
+        Play.Do("wait 0.1");
+        Assert.Contains(Under("Items"), g => g.name == "bloodTrail(Clone)");
+        Assert.True(RunUntil(() => Hero.Hp == 0.75f, 3)); // a patch bleeds 0.25
+    }
+}
