@@ -161,6 +161,10 @@ static partial class Scenes
         var page = rc.choosePanelGameObject = Kit.Ui("RuneChoosePanel", rc.transform);
         rc.choosePanel = (RectTransform)page.transform;
         rc.center = (RectTransform)Kit.Ui("RuneCenter", rc.transform).transform;
+        // A drag on the picker scrolls the offerings up and down (StartDrag/EndDrap wrap it).
+        var scroll = rc.gameObject.AddComponent<ScrollRect>();
+        scroll.content = rc.choosePanel; scroll.horizontal = false;
+        rc.choosePanel.sizeDelta = new Vector2(100, 400);
         rc.star = Kit.Image("RuneStar", rc.transform).gameObject;
         var runes = new[] { ("AddHearth", "生命", "获得一颗心", 3), ("RebirthPoint", "重生", "在此处重生", 1), ("GiveKnife", "匕首", "获得一把匕首", 2) };
         // The texts start on the first rune, which the picker selects first without writing them.

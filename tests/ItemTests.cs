@@ -1,0 +1,302 @@
+// J17–J21: chests and drops, altar and runes, NPCs, tasks, lottery.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using RT = RewardManage.RewardType;
+
+public class ItemTests
+{
+    static void Battle()
+    {
+        Play.Start();
+        Play.Do("click MainGame OnClickBeginAdventureMode", "click Level1 OnClickIcon", "click PlaceInfo OnClickBeginBattle");
+    }
+    static Vector3 Hero => GameManage.Instance.player.transform.position;
+    static string F(FormattableString s) => FormattableString.Invariant(s);
+    /// <summary>Holds the stick toward (x, y) for as long as the straight walk there takes (plus extra seconds).</summary>
+    static void Walk(float x, float y, float extra = 0)
+    {
+        var d = new Vector2(x, y) - (Vector2)Hero;
+        var n = d.normalized * 50;
+        Play.Do(F($"drag PlayerControl {n.x} {n.y}"), F($"wait {d.magnitude + extra}"), "release PlayerControl", "wait 0.5"); // the knob springs back
+    }
+    static int Count(string parent) => GameObject.Find(parent).transform.childCount;
+    static string Text(string name) => Play.Find<Text>(name).text;
+    static int Stars => UIScoreShow.Instance.StarNum;
+
+    [Fact]
+    public void J17_ChestsAndDrops()
+    {
+        Battle();
+        var chest = Play.Find<Chest>("Chest");
+        Walk(-10.4f, -4.4f); // the chest opens on touch and drops its dagger, which the hero picks up
+        Play.Do("wait 1");
+        Assert.True(chest.IsOpened);
+        Assert.True(chest.rayObj.activeSelf);
+        Assert.Single(WeaponManage.Instance.weaponList);
+        Walk(-9f, -3f); Walk(-10.4f, -4.4f); // touched again: nothing more
+        Play.Do("wait 1");
+        Assert.Single(WeaponManage.Instance.weaponList);
+        Assert.Empty(GameObject.Find("Items").GetComponentsInChildren<DropItem>());
+    }
+
+    /// <summary>A drop of this kind falls on the hero, who picks it up.</summary>
+    static void Pick(RT type, string id)
+    {
+        if (!GameManage.Instance.dropBook.Exists(d => d.DropName == id)) GameManage.Instance.dropBook.Add(new Drop { RewardType = type, DropName = id });
+        DropManage.Instance.CreateDropItem(id, Hero, true);
+        Play.Do("wait 0.1");
+        Assert.Empty(GameObject.Find("Items").GetComponentsInChildren<DropItem>());
+    }
+
+    [Fact]
+    public void DropsGiveEveryRewardKind()
+    {
+        Battle();
+        var w = WeaponManage.Instance;
+        var hearts = UIScoreShow.Instance.HeartNum;
+        Pick(RT.Title, "Title");
+        var npcs = Count("NPCs");
+        Pick(RT.CreateNpc, "TaskNpc"); Assert.Equal(npcs + 1, Count("NPCs"));
+        Pick(RT.CreateEnemy, "Soldier");
+        var soldier = GameObject.Find("Soldier(Clone)");
+        Assert.True((soldier.transform.position - Hero).magnitude < 1.5f);
+        UnityEngine.Object.Destroy(soldier); // out of the way of what follows
+        Pick(RT.Give, "Star"); Assert.Equal(1, Stars);
+        Pick(RT.Give, "GiveKnife"); Pick(RT.Give, "Dagger"); Pick(RT.Give, "GiveSnailSword"); Pick(RT.Give, "GiveMeteorSword"); Pick(RT.Give, "GivePhoenixSword");
+        Assert.Equal(new[] { "Knife", "Knife", "SnailSword", "MeteorSword", "PhoenixSword" }, w.weaponList.Select(x => x.GetComponent<Weapon>().WeaponName));
+        Pick(RT.Give, "SetKnifeCreateBomb");
+        Assert.All(w.weaponList, x => Assert.True(x.GetComponent<Weapon>().IscreateBomb));
+        Pick(RT.Give, "GiveStellArmorChest"); Pick(RT.Give, "GiveStellArmorHead"); Pick(RT.Give, "GiveStellArmorShield"); Pick(RT.Give, "AddDefense");
+        Assert.Equal(4, w.weaponDefenseList.Count);
+        Assert.True(GameObject.Find("ArmorPanel") != null);
+        Pick(RT.Give, "AddHearth"); Assert.Equal(hearts + 1, UIScoreShow.Instance.HeartNum);
+        Pick(RT.Give, "Die"); Assert.Equal(hearts, UIScoreShow.Instance.HeartNum);
+        Pick(RT.Give, "AddHearthBuffer"); Assert.Equal(1, Count("BufferItemGrid"));
+        Pick(RT.Give, "Bomb"); Assert.Equal(1, Count("Bombs"));
+        Pick(RT.Rune, "FireRune"); Assert.Equal("FireRune", GameObject.Find("RuneItemGrid").GetComponentInChildren<RunePageItem>().Rune.RuneID);
+        Pick(RT.Rune, "NoSuchRune"); Assert.Equal(1, Count("RuneItemGrid"));
+    }
+
+    [Fact]
+    public void J18_AltarAndRunes()
+    {
+        Battle();
+        foreach (var (x, y) in new[] { (-3.19f, 0.85f), (-1.74f, 0.69f), (1.46f, 0.93f), (1.63f, 1.21f) }) Walk(x, y); // stars of the seed-1 level
+        Assert.Equal(6, Stars);
+        var altar = Play.Find<Altar>("Altar(Clone)");
+        Walk(altar.transform.position.x, altar.transform.position.y, -0.5f); // 0.15 s on it, then 0.5 s
+        Assert.Equal("祈祷", Text("SpellName")); // the cast bar of spell 1
+        Assert.Null(GameObject.Find("CheckRuneControl"));
+        Play.Do("wait 0.5");
+        Assert.Null(GameObject.Find("CastingBar"));
+        Assert.Equal("生命", Text("RuneName")); // the panel opens on the first rune, the one on the centre line
+        Play.Do("click CheckRuneControl StartDrag", "drag CheckRuneControl 0 70", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1");
+        Assert.Equal("重生", Text("RuneName"));
+        Assert.Equal("X1", Text("RuneConsume"));
+        Assert.Equal(60, GameManage.Instance.checkRuneControl.choosePanel.anchoredPosition.y, 0); // eased onto the line
+        Play.Do("click CheckRuneControl OnClickConsume");
+        Assert.Equal(5, Stars);
+        var flag = GameObject.Find("Flags").transform.GetChild(0);
+        Assert.Equal(altar.transform.position + new Vector3(0.255f, 0.505f), flag.position);
+        Assert.Equal(altar.transform.position, GameManage.Instance.player.ReStartPos);
+        Assert.Equal(0, altar.UseTimes);
+        Assert.Null(GameObject.Find("CheckRuneControl"));
+        Assert.Equal(Color.gray, altar.GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
+    public void AltarShortOfStarsLeftAndReentered()
+    {
+        Battle();
+        var altar = Play.Find<Altar>("Altar(Clone)");
+        var p = altar.transform.position;
+        Walk(p.x, p.y);
+        Play.Do("wait 1");
+        Play.Do("click CheckRuneControl OnClickConsume"); // 0 stars for 3
+        Assert.Equal("祈祷未得到反馈，信仰不足！", Text("NoticeText"));
+        Assert.Equal(0, Stars);
+        Assert.Equal(1, altar.UseTimes);
+        Assert.NotNull(GameObject.Find("CheckRuneControl"));
+        Walk(p.x - 1.5f, p.y); // leaving closes the panel
+        Assert.Null(GameObject.Find("CheckRuneControl"));
+        Walk(p.x, p.y, -0.5f); // back on it: the cast starts again from empty
+        Assert.NotNull(GameObject.Find("CastingBar"));
+        Assert.Null(GameObject.Find("CheckRuneControl"));
+        Play.Do("wait 0.5");
+        Assert.NotNull(GameObject.Find("CheckRuneControl"));
+    }
+
+    static void Talk(string npc)
+    {
+        Assert.Equal("你好，旅行者！", Text("DialogText"));
+        Play.Do("click NpcDialog OnClickDialogBtn");
+        Assert.Equal("走到我下面的物品上做选择。", Text("DialogText"));
+        Play.Do("click NpcDialog OnClickDialogBtn"); // past the last line: closed, the choices show
+        Assert.Null(GameObject.Find("NpcDialog"));
+    }
+    static SpeakDialog Bubble(GameObject npc) => GameObject.Find("SpeakDialogGrid").GetComponentsInChildren<SpeakDialog>().Single(b => b.followObj == npc);
+
+    [Fact]
+    public void J19_NpcDialogAndChoices()
+    {
+        Battle();
+        var npc = GameObject.Find("TaskNpc");
+        Assert.Null(GameObject.Find("Accept"));
+        Walk(-6, 1.7f); // bumps the task NPC
+        Talk("TaskNpc");
+        Play.Do("wait 0.1"); // the hero stands on the choice that appeared under the NPC
+        Assert.Equal("任务领取成功！", Text("NoticeText"));
+        Assert.Single(GameObject.Find("TaskItemGrid").GetComponentsInChildren<TaskItem>());
+        Assert.Null(GameObject.Find("Accept"));
+        var b = Bubble(npc);
+        Assert.Equal("好了！决定了吗", b.GetComponentInChildren<Text>().text);
+        Assert.Equal(npc.transform.position + new Vector3(0, 0.4f), b.transform.position);
+    }
+
+    /// <summary>The hero is put beside the NPC, talks it through and is put on its choice.</summary>
+    static void Choose(string npc, string item, int stars)
+    {
+        var g = GameObject.Find(npc);
+        GameManage.Instance.player.GetStar(stars);
+        GameManage.Instance.player.transform.position = g.transform.position + new Vector3(0, 0.5f);
+        Play.Do("wait 0.1");
+        Talk(npc);
+        GameManage.Instance.player.transform.position = g.transform.Find(item).position;
+        Play.Do("wait 0.1");
+    }
+
+    [Fact]
+    public void NpcsLuckMercenaryRobberVillager()
+    {
+        Battle();
+        Choose("LuckNpc", "Lottery", 0);
+        Assert.NotNull(GameObject.Find("LuckPage"));
+        Play.Do("click GameManage OnClickCloseBtn");
+
+        Choose("MercenaryMan", "Hire", 0); // no stars: refused, the choice stays
+        Assert.Equal("没钱就赶快走开！", Bubble(GameObject.Find("MercenaryMan")).GetComponentInChildren<Text>().text);
+        var m = GameObject.Find("MercenaryMan");
+        Assert.Null(m.GetComponent<Mercenary>());
+        GameManage.Instance.player.GetStar(1);
+        GameManage.Instance.player.transform.position = m.transform.position + new Vector3(3, 0);
+        Play.Do("wait 0.1");
+        GameManage.Instance.player.transform.position = m.transform.Find("Hire").position;
+        Play.Do("wait 0.1");
+        var merc = m.GetComponent<Mercenary>();
+        Assert.Equal(0, Stars);
+        Assert.Equal("Mercenary", m.tag);
+        merc.MercenaryTime = 4;
+        GameManage.Instance.player.IsGod = true; // the soldier would knock the hero back to the start
+        GameManage.Instance.GetComponent<EnemyManage>().CreateEnemy("Soldier", Hero + new Vector3(1, 0));
+        var blade = m.transform.Find("Weapon");
+        Assert.Equal(0, blade.localEulerAngles.z);
+        // It looks around every half second (it cannot walk off the path grid) and swings at the enemy near the hero.
+        Assert.Contains(Enumerable.Range(0, 10), _ => { Play.Do("wait 0.1"); return blade.localEulerAngles.z > 1; });
+        Play.Do("wait 5.5");
+        Assert.True(m == null); // its 4 s are up (then 1 s of farewell)
+
+        var robber = GameObject.Find("RobberMan");
+        Choose("RobberMan", "Pay", 1);
+        Assert.Equal(0, Stars);
+        Assert.Equal("算你识相！", Bubble(robber).GetComponentInChildren<Text>().text);
+        Play.Do("wait 1.1");
+        Assert.True(robber == null);
+
+        var v = GameObject.Find("HouseVillageNpc");
+        var knives = WeaponManage.Instance.weaponList.Count;
+        Choose("HouseVillageNpc", "Buy", 1);
+        Play.Do("wait 0.5");
+        Assert.Equal(Color.clear, v.transform.Find("Hanging").GetComponent<SpriteRenderer>().color);
+        GameManage.Instance.player.transform.position = GameObject.Find("Items").GetComponentInChildren<DropItem>().transform.position;
+        Play.Do("wait 0.1");
+        Assert.Equal(knives + 1, WeaponManage.Instance.weaponList.Count); // its hanging dagger, picked up
+    }
+
+    [Fact]
+    public void RobberUnpaidTurnsHostile()
+    {
+        Battle();
+        var robber = GameObject.Find("RobberMan");
+        Choose("RobberMan", "Pay", 0); // cannot pay: as if refused
+        Assert.Equal("Enemy", robber.tag);
+        Assert.Equal("强盗", robber.GetComponent<SoldierGuard>().EnemyShowName);
+        Assert.Equal("小子,敬酒不吃吃罚酒", Bubble(robber).GetComponentInChildren<Text>().text);
+        Assert.Null(GameObject.Find("Refuse"));
+    }
+
+    [Fact]
+    public void J20_Tasks()
+    {
+        Battle();
+        Walk(-6, 1.7f);
+        Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
+        Assert.Equal("收集Star5", Text("TaskTitle"));
+        Assert.Equal("(0/5)", Text("TaskProgress"));
+        Assert.Equal("给与AddHearthBuffer1个", Text("TaskReward"));
+        foreach (var (x, y) in new[] { (-3.19f, 0.85f), (-1.74f, 0.69f), (1.46f, 0.93f), (1.63f, 1.21f) }) Walk(x, y); // 6 stars
+        Assert.Equal("(6/5)", Text("TaskProgress"));
+        Assert.Equal("任务完成", Text("TaskItemBtn"));
+        Play.Do("click TaskItem(Clone) OnClickTaskButton", "wait 0.1");
+        Assert.Null(GameObject.Find("TaskItem(Clone)"));
+        Assert.Equal(1, Count("BufferItemGrid")); // the heart buff
+        Play.Do("click GameManage OnClickTaskBtn");
+        Assert.Null(GameObject.Find("TaskPanel"));
+        Assert.Equal("[+]任务", Text("TaskBtnText"));
+        Play.Do("click GameManage OnClickTaskBtn");
+        Assert.NotNull(GameObject.Find("TaskPanel"));
+    }
+
+    [Fact]
+    public void TaskKillsCountAndTimeLimitFails()
+    {
+        Battle();
+        var t = GameManage.Instance.taskBook.Find(x => x.TaskId == "KillSoldiers");
+        t.IsTimelimit = true; t.LimitTime = 1;
+        GameManage.Instance.GetComponent<TaskManage>().CreateTask("KillSoldiers");
+        Play.Do("wait 0.1");
+        Assert.Equal("击杀Soldier、等2", Text("TaskTitle"));
+        var stats = GameManage.Instance.gameStatistics;
+        stats.SomethingDie("Soldier", "Enemy", "player");
+        stats.SomethingDie("SoldierSir", "Enemy", "Mercenary"); // not the hero's kill
+        stats.SomethingDie("SoldierGuard", "Enemy", "player"); // not a target
+        Play.Do("wait 0.1");
+        Assert.Equal("(1/2)", Text("TaskProgress"));
+        Play.Do("click TaskItem(Clone) OnClickTaskButton"); // still running: nothing
+        Assert.NotNull(GameObject.Find("TaskItem(Clone)"));
+        Play.Do("wait 1");
+        Assert.Equal("任务失败", Text("TaskItemBtn"));
+        Play.Do("click TaskItem(Clone) OnClickTaskButton", "wait 0.1");
+        Assert.Null(GameObject.Find("TaskItem(Clone)"));
+        Assert.Empty(WeaponManage.Instance.weaponList); // no reward
+    }
+
+    [Fact]
+    public void J21_Lottery()
+    {
+        Battle();
+        foreach (var (x, y) in new[] { (-3.19f, 0.85f), (-1.74f, 0.69f), (1.46f, 0.93f), (1.63f, 1.21f), (-5f, 2.2f), (-6f, 3.9f) }) Walk(x, y); // 6 stars, then the luck NPC
+        Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
+        Assert.NotNull(GameObject.Find("LuckPage"));
+        Assert.Equal("星星x5", Play.Find<LuckItem>("LuckStar").itemText.text);
+        var luck = GameManage.Instance.GetComponent<LuckManage>();
+        typeof(LuckManage).GetField("stopWaitTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(luck, 0.1f); // a short spin
+        Play.Do("click GameManage OnClickBegin");
+        Assert.Equal(1, Stars);
+        var lit = new System.Collections.Generic.HashSet<string>();
+        for (int i = 0; i < 30; i++) { Play.Do("wait 0.05"); foreach (var c in GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "LuckCheck")) lit.Add(c.transform.parent.name); }
+        Assert.Equal(4, lit.Count); // the highlight went round
+        Play.Do("click GameManage OnClickBegin"); // a spin is running, and 1 star is too few anyway
+        Assert.Equal(1, Stars);
+        Play.Do("wait 3");
+        Assert.Null(GameObject.Find("LuckPage")); // the prize was given and the page closed
+        UIScoreShow.Instance.OnConsumeStar(Stars);
+        luck.SetLuckPageActive(true);
+        var on = Play.Find<Transform>("LuckItemGrid").GetComponentsInChildren<LuckItem>().Single(x => x.checkImgObj.activeSelf);
+        Play.Do("click GameManage OnClickBegin", "wait 1"); // no stars: no spin
+        Assert.True(on.checkImgObj.activeSelf);
+        Assert.Equal(0, Stars);
+    }
+}
