@@ -135,14 +135,13 @@ public class Mercenary : MoveBase {
         {
             move();
         }
-        else timer += Time.deltaTime; // time spent waiting counts too
     }
 
     float timer;
     protected void move()
     {
-        // Scaled frame time accumulates here and in Update's waits; with the default mercenaryTime
-        // of 100 the farewell fires after about 100 seconds of play.
+        // Scaled frame time accumulates here; with the default mercenaryTime of 100 the farewell
+        // fires after about 100 seconds of play.
         timer += Time.deltaTime;
         if (timer > MercenaryTime)
         {

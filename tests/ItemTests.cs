@@ -188,7 +188,7 @@ public class ItemTests
         var merc = m.GetComponent<Mercenary>();
         Assert.Equal(0, Stars);
         Assert.Equal("Mercenary", m.tag);
-        merc.MercenaryTime = 4;
+        merc.MercenaryTime = 0.05f; // counted on the frames it acts
         GameManage.Instance.player.IsGod = true; // the soldier would knock the hero back to the start
         GameManage.Instance.GetComponent<EnemyManage>().CreateEnemy("Soldier", Hero + new Vector3(1, 0));
         var blade = m.transform.Find("Weapon");
@@ -196,7 +196,7 @@ public class ItemTests
         // It looks around every half second (it cannot walk off the path grid) and swings at the enemy near the hero.
         Assert.Contains(Enumerable.Range(0, 10), _ => { Play.Do("wait 0.1"); return blade.localEulerAngles.z > 1; });
         Play.Do("wait 5.5");
-        Assert.True(m == null); // its 4 s are up (then 1 s of farewell)
+        Assert.True(m == null); // its time is up (then 1 s of farewell)
 
         var robber = GameObject.Find("RobberMan");
         Choose("RobberMan", "Pay", 1);
