@@ -210,7 +210,8 @@ public class ItemTests
         Choose("HouseVillageNpc", "Buy", 1);
         Play.Do("wait 0.5");
         Assert.Equal(Color.clear, v.transform.Find("Hanging").GetComponent<SpriteRenderer>().color);
-        GameManage.Instance.player.transform.position = GameObject.Find("Items").GetComponentInChildren<DropItem>().transform.position;
+        var drop = GameObject.Find("Items").GetComponentInChildren<DropItem>(); // gone if it scattered onto the hero
+        if (drop != null) GameManage.Instance.player.transform.position = drop.transform.position;
         Play.Do("wait 0.1");
         Assert.Equal(knives + 1, WeaponManage.Instance.weaponList.Count); // its hanging dagger, picked up
     }

@@ -10,7 +10,7 @@ namespace DG.Tweening
 {
     public enum LoopType { Restart, Yoyo, Incremental }
 
-    public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
+    public enum Ease { Linear, OutQuad }
 
     public abstract class Tween
     {
@@ -50,15 +50,7 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.InSine: return 1f - MathF.Cos(p * MathF.PI / 2f);
-                case Ease.OutSine: return MathF.Sin(p * MathF.PI / 2f);
-                case Ease.InOutSine: return -(MathF.Cos(MathF.PI * p) - 1f) / 2f;
-                case Ease.InQuad: return p * p;
                 case Ease.OutQuad: return 1f - (1f - p) * (1f - p);
-                case Ease.InOutQuad: return p < 0.5f ? 2f * p * p : 1f - 2f * (1f - p) * (1f - p);
-                case Ease.InCubic: return p * p * p;
-                case Ease.OutCubic: return 1f - (1f - p) * (1f - p) * (1f - p);
-                case Ease.InOutCubic: return p < 0.5f ? 4f * p * p * p : 1f - 4f * (1f - p) * (1f - p) * (1f - p);
                 default: return p;
             }
         }

@@ -26,11 +26,5 @@ namespace UnityEngine.Audio
             value = 0f;
             return false;
         }
-
-        /// <summary>Forgets the named parameter. Returns whether it was set.</summary>
-        public bool ClearFloat(string name)
-        {
-            return name != null && parameters.Remove(name);
-        }
     }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
         public float startWidth = 0.1f, endWidth = 0.1f;
         public Vector3[] positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class Camera : Behaviour
@@ -43,10 +42,9 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
-        public void Play() { isPlaying = true; isPaused = false; }
-        public void Pause() { isPlaying = false; isPaused = true; }
-        public void Stop() { isPlaying = false; isPaused = false; }
+        public void Play() => isPlaying = true;
+        public void Pause() => isPlaying = false;
+        public void Stop() => isPlaying = false;
     }
 
     /// <summary>Triggers only; an event the host attaches to a trigger calls a method of the object by

@@ -29,7 +29,6 @@ namespace UnityEngine.EventSystems
         /// <summary>Where the pointer is now.</summary>
         public Vector2 position { get; set; }
         /// <summary>How far the pointer moved since the last event.</summary>
-        public Vector2 delta { get; set; }
         /// <summary>Where the pointer went down.</summary>
         public Vector2 pressPosition { get; set; }
         /// <summary>True while a drag is going on.</summary>

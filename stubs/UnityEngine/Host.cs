@@ -77,7 +77,6 @@ namespace UnityEngine
             return i;
         }
         internal static int LayerIndex(string name) => layers.IndexOf(name);
-        internal static string LayerName(int i) => i >= 0 && i < layers.Count ? layers[i] : "";
 
         /// <summary>A button on that object calls its handler, as the scene wires it.</summary>
         public static void Click(string objectName, string method, params object[] args)

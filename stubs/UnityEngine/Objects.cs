@@ -137,8 +137,6 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToList()) Collect(child.gameObject, list, inactive);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
@@ -166,14 +164,12 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public bool CompareTag(string t) => gameObject.tag == t;
     }
 
     public class Behaviour : Component
     {
         [SerializeField] bool m_Enabled = true;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public sealed class Coroutine
@@ -216,8 +212,6 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         [NonSerialized] internal Transform parentT;
@@ -235,7 +229,6 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
@@ -259,13 +252,9 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space space) =>
-            position += space == Space.Self ? TransformDirection(translation) : translation;
-        public void Rotate(Vector3 euler) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(euler);
+        /// <summary>Moves in the object's own space.</summary>
+        public void Translate(Vector3 translation) => position += TransformDirection(translation);
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public void SetParent(Transform p) => SetParent(p, true);

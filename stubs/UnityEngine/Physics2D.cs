@@ -96,7 +96,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name) => Host.LayerIndex(name);
-        public static string LayerToName(int layer) => Host.LayerName(layer);
         public static int GetMask(params string[] names) => names.Select(Host.LayerIndex).Where(i => i >= 0).Aggregate(0, (m, i) => m | (1 << i));
     }
 

@@ -58,7 +58,6 @@ namespace UnityEngine.Tilemaps
 
         public TileBase GetTile(Vector3Int position) => map != null ? map.GetTile(position) : null;
 
-        public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
     }
 
     /// <summary>
@@ -132,9 +131,6 @@ namespace UnityEngine.Tilemaps
             return null;
         }
 
-        public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
-
-        public bool HasTile(Vector3Int position) => GetTile(position) != null;
 
         /// <summary>The cell holding the world point: floor of x and y relative to the map's position.</summary>
         public Vector3Int WorldToCell(Vector3 worldPosition)

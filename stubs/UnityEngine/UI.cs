@@ -60,7 +60,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private float m_MinValue = 0f;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers = false;
         [SerializeField] private float m_Value;
 
         public float minValue
@@ -75,12 +74,6 @@ namespace UnityEngine.UI
             set { m_MaxValue = value; m_Value = ClampValue(m_Value); }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set { m_WholeNumbers = value; m_Value = ClampValue(m_Value); }
-        }
-
         public float value
         {
             get { return ClampValue(m_Value); }
@@ -91,7 +84,6 @@ namespace UnityEngine.UI
         {
             float lo = Mathf.Min(m_MinValue, m_MaxValue), hi = Mathf.Max(m_MinValue, m_MaxValue);
             v = Mathf.Clamp(v, lo, hi);
-            if (m_WholeNumbers) v = (float)System.Math.Round(v);
             return v;
         }
     }
@@ -118,13 +110,6 @@ namespace UnityEngine.UI
         private Vector2 m_PointerStart;
         private Vector2 m_ContentStart;
         private Vector2 m_Velocity;
-
-        /// <summary>Speed of the content while it springs back (units per second).</summary>
-        public Vector2 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
-        }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
