@@ -6,11 +6,6 @@ using Xunit;
 
 public class BuffTests
 {
-    static void Battle(int seed = 1)
-    {
-        Play.Start(seed: seed);
-        Play.Do("click MainGame OnClickBeginAdventureMode", "click Level1 OnClickIcon", "click PlaceInfo OnClickBeginBattle");
-    }
     static player Hero => GameManage.Instance.player;
     static BufferManage Buffs => BufferManage.Instance;
     static BufferItem[] Items => Buffs.BufferItemGrid.transform.Cast<Transform>().Select(t => t.GetComponent<BufferItem>()).ToArray();
@@ -21,7 +16,7 @@ public class BuffTests
     [Fact]
     public void J22_Buffs()
     {
-        Battle();
+        Play.Battle();
         ToCropland();
         Play.Do("wait 1.5");
         var item = Assert.Single(Items);
@@ -37,7 +32,7 @@ public class BuffTests
     [Fact]
     public void J22_MultipliersViewHeartReplaceClear()
     {
-        Battle();
+        Play.Battle();
         WeaponManage.Instance.AddWeapon(GameManage.Instance.Weapons[0]);
         var w = WeaponManage.Instance.weaponList[0].GetComponent<Weapon>();
         float power = w.Power;
@@ -73,7 +68,7 @@ public class BuffTests
     [Fact]
     public void J23_Croplands()
     {
-        Battle();
+        Play.Battle();
         var land = Play.Find<Cropland>("Cropland");
         Assert.Equal(0.1f, land.cropObjs[0].transform.localScale.x, 3);
         Play.Do("wait 1.5");
@@ -94,7 +89,7 @@ public class BuffTests
     [Fact]
     public void Cropland_RipeOnlyCancelAndWeight()
     {
-        Battle();
+        Play.Battle();
         var land = Play.Find<Cropland>("Cropland");
         Hero.transform.position = land.transform.position; // unripe: nothing to cast
         Play.Do("wait 1");
@@ -118,7 +113,7 @@ public class BuffTests
     [Fact]
     public void J25_TransferDoors()
     {
-        Battle();
+        Play.Battle();
         // Round the hall's NPCs and the boss door to the south door (-6,-8.8).
         Play.Do("key D 1", "key S 8.8", "key A 0.8");
         Assert.Contains("[SpellName] 传送", Play.Do("show"));
@@ -131,7 +126,7 @@ public class BuffTests
     [Fact]
     public void TransferDoor_LeaveCancelsAndPairing()
     {
-        Battle();
+        Play.Battle();
         var doors = Host.SceneObjects.Select(g => g.GetComponent<TransferDoor>()).Where(d => d != null).ToArray();
         var south = doors.First(d => d.transform.position.y < 0).gameObject;
         Hero.transform.position = south.transform.position;
@@ -154,7 +149,7 @@ public class BuffTests
     [Fact]
     public void J24_MagicCircle()
     {
-        Battle();
+        Play.Battle();
         // The boss's second attack step lays a slow circle where the hero stands.
         GameManage.Instance.GetComponent<MagicCircleManage>().CreateMagicCircle(MagicCircle.MagicTypeEnum.Slow, Hero.transform.position);
         Play.Do("wait 0.5");

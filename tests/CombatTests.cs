@@ -6,7 +6,6 @@ using Xunit;
 
 public class CombatTests
 {
-    static readonly string[] Battle = { "click MainGame OnClickBeginAdventureMode", "click Level1 OnClickIcon", "click PlaceInfo OnClickBeginBattle" };
     static GameManage Gm => GameManage.Instance;
     static player Hero => Gm.player;
     static int Hearts => UIScoreShow.Instance.HeartNum;
@@ -17,25 +16,18 @@ public class CombatTests
         return Under("Enemys").Select(g => g.GetComponent<T>()).Last(e => e != null);
     }
     /// <summary>An inspector field, as the scene builder sets it.</summary>
-    static void SetF(object o, string field, object v)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly) is { } f) { f.SetValue(o, v); return; }
-    }
     /// <summary>In the battle, the hero put at (x, y) (inside the level's range for the path grid).</summary>
     static void Battle0(float x = -6, float y = 0)
     {
-        Play.Start();
-        Play.Do(Battle);
+        Play.Battle();
         Hero.transform.position = new Vector3(x, y);
     }
 
     [Fact]
     public void J14_Enemies()
     {
-        Play.Start();
+        Play.Battle();
         // To the chest (it opens on touch), then up towards its guard.
-        Play.Do(Battle);
         Play.Do("drag PlayerControl -50 -50", "wait 6.22", "release PlayerControl", "key W 0.6", "wait 0.2");
         var guard = Play.Find<SoldierGuard>("SoldierGuard");
         Assert.True(Play.Find<Chest>("Chest").IsOpened);
@@ -49,7 +41,7 @@ public class CombatTests
     {
         Battle0();
         var boss = Spawn<SoldierBoss>("SoldierBoss", -20, 0); // far from the hero: it stays put
-        SetF(boss, "dropClasses", new System.Collections.Generic.List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 } });
+        Kit.Set(boss, "dropClasses", new System.Collections.Generic.List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 } });
         Play.Do("wait 0.1");
         int stars = Under("Stars").Length, items = Under("Items").Length;
         boss.HP -= 100;
@@ -109,9 +101,8 @@ public class CombatTests
     [Fact]
     public void J15_Weapons()
     {
-        Play.Start();
+        Play.Battle();
         // The chest gives a knife; it orbits the hero and hurts the guard it touches.
-        Play.Do(Battle);
         Play.Do("drag PlayerControl -50 -50", "wait 6.22", "release PlayerControl", "wait 0.1");
         var knife = WeaponManage.Instance.weaponList.Single().GetComponent<Weapon>();
         Assert.Equal("Knife", knife.WeaponName);
@@ -128,7 +119,7 @@ public class CombatTests
     static Soldier Target()
     {
         var s = Spawn<Soldier>("Soldier", -4.5f, 3);
-        SetF(s, "hP", 10f);
+        Kit.Set(s, "hP", 10f);
         s.transform.position = Hero.transform.position + new Vector3(0.5f, 0);
         return s;
     }
@@ -188,9 +179,8 @@ public class CombatTests
     [Fact]
     public void J16_TurretsBulletsBombsLasersTrails()
     {
-        Play.Start();
+        Play.Battle();
         // Into the Laster beam (x -10.4): one blow, the heart is lost and the hero comes back.
-        Play.Do(Battle);
         Play.Do("key S 1", "key A 4.4");
         Assert.True(RunUntil(() => Hearts == 2, 2.5f));
         Play.Do("wait 1.5");
@@ -213,7 +203,7 @@ public class CombatTests
         // A turret bullet hurts the hero, passes through an enemy; the hero's bullets hurt enemies.
         Hero.IsGod = false;
         var soldier = Spawn<Soldier>("Soldier", 0, -2.5f);
-        SetF(soldier, "hP", 5f);
+        Kit.Set(soldier, "hP", 5f);
         BulletManage.Instance.CreateBullet("TurretBullet", new Vector3(0.5f, -2.5f), Vector3.zero, 2);
         BulletManage.Instance.CreateBullet("MeteorBullte", new Vector3(0.5f, -2.5f), Vector3.zero, 2);
         Play.Do("wait 0.4");
@@ -238,7 +228,7 @@ public class CombatTests
         Battle0();
         var near = Spawn<Soldier>("Soldier", 0.5f, -2.5f);
         var far = Spawn<Soldier>("Soldier", 3f, -2.5f);
-        SetF(near, "hP", 5f); SetF(far, "hP", 5f);
+        Kit.Set(near, "hP", 5f); Kit.Set(far, "hP", 5f);
         Gm.GetComponent<BombManage>().createBomb(new Vector3(0, -2.5f));
         near.MoveSpeed = far.MoveSpeed = 0;
         Play.Do("wait 1.5");

@@ -11,7 +11,6 @@ public class EndTests
     static bool Shown(string name) => GameObject.Find(name) != null;
     static bool[] Lit() => new[] { 1, 2, 3 }.Select(i => Play.Find<Image>("SettlementStar" + i).color.b < 0.5f).ToArray(); // yellow
     static int Count(string prefix) => Host.SceneObjects.Count(g => g.activeInHierarchy && g.name.StartsWith(prefix));
-    static void Battle(int level) => Play.Do("click MainGame OnClickBeginAdventureMode", $"click Level{level} OnClickIcon", "click PlaceInfo OnClickBeginBattle");
     // Stands in for the blows that bring an enemy down (SoldierBase: HP -= weapon power).
     static void Kill(string name) => GameObject.Find(name).GetComponent<SoldierBase>().HP = 0;
     static string[] Record(string id) => MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleInfoData(id, "");
@@ -19,8 +18,7 @@ public class EndTests
     [Fact]
     public void J26_LevelEnd()
     {
-        Play.Start();
-        Battle(1);
+        Play.Battle(1);
         Play.Do("key D 1", "key S 2.2", "key A 0.3", "key D 0.3", "key A 0.3"); // into the CrossCompleteDoor twice
         Assert.Equal(1, Count("SoldierBoss"));
         Play.Do("key D 0.3", "key W 11", "key A 0.5", "wait 2.5");               // the CompleteDoor, boss alive
@@ -41,8 +39,7 @@ public class EndTests
     [Fact]
     public void J27_Settlement()
     {
-        Play.Start();
-        Battle(1);
+        Play.Battle(1);
         Play.Do("key D 1", "key S 2.2", "key A 0.3", "key W 0.7", "key D 1.53"); // boss called, a star picked up
         Assert.Equal("1", Txt("StarText"));
         Kill("SoldierGuard"); Kill("SoldierBoss(Clone)");
@@ -67,16 +64,14 @@ public class EndTests
     public void J27_PeaceAndFailure()
     {
         // Completed with no kills: Peace and NoInjury, no AllDie; stars 1 and 2 lit.
-        Play.Start();
-        Battle(1);
+        Play.Battle(1);
         Play.Find<FinalSettlement>("FinalSettlement").SetFinalSettlement(true);
         Play.Do("wait 3");
         Assert.Equal(new[] { "0", "1", "1", "1" }, Record("B1").Skip(1));
         Assert.Equal(new[] { true, true, false }, Lit());
 
         // Failed after a death: the counts are saved and shown, nothing recorded for the battle.
-        Play.Start();
-        Battle(1);
+        Play.Battle(1);
         MonoSingletonBase<GameStatistics>.Instance.SomethingDie("Player", "Kill", "");
         Play.Find<FinalSettlement>("FinalSettlement").SetFinalSettlement(false);
         Play.Do("wait 3");
@@ -92,8 +87,7 @@ public class EndTests
     [Fact]
     public void J28_Notices()
     {
-        Play.Start();
-        Battle(1);
+        Play.Battle(1);
         Play.Do("key W 1.8", "click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "key S 0.3", "key W 0.3"); // the task taken: a notice
         var notice = MonoSingletonBase<SystemNotice>.Instance;
         notice.ShowSystemNotice("甲");
@@ -119,8 +113,7 @@ public class EndTests
     [Fact]
     public void J29_MiniMap()
     {
-        Play.Start();
-        Battle(1);
+        Play.Battle(1);
         var map = Play.Find<Transform>("MapCamera");
         var hero = Play.Find<Transform>("player");
         Play.Do("click MiniMap ShowMiniMap", "key D 1", "drag PlayerControl 0 100", "wait 1", "release PlayerControl");
@@ -141,8 +134,7 @@ public class EndTests
     {
         // The game's use: a statistic seen for the first time is inserted from copies of the table's
         // defaults, so every new row still starts from them.
-        Play.Start();
-        Battle(1);
+        Play.Battle(1);
         var sql = MonoSingletonBase<MapSceneSqlControl>.Instance;
         sql.SaveGameStatistics("A", 2); sql.SaveGameStatistics("B", 3); sql.SaveGameStatistics("A", 1);
         var rows = sql.GetGameStatisticsByType("Item");

@@ -8,11 +8,6 @@ using RT = RewardManage.RewardType;
 
 public class ItemTests
 {
-    static void Battle()
-    {
-        Play.Start();
-        Play.Do("click MainGame OnClickBeginAdventureMode", "click Level1 OnClickIcon", "click PlaceInfo OnClickBeginBattle");
-    }
     static Vector3 Hero => GameManage.Instance.player.transform.position;
     static string F(FormattableString s) => FormattableString.Invariant(s);
     /// <summary>Holds the stick toward (x, y) for as long as the straight walk there takes (plus extra seconds).</summary>
@@ -29,7 +24,7 @@ public class ItemTests
     [Fact]
     public void J17_ChestsAndDrops()
     {
-        Battle();
+        Play.Battle();
         var chest = Play.Find<Chest>("Chest");
         Walk(-10.4f, -4.4f); // the chest opens on touch and drops its dagger, which the hero picks up
         Play.Do("wait 1");
@@ -54,7 +49,7 @@ public class ItemTests
     [Fact]
     public void DropsGiveEveryRewardKind()
     {
-        Battle();
+        Play.Battle();
         var w = WeaponManage.Instance;
         var hearts = UIScoreShow.Instance.HeartNum;
         Pick(RT.Title, "Title");
@@ -83,7 +78,7 @@ public class ItemTests
     [Fact]
     public void J18_AltarAndRunes()
     {
-        Battle();
+        Play.Battle();
         foreach (var (x, y) in new[] { (-3.19f, 0.85f), (-1.74f, 0.69f), (1.46f, 0.93f), (1.63f, 1.21f) }) Walk(x, y); // stars of the seed-1 level
         Assert.Equal(6, Stars);
         var altar = Play.Find<Altar>("Altar(Clone)");
@@ -110,7 +105,7 @@ public class ItemTests
     [Fact]
     public void AltarShortOfStarsLeftAndReentered()
     {
-        Battle();
+        Play.Battle();
         var altar = Play.Find<Altar>("Altar(Clone)");
         var p = altar.transform.position;
         Walk(p.x, p.y);
@@ -142,7 +137,7 @@ public class ItemTests
     [Fact]
     public void J19_NpcDialogAndChoices()
     {
-        Battle();
+        Play.Battle();
         var npc = GameObject.Find("TaskNpc");
         Assert.Null(GameObject.Find("Accept"));
         Walk(-6, 1.7f); // bumps the task NPC
@@ -171,7 +166,7 @@ public class ItemTests
     [Fact]
     public void NpcsLuckMercenaryRobberVillager()
     {
-        Battle();
+        Play.Battle();
         Choose("LuckNpc", "Lottery", 0);
         Assert.NotNull(GameObject.Find("LuckPage"));
         Play.Do("click GameManage OnClickCloseBtn");
@@ -219,7 +214,7 @@ public class ItemTests
     [Fact]
     public void RobberUnpaidTurnsHostile()
     {
-        Battle();
+        Play.Battle();
         var robber = GameObject.Find("RobberMan");
         Choose("RobberMan", "Pay", 0); // cannot pay: as if refused
         Assert.Equal("Enemy", robber.tag);
@@ -231,7 +226,7 @@ public class ItemTests
     [Fact]
     public void J20_Tasks()
     {
-        Battle();
+        Play.Battle();
         Walk(-6, 1.7f);
         Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
         Assert.Equal("收集Star5", Text("TaskTitle"));
@@ -253,7 +248,7 @@ public class ItemTests
     [Fact]
     public void TaskKillsCountAndTimeLimitFails()
     {
-        Battle();
+        Play.Battle();
         var t = GameManage.Instance.taskBook.Find(x => x.TaskId == "KillSoldiers");
         t.IsTimelimit = true; t.LimitTime = 1;
         GameManage.Instance.GetComponent<TaskManage>().CreateTask("KillSoldiers");
@@ -277,13 +272,13 @@ public class ItemTests
     [Fact]
     public void J21_Lottery()
     {
-        Battle();
+        Play.Battle();
         foreach (var (x, y) in new[] { (-3.19f, 0.85f), (-1.74f, 0.69f), (1.46f, 0.93f), (1.63f, 1.21f), (-5f, 2.2f), (-6f, 3.9f) }) Walk(x, y); // 6 stars, then the luck NPC
         Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
         Assert.NotNull(GameObject.Find("LuckPage"));
         Assert.Equal("星星x5", Play.Find<LuckItem>("LuckStar").itemText.text);
         var luck = GameManage.Instance.GetComponent<LuckManage>();
-        typeof(LuckManage).GetField("stopWaitTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(luck, 0.1f); // a short spin
+        Kit.Set(luck, "stopWaitTime", 0.1f); // a short spin
         Play.Do("click GameManage OnClickBegin");
         Assert.Equal(1, Stars);
         var lit = new System.Collections.Generic.HashSet<string>();

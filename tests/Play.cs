@@ -19,6 +19,13 @@ static class Play
         Host.Frame();
     }
 
+    /// <summary>Starts the game and goes from the menu through the map into that level's battle.</summary>
+    public static void Battle(int level = 1, int seed = 1)
+    {
+        Start(seed: seed);
+        Do("click MainGame OnClickBeginAdventureMode", $"click Level{level} OnClickIcon", "click PlaceInfo OnClickBeginBattle");
+    }
+
     /// <summary>Runs typed commands, one a line; returns what they print.</summary>
     public static string Do(params string[] lines) => string.Concat(lines.Select(Commands.Run));
 
