@@ -91,6 +91,9 @@ public static class Commands
             if (s.isPlaying) sb.AppendLine("  playing " + s.clip.name + (s.loop ? " (loop)" : "") + " volume " + s.volume.ToString("F2", Inv));
             if (s.lastOneShot != null && Time.time - s.lastOneShotTime < 1) sb.AppendLine("  sound " + s.lastOneShot.name);
         }
+        foreach (var m in Host.SceneObjects.SelectMany(g => g.GetComponents<SoundManage>()).Select(s => s.audioMixer).Where(m => m != null))
+            sb.AppendLine("  mixer " + string.Join(", ", new[] { "masterVolume", "bgmVolume", "effectVolume" }
+                .Select(p => p + " " + (m.GetFloat(p, out var db) ? db.ToString("F1", Inv) + " dB" : "unset"))));
         return sb.ToString();
     }
 }
