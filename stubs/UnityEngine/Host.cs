@@ -29,8 +29,7 @@ namespace UnityEngine
         public static void Boot(string savePath, int seed = 1)
         {
             foreach (var g in scene) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
-            scene = new List<GameObject>();
-            awakeQueue.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); timed.Clear();
+            ClearScene();
             pendingScene = -1; CurrentScene = -1; Quit = false;
             Time.time = 0; Time.deltaTime = FrameTime; Time.frameCount = 0;
             Directory.CreateDirectory(savePath);
@@ -39,7 +38,6 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             Random.InitState(seed);
             Input.Reset();
-            Physics2D.Reset();
         }
 
         public static void Register(int index, Action builder) => builders[index] = builder;
@@ -48,9 +46,7 @@ namespace UnityEngine
         public static void Open(int index)
         {
             foreach (var g in scene.ToList()) DestroyNow(g);
-            scene = new List<GameObject>();
-            awakeQueue.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); timed.Clear();
-            Physics2D.Reset();
+            ClearScene();
             CurrentScene = index;
             if (!builders.TryGetValue(index, out var build)) throw new InvalidOperationException("no builder for scene " + index);
             building++;
@@ -58,6 +54,13 @@ namespace UnityEngine
             var queue = awakeQueue.ToList();
             awakeQueue.Clear();
             foreach (var c in queue) TryAwake(c);
+        }
+
+        static void ClearScene()
+        {
+            scene = new List<GameObject>();
+            awakeQueue.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); timed.Clear();
+            Physics2D.Reset();
         }
 
         internal static void RequestScene(int index) => pendingScene = index;
@@ -105,8 +108,7 @@ namespace UnityEngine
             Time.frameCount++;
             Input.BeginFrame();
             var behaviours = Live().ToList();
-            foreach (var b in behaviours)
-                if (!b.started && Runs(b)) { b.started = true; Send(b, "Start"); }
+            StartPending();
             foreach (var b in behaviours) if (b.started && Runs(b)) Send(b, "Update");
             foreach (var (at, act) in timed.Where(t => t.at <= Time.time + 1e-5f).ToList())
             {
@@ -131,8 +133,8 @@ namespace UnityEngine
             if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; Open(s); StartPending(); }
         }
 
-        /// <summary>Start for behaviours that have not had it, right after a scene loads and before a click: nothing
-        /// the player sees or clicks in a scene precedes its Starts.</summary>
+        /// <summary>Start for behaviours that have not had it: before each frame's Updates, right after a scene
+        /// loads and before a click, so nothing the player sees or clicks in a scene precedes its Starts.</summary>
         static void StartPending()
         {
             foreach (var b in Live().ToList())

@@ -322,14 +322,12 @@ namespace UnityEngine
             {
                 root.transform.parentT = parent;
                 parent.children.Add(root.transform);
-                if (parent.gameObject.isAsset) MarkAsset(root);
+                if (parent.gameObject.isAsset) Host.MoveToAssets(root);
             }
             if (at.HasValue) { root.transform.position = at.Value.pos; root.transform.rotation = at.Value.rot; }
             Host.Spawned(root);
             return original is GameObject ? (T)(Object)root : (T)map[original];
         }
-
-        static void MarkAsset(GameObject g) { g.isAsset = true; foreach (var c in g.transform.children) MarkAsset(c.gameObject); }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
