@@ -166,11 +166,11 @@ static partial class Scenes
         scroll.content = rc.choosePanel; scroll.horizontal = false;
         rc.choosePanel.sizeDelta = new Vector2(100, 400);
         rc.star = Kit.Image("RuneStar", rc.transform).gameObject;
-        var runes = new[] { ("AddHearth", "生命", "获得一颗心", 3), ("RebirthPoint", "重生", "在此处重生", 1), ("GiveKnife", "匕首", "获得一把匕首", 2) };
-        // The texts start on the first rune, which the picker selects first without writing them.
-        rc.InsName = Kit.Text("RuneName", rc.transform, runes[0].Item2);
-        rc.InsContent = Kit.Text("RuneIns", rc.transform, runes[0].Item3);
-        rc.InsConsume = Kit.Text("RuneConsume", rc.transform, "X" + runes[0].Item4);
+        var runes = new[] { ("AddHearth", "生命", "获得一颗心", 3), ("RebirthPoint", "重生", "在此处重生", 1), ("GiveKnife", "匕首", "获得一把匕首", 2),
+            ("GiveMeteorSword", "流星剑", "获得一把流星剑", 4), ("AddDefense", "护卫", "获得一件护卫", 2) };
+        rc.InsName = Kit.Text("RuneName", rc.transform);
+        rc.InsContent = Kit.Text("RuneIns", rc.transform);
+        rc.InsConsume = Kit.Text("RuneConsume", rc.transform);
         rc.elements = new RectTransform[runes.Length];
         for (int i = 0; i < runes.Length; i++)
         {
@@ -185,7 +185,7 @@ static partial class Scenes
         luck.luckPage = Kit.Ui("LuckPage", ui);
         luck.luckItemGrid = Kit.Ui("LuckItemGrid", luck.luckPage.transform);
         var prizes = new List<GameObject>();
-        foreach (var (id, name, num) in new[] { ("Star", "星星", 5), ("AddHearth", "生命", 1), ("GiveKnife", "匕首", 1), ("Bomb", "炸弹", 2) })
+        foreach (var (id, name, num) in new[] { ("Star", "星星", 5), ("AddHearth", "生命", 1), ("SetKnifeCreateBomb", "爆炸刀", 1), ("Bomb", "炸弹", 2) })
         {
             var it = Kit.Ui("Luck" + id, luck.luckItemGrid.transform);
             var li = it.AddComponent<LuckItem>();

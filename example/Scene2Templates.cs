@@ -52,11 +52,11 @@ static partial class Scenes
         GameObject Armor(string name, Weapon.DefensePartEnum part) => Wpn(name, 2, "defensePart", part, "defenseType", 2, "hP", 3f, "maxHp", 3f);
         gm.Weapons = new List<GameObject> {
             Wpn("Knife"), Wpn("Guard", 2, "defensePart", Weapon.DefensePartEnum.Around), // [0] the dagger and [1] the defence piece RewardManage hands out
-            Wpn("SnailSword"), Wpn("PhoenixSword"), Wpn("MeteorSword", 1, "fireRate", 2f),
-            Wpn("BombKnife", 1, "iscreateBomb", true, "createBombProb", 1f),
-            Wpn("ControlSword", 1, "isCanControl", true), // Battle() hands every weapon the skill stick
+            Wpn("SnailSword"), Wpn("PhoenixSword"),
+            Wpn("MeteorSword", 1, "fireRate", 2f, "isCanControl", true, "hP", 20f), // the skill stick aims it (Battle() hands it the stick)
             Armor("StellArmorHead", Weapon.DefensePartEnum.Head), Armor("StellArmorChest", Weapon.DefensePartEnum.Chest),
             Armor("StellArmorShield", Weapon.DefensePartEnum.Shield) };
+        gm.Weapons[4].transform.Find("Blade").localPosition = new Vector3(-0.6f, 0); // MeteorSword fires from the end it points with
 
         GameObject Blt(string name, Bullet.BulletTypeEnum type, float speed)
         {
@@ -111,8 +111,10 @@ static partial class Scenes
             TaskId = id, TaskName = id, TaskType1 = type, TargetNames = names.ToList(), TargetTypes = types.ToList(), TargetNum = num,
             RewardType1 = RT.Give, RewardName = reward, RewardNum = 1
         };
-        gm.taskBook = new List<Task> { Tsk("KillSoldiers", Task.TaskType.Kill, new[] { "Soldier", "SoldierSir" }, new string[0], 2, "GiveSnailSword"),
-            Tsk("CollectStars", Task.TaskType.Collect, new string[0], new[] { "Star" }, 5, "AddHearthBuffer") };
+        var hurry = Tsk("HurryStars", Task.TaskType.Collect, new string[0], new[] { "Star" }, 15, "GiveStellArmorHead");
+        hurry.IsTimelimit = true; hurry.LimitTime = 10;
+        gm.taskBook = new List<Task> { Tsk("KillSoldiers", Task.TaskType.Kill, new[] { "Soldier", "SoldierSir" }, new string[0], 2, "GivePhoenixSword"),
+            Tsk("CollectStars", Task.TaskType.Collect, new string[0], new[] { "Star" }, 5, "GiveStellArmorChest"), hurry };
 
         gm.runeItemTemp = Kit.Prefab("RuneItem");
         gm.runeItemTemp.AddComponent<CircleImage>();
@@ -125,7 +127,8 @@ static partial class Scenes
         Add<DropItem>(gm.dropItemTemp, "dropSpriteObj", Child(gm.dropItemTemp, "Icon"));
         Drop Drp(RT type, string name) => new Drop { RewardType = type, DropName = name, DropItemIcon = Kit.Sprite(name) };
         gm.dropBook = new List<Drop> { Drp(RT.Title, "Title"), Drp(RT.Give, "Star"), Drp(RT.Give, "GiveKnife"), Drp(RT.Give, "AddHearthBuffer"),
-            Drp(RT.Rune, "FireRune"), Drp(RT.CreateItem, "ControlArea"), Drp(RT.CreateEnemy, "Soldier"), Drp(RT.CreateNpc, "TaskNpc") };
+            Drp(RT.Rune, "FireRune"), Drp(RT.CreateItem, "ControlArea"), Drp(RT.CreateEnemy, "Soldier"), Drp(RT.CreateNpc, "TaskNpc"),
+            Drp(RT.Give, "GiveStellArmorShield"), Drp(RT.Give, "GiveSnailSword"), Drp(RT.Give, "Bomb"), Drp(RT.Give, "AddHearth"), Drp(RT.Give, "Die") };
 
         // NPCs talk on contact; their choice items (hidden until the talk ends) sit below them.
         GameObject Npc(NT type, params (string name, int choose)[] items)
@@ -142,38 +145,45 @@ static partial class Scenes
                 "worldSpeaks", new List<string> { type.ToString() }, "npcItemObjs", objs, "controlObjList", new List<GameObject>(), "distance_EndDialog", 1.5f);
             return g;
         }
-        gm.npcTempList = new List<GameObject> { Npc(NT.TaskNpc, ("Accept", 1)), Npc(NT.LuckNpc, ("Lottery", 1)), Npc(NT.MercenaryMan, ("Hire", 1)),
+        gm.npcTempList = new List<GameObject> { Npc(NT.TaskNpc, ("GiveStellArmorHead", 1), ("GivePhoenixSword", 1), ("GiveStellArmorChest", 1)), Npc(NT.LuckNpc, ("Lottery", 1)), Npc(NT.MercenaryMan, ("Hire", 1)),
             Npc(NT.RobberMan, ("Pay", 1), ("Refuse", 2)), Npc(NT.DialogNpc), Npc(NT.HouseVillageNpc, ("Buy", 1)) };
+        // Each of the task NPC's choices takes the task with that reward.
+        foreach (var item in gm.npcTempList[0].GetComponentsInChildren<NPCItemManage>()) item.ItemName = item.name;
         Child(gm.npcTempList[2], "Weapon", 0.3f); // the hired mercenary swings it
         gm.npcTempList[3].GetComponent<NPC>().Set("distance_EndDialog", 1f);
         Add<HouseVillager>(gm.npcTempList[5], "hangingObj", Child(gm.npcTempList[5], "Hanging", 0, 0.5f), "dropClasses", new List<DropClass> { Dc("GiveKnife", 1) });
 
-        T Enemy<T>(string name, float hp, float drop, params object[] f) where T : SoldierBase => Add<T>(Temp(name, -0.3f, "Enemy", "Enemy"),
-            new object[] { "enemyName", name, "enemyShowName", name, "hP", hp, "maxhP", hp, "DropValue", drop, "dropClasses", new List<DropClass> { Dc("Star", 30) } }.Concat(f).ToArray());
+        T Enemy<T>(string name, float hp, float drop, DropClass loot, params object[] f) where T : SoldierBase => Add<T>(Temp(name, -0.3f, "Enemy", "Enemy"),
+            new object[] { "enemyName", name, "enemyShowName", name, "hP", hp, "maxhP", hp, "DropValue", drop, "dropClasses", new List<DropClass> { Dc("Star", 30), loot } }.Concat(f).ToArray());
         GameObject Eye(Component owner)
         {
             var eye = Child(owner.gameObject, "Eye", 0, 0.1f);
             Add<Eyes>(eye, "eyeballObj", Child(eye, "Eyeball"), "isSetEyeBall", true);
             return eye;
         }
-        var sir = Enemy<SoldierSir>("SoldierSir", 3, 3);
+        var sir = Enemy<SoldierSir>("SoldierSir", 1, 3, Dc("Bomb", 50), "power", 0.5f);
         sir.ani = sir.gameObject.AddComponent<Animator>();
+        sir.CautionScope = 1.5f;
         Eye(sir);
-        var guard = Enemy<SoldierGuard>("SoldierGuard", 5, 5);
+        var guard = Enemy<SoldierGuard>("SoldierGuard", 5, 5, Dc("GiveStellArmorShield", 100));
+        guard.transform.localScale = Vector3.one * 0.1f; // grows to the 0.2 its phase 2 tweens to
+        guard.GetComponent<CircleCollider2D>().radius = 3;
         guard.EyeObj = Eye(guard);
         guard.eyeball1Obj = guard.EyeObj.transform.GetChild(0).gameObject;
-        var boss = Enemy<SoldierBoss>("SoldierBoss", 20, 30, "CautionScope", 4f, "mask", (LayerMask)LayerMask.GetMask("Player", "Wall"), "enemyMask", (LayerMask)LayerMask.GetMask("Enemy"));
+        // Beyond its CautionScope the boss stands still, so a steered MeteorSword (reach 3.6) can wear it down.
+        var boss = Enemy<SoldierBoss>("SoldierBoss", 20, 30, Dc("GiveSnailSword", 100), "CautionScope", 3f, "MoveTime", 2f, "mask", (LayerMask)LayerMask.GetMask("Player", "Wall"), "enemyMask", (LayerMask)LayerMask.GetMask("Enemy"));
         boss.FistObjs = new[] { -1, 1 }.Select(s => { var f = Child(boss.gameObject, "Fist", 0.5f * s); f.AddComponent<ParticleSystem>(); return f; }).ToArray();
         boss.LasterLineObj = Kit.Obj("Laser", boss.transform);
         boss.LasterLineObj.AddComponent<LineRenderer>();
-        gm.EnemyTempList = new List<GameObject> { Enemy<Soldier>("Soldier", 2, 1).gameObject, sir.gameObject, guard.gameObject, boss.gameObject };
+        gm.EnemyTempList = new List<GameObject> { Enemy<Soldier>("Soldier", 2, 1, Dc("AddHearth", 50)).gameObject, sir.gameObject, guard.gameObject, boss.gameObject };
 
         gm.effectTempList = System.Enum.GetValues(typeof(Effect.EffectTypeEnum)).Cast<Effect.EffectTypeEnum>()
             .Select(t => Add<Effect>(Temp(t.ToString()), "effectType", t, "destoryTime", 1f).gameObject).ToList();
         gm.magicCircleTempList = new List<GameObject> { Add<MagicCircle>(Temp("SlowCircle", 0.6f), "magicType", MagicCircle.MagicTypeEnum.Slow, "targetColor", new Color(0.3f, 0.3f, 1, 1)).gameObject };
         gm.crops = new List<Crop> {
             new Crop { CropType = Crop.CropTypeEnum.Coffee, CropName = "咖啡", SpeedEffect = 1.5f, Probaility = 50, MatureTime = 3, EffectTime = 10, cropSprite = Kit.Sprite("Coffee") },
-            new Crop { CropType = Crop.CropTypeEnum.Datura, CropName = "曼陀罗", IsCameraEx = true, Probaility = 50, MatureTime = 3, EffectTime = 10, cropSprite = Kit.Sprite("Datura") } };
+            new Crop { CropType = Crop.CropTypeEnum.Datura, CropName = "曼陀罗", IsCameraEx = true, Probaility = 50, MatureTime = 3, EffectTime = 10, cropSprite = Kit.Sprite("Datura") },
+            new Crop { CropType = Crop.CropTypeEnum.PlumBlossom, CropName = "梅花", HarmEffect = 2, Probaility = 50, MatureTime = 3, EffectTime = 10, cropSprite = Kit.Sprite("PlumBlossom") } };
         gm.trails = new List<GameObject> { Add<Trail>(Temp("bloodTrail", 0.2f), "trailName", "bloodTrail", "destoryTime", 3f, "harm", 0.25f,
             "bulletTypeEnum", Bullet.BulletTypeEnum.Bleed, "harmInterval", 0.5f, "color", Color.red).gameObject };
     }
@@ -181,10 +191,12 @@ static partial class Scenes
     /// <summary>
     /// Things to play with, 2.2 apart from where the hero starts (outside the levels' range, where
     /// holes fall), in units of 2.2 (x, y): west the dialog NPC (-1,0), the Laster beam (-2, ±0.7), the
-    /// AutoLaster beam (-3, ±0.7) and the cropland (-4,0); north the task NPC (0,1), the luck NPC (0,2),
-    /// the mercenary (0,3) and the CompleteDoor (0,4); south the CrossCompleteDoor (0,-1), the robber
-    /// (0,-2), the villager (0,-3) and a transfer door (0,-4) whose partner is at (-2,2); the chest at
-    /// (-2,-2) with its guard above, the turret at (-3,-3) and walls at (-3,-2), (-1,-3), (-1,3).
+    /// AutoLaster beam (-3, ±0.7) and the cropland (-4,0); north the task NPC (0,1), the luck NPC (0,2)
+    /// and the CompleteDoor (0,4); south the CrossCompleteDoor (0,-1), the robber (0,-2), the villager
+    /// (0,-3) and a transfer door (0,-4) whose partner is at (-2,2); the chest at (-2,-2) with its guard
+    /// above, the turret at (-3,-3) and walls at (-3,-2), (-1,-3), (-1,3). On the path grid (the level's
+    /// range, in world units): the mercenary at (-2.5, 2.2), a Soldier at (0.5, -2.2) and a SoldierSir
+    /// at (3.75, 1.6), below level 1's rocks.
     /// </summary>
     static void BattlePlaced()
     {
@@ -199,16 +211,20 @@ static partial class Scenes
             return g;
         }
         GameObject Part(string name, GameObject owner) { var g = Kit.Obj(name, owner.transform); g.Renderer(); return g; }
-        GameObject Spawn(List<GameObject> temps, string name, float x, float y, string parent)
+        GameObject Spawn(List<GameObject> temps, string name, float x, float y, string parent, bool onGrid = false)
         {
-            var g = Object.Instantiate(temps.Find(t => t.name == name), o + new Vector3(x, y) * s, Quaternion.identity, GameObject.Find(parent).transform);
+            var at = onGrid ? new Vector3(x, y) : o + new Vector3(x, y) * s;
+            var g = Object.Instantiate(temps.Find(t => t.name == name), at, Quaternion.identity, GameObject.Find(parent).transform);
             g.name = name;
             return g;
         }
         GameObject Beam(GameObject owner) { var b = Kit.Obj("Beam", owner.transform); b.AddComponent<LineRenderer>(); return b; }
 
-        foreach (var (name, x, y) in new[] { ("DialogNpc", -1, 0), ("TaskNpc", 0, 1), ("LuckNpc", 0, 2), ("MercenaryMan", 0, 3), ("RobberMan", 0, -2), ("HouseVillageNpc", 0, -3) })
+        foreach (var (name, x, y) in new[] { ("DialogNpc", -1, 0), ("TaskNpc", 0, 1), ("LuckNpc", 0, 2), ("RobberMan", 0, -2), ("HouseVillageNpc", 0, -3) })
             Spawn(gm.npcTempList, name, x, y, "NPCs");
+        Spawn(gm.npcTempList, "MercenaryMan", -2.5f, 2.2f, "NPCs", true);
+        Spawn(gm.EnemyTempList, "Soldier", 0.5f, -2.2f, "Enemys", true);
+        Spawn(gm.EnemyTempList, "SoldierSir", 3.75f, 1.6f, "Enemys", true);
 
         var laster = Thing("Laster", -2, 0.7f).AddComponent<Laster>();
         laster.mask = LayerMask.GetMask("Player", "Wall");

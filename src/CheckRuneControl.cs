@@ -31,7 +31,7 @@ public class CheckRuneControl : MonoSingletonBase<CheckRuneControl> {
     int distanceBetweenEles;
     float[] distanceToCenter;
 
-    int lastminEleNum;
+    int lastminEleNum = -1;
 
     bool dragging;
     public float MoveToCenterSpeed =10;
@@ -114,8 +114,7 @@ public class CheckRuneControl : MonoSingletonBase<CheckRuneControl> {
                 }
             }
             
-            // The text refreshes only when the selection changes. lastminEleNum starts at 0, so
-            // index 0's text is not set until the selection leaves it and comes back.
+            // The text refreshes only when the selection changes.
             if (minEleNum!=lastminEleNum)
             {
                 SetInsShow();

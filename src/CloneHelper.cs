@@ -20,6 +20,14 @@ public class CloneHelper
     {
         //如果是字符串或值类型则直接返回
         if (obj is string || obj.GetType().IsValueType) return obj;
+        // Arrays have no parameterless constructor: each element is copied in turn.
+        if (obj is Array array)
+        {
+            Array copy = (Array)array.Clone();
+            for (int i = 0; i < array.Length; i++)
+                if (array.GetValue(i) != null) copy.SetValue(DeepCopy(array.GetValue(i)), i);
+            return (T)(object)copy;
+        }
 
         // The runtime type needs a public parameterless constructor. A null argument throws at
         // GetType above.
@@ -67,7 +75,7 @@ public class CloneHelper
     public static object Clone(object obj)
     {
         Type type = obj.GetType();
-        object retObj = Activator.CreateInstance(type);
+        object retObj = type.IsArray ? Array.CreateInstance(type.GetElementType(), ((Array)obj).Length) : Activator.CreateInstance(type);
         Copy(retObj, obj, type);
         return retObj;
     }
@@ -143,7 +151,19 @@ public class CloneHelper
                 return;
             }
         }
-        // Arrays and non-generic collections fall through to this field copy.
+        // Arrays are copied element by element.
+        if (type.IsArray)
+        {
+            Array srcArray = src as Array;
+            Array dstArray = dst as Array;
+            for (int i = 0; i < srcArray.Length; i++)
+            {
+                var item = srcArray.GetValue(i);
+                dstArray.SetValue(item == null || item is string || item.GetType().IsValueType ? item : Clone(item), i);
+            }
+            return;
+        }
+        // Non-generic collections fall through to this field copy.
         System.Reflection.FieldInfo[] fieldInfos = type.GetFields();
         foreach (System.Reflection.FieldInfo field in fieldInfos)
         {

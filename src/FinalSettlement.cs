@@ -121,8 +121,8 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
             if (isComplete)
             {
                 MonoSingletonBase<MapSceneSqlControl>.Instance.SaveBattleInfo(MonoSingletonBase<LevelManage>.Instance.BattleId, "CompleteNum", 1);
-                // Star 0 means no deaths, star 1 means zero kills and star 2 means any kills.
-                // Stars 1 and 2 exclude each other, so at most two are awarded.
+                // Star 0 means no deaths, star 1 means zero kills and star 2 means every enemy
+                // killed. Stars 1 and 2 exclude each other, so at most two are awarded.
                 bool[] stars=new bool[3];
                 if (dieNum == 0)
                 {
@@ -136,12 +136,12 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
                 }
                 if(killNum>0)
                 {
-                    stars[2] = true;
                     // AllDie is recorded only when there were kills and no object tagged Enemy is
                     // left in the scene.
                     GameObject[] enemys = GameObject.FindGameObjectsWithTag("Enemy");
                     if (enemys == null ||enemys.Length <= 0)
                     {
+                        stars[2] = true;
                         MonoSingletonBase<MapSceneSqlControl>.Instance.SaveBattleInfo(MonoSingletonBase<LevelManage>.Instance.BattleId, "AllDie", 1);
                     }
 

@@ -107,6 +107,7 @@ namespace UnityEngine
             Time.time += FrameTime;
             Time.frameCount++;
             Input.BeginFrame();
+            LoadPending(); // asked for between frames (a click is handled after that frame's physics)
             var behaviours = Live().ToList();
             StartPending();
             foreach (var b in behaviours) if (b.started && Runs(b)) Send(b, "Update");
@@ -130,7 +131,13 @@ namespace UnityEngine
             destroyQueue.Clear();
             foreach (var o in dq) DestroyNow(o);
             Input.EndFrame();
-            if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; Open(s); StartPending(); }
+            LoadPending();
+        }
+
+        static void LoadPending()
+        {
+            if (pendingScene < 0) return;
+            int s = pendingScene; pendingScene = -1; Open(s); StartPending();
         }
 
         /// <summary>Start for behaviours that have not had it: before each frame's Updates, right after a scene
