@@ -18,7 +18,7 @@ public class BattleTests
     }
     static player Hero => GameManage.Instance.player;
     static UIScoreShow Hud => UIScoreShow.Instance;
-    static List<GameObject> Kids(string parent) => GameObject.Find(parent).transform.Cast<Transform>().Select(t => t.gameObject).ToList();
+    static List<GameObject> Kids(string parent) => Play.Kids(parent);
     static int Stat(string name) => GameStatistics.Instance.StatisticsList.Find(s => s.Name == name)?.Num ?? 0;
     static float R(GameObject g) => g.GetComponent<CircleCollider2D>().radius * g.transform.localScale.x;
     static void Near(float want, float got, float tol = 0.05f) => Assert.InRange(got, want - tol, want + tol);
@@ -52,8 +52,8 @@ public class BattleTests
         // Fog covers the range with a margin, 1 apart: x -5..4, y -4..3.
         Assert.Equal(80, Kids("Fogs").Count);
 
-        // The path grid: a way round between two free points, none through a tile; a tile cell is no goal.
-        var path = FindPath.Instance.FindingRoundPoint(new Vector3(-3.9f, -1.9f), new Vector3(3.9f, 1.6f));
+        // The path grid: the way past the corner of the rocks goes round it, through no tile; a tile cell is no goal.
+        var path = FindPath.Instance.FindingRoundPoint(new Vector3(2.75f, 2.75f), new Vector3(3.75f, 1.75f));
         Assert.NotEmpty(path);
         Assert.All(path, n => Assert.False(map.IsInTileMap(n.pos)));
         Assert.Empty(FindPath.Instance.FindingRoundPoint(new Vector3(0, 0), new Vector3(3.5f, 2.5f)));
@@ -139,11 +139,10 @@ public class BattleTests
     {
         Battle();
         Assert.Equal("3", Hud.HeartText.text); Assert.Equal("0", Hud.StartText.text);
-        // Walk along y = 0 to the leftmost star, then up or down onto it.
+        // Round the first hole to the leftmost star.
         var stars = Kids("Stars");
         var star = stars.OrderBy(s => s.transform.position.x).First();
-        var p = star.transform.position;
-        Play.Do($"key D {p.x + 6:F2}", $"key {(p.y > 0 ? "W" : "S")} {Mathf.Abs(p.y):F2}", "wait 0.1");
+        Play.Walk(new Vector2(-4, -1.2f), Play.Stars[0]);
         // Every star touched on the way is gone and adds its value (star1/3/9/27) to the count shown.
         Assert.False(star);
         var sum = stars.Where(s => !s).Sum(s => int.Parse(new string(s.name.Where(char.IsDigit).ToArray())));
@@ -207,6 +206,9 @@ public class BattleTests
         Assert.Equal("失败", Play.Find<FinalSettlement>("FinalSettlement").titleText.text);
         Assert.True(Hero.IsDeath);
         Assert.NotEqual(-6, Hero.transform.position.x);
+        // Back to the map from the hole: the scene changes before the hero can fall again, so the deaths are saved once.
+        Play.Do("click FinalSettlement OnClickBackBtn");
+        Assert.Equal("3", MapSceneSqlControl.Instance.GetGameStatisticsByType("Item").Select("Name = 'Die'").Single()["Num"].ToString());
     }
 
     [Fact]

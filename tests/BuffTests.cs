@@ -14,22 +14,6 @@ public class BuffTests
     static void ToCropland() => Play.Do("key A 1", "key W 2.5", "key A 7.8", "key S 2.5");
 
     [Fact]
-    public void J22_Buffs()
-    {
-        Play.Battle();
-        ToCropland();
-        Play.Do("wait 1.5");
-        var item = Assert.Single(Items);
-        Assert.Equal("Coffee", item.Buffer.BufferID);
-        Assert.Same(GameManage.Instance.crops[0].cropSprite, item.GetComponent<Image>().sprite);
-        Assert.Contains("[Time] 9", Play.Do("show"));
-        Assert.Equal(1.5f, Hero.MoveSpeed, 3);
-        Play.Do("wait 9.5");
-        Assert.Empty(Items);
-        Assert.Equal(1f, Hero.MoveSpeed, 3);
-    }
-
-    [Fact]
     public void J22_MultipliersViewHeartReplaceClear()
     {
         Play.Battle();
@@ -78,12 +62,17 @@ public class BuffTests
         Assert.Contains("[SpellName] 收获", show);
         Assert.True(land.IsMature);
         Play.Do("wait 1.5");
-        var item = Assert.Single(Items);
-        Assert.Equal(Crop.CropTypeEnum.Coffee.ToString(), item.Buffer.BufferID);
+        var item = Assert.Single(Items);                      // the plum blossom's harm buff, with its icon and countdown
+        Assert.Equal(Crop.CropTypeEnum.PlumBlossom.ToString(), item.Buffer.BufferID);
+        Assert.Equal(new[] { Buffer.BufferTypeEnum.PlayerHarm }, item.Buffer.BufferTypes);
+        Assert.Same(GameManage.Instance.crops[2].cropSprite, item.GetComponent<Image>().sprite);
+        Assert.Contains("[Time] 9", Play.Do("show"));
         Assert.False(land.IsMature); // harvested: grows again
         Assert.DoesNotContain("收获", Play.Do("show")); // the cast bar is put away
         Play.Do("wait 3");
         Assert.Single(Items); // one harvest per stay
+        Play.Do("wait 6.5");
+        Assert.Empty(Items);
     }
 
     [Fact]
@@ -101,7 +90,7 @@ public class BuffTests
         Assert.DoesNotContain("收获", Play.Do("show"));
         Assert.Empty(Items);
 
-        GameManage.Instance.crops[0].Probaility = 0; // only the second crop has weight
+        GameManage.Instance.crops[0].Probaility = GameManage.Instance.crops[2].Probaility = 0; // only the second crop has weight
         for (int i = 0; i < 4; i++)
         {
             var plot = Object.Instantiate(land.gameObject).GetComponent<Cropland>();

@@ -9,7 +9,7 @@ public class CombatTests
     static GameManage Gm => GameManage.Instance;
     static player Hero => Gm.player;
     static int Hearts => UIScoreShow.Instance.HeartNum;
-    static GameObject[] Under(string parent) => GameObject.Find(parent).transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+    static GameObject[] Under(string parent) => Play.Kids(parent).ToArray();
     static T Spawn<T>(string name, float x, float y) where T : SoldierBase
     {
         EnemyManage.Instance.CreateEnemy(name, new Vector3(x, y));
@@ -24,16 +24,27 @@ public class CombatTests
     }
 
     [Fact]
-    public void J14_Enemies()
+    public void J14_J15_ChestGuardAndKnife()
     {
         Play.Battle();
-        // To the chest (it opens on touch), then up towards its guard.
-        Play.Do("drag PlayerControl -50 -50", "wait 6.22", "release PlayerControl", "key W 0.6", "wait 0.2");
+        // To the chest: it opens on touch and gives a knife, which orbits the hero; its guard turns to phase 2.
+        Play.Do("drag PlayerControl -50 -50", "wait 6.22", "release PlayerControl", "wait 0.1");
         var guard = Play.Find<SoldierGuard>("SoldierGuard");
         Assert.True(Play.Find<Chest>("Chest").IsOpened);
+        var knife = WeaponManage.Instance.weaponList.Single().GetComponent<Weapon>();
+        Assert.Equal("Knife", knife.WeaponName);
+        float z = knife.transform.eulerAngles.z;
+        Play.Do("wait 0.5");
+        Assert.NotEqual(z, knife.transform.eulerAngles.z);
+        Assert.Equal((Vector2)Hero.transform.position, (Vector2)knife.transform.position);
+        // Up towards the guard: the knife hurts it and the health panel shows its name and HP (5, doubled, less a blow).
+        Play.Do("key W 0.6", "wait 0.2");
         Assert.Equal(2, guard.Step);
         Assert.Equal(5, guard.CautionScope);
-        Assert.Equal("SoldierGuard", Play.Find<Text>("EnemyName").text);
+        Assert.Equal("SoldierGuard", Play.Text("EnemyName"));
+        Assert.Equal("9.0/5", Play.Text("EnemyHealthValue"));
+        Play.Do("wait 2");
+        Assert.Equal(0.2f, guard.transform.localScale.x, 3); // grown from 0.1
     }
 
     [Fact]
@@ -58,14 +69,15 @@ public class CombatTests
     [Fact]
     public void SoldierSirChasesAlongThePathGrid()
     {
-        Battle0(2.5f, -2.5f);
-        var sir = Spawn<SoldierSir>("SoldierSir", 2.5f, -1.7f);
-        var far = Spawn<SoldierSir>("SoldierSir", -3.5f, 2.5f);
-        Play.Do("wait 0.3");
+        Battle0(2.75f, 2.6f); // 1.4 from the SoldierSir under level 1's rocks (x 3..4, y 2..3): the way to the hero goes round them
+        var sir = Play.Find<SoldierSir>("SoldierSir");
+        var far = Spawn<SoldierSir>("SoldierSir", -3.5f, -2.5f);
+        bool onRock = false;
+        for (int i = 0; i < 90; i++) { Play.Do("wait 0.0167"); var p = sir.transform.position; onRock |= p.x > 3.05f && p.y > 2.05f; }
         Assert.Equal("Soldier2AnimOpenEye", sir.ani.lastTrigger);
         Assert.Null(far.ani.lastTrigger);
-        Play.Do("wait 1");
-        Assert.Equal(2, Hearts);
+        Assert.False(onRock);
+        Assert.Equal(0.5f, Hero.Hp); // caught: its blow is half a heart
     }
 
     static bool RunUntil(System.Func<bool> done, float seconds)
@@ -96,23 +108,6 @@ public class CombatTests
         Assert.All(boss.FistObjs, f => Assert.True(f.GetComponent<ParticleSystem>().isPlaying));
         Assert.True(RunUntil(() => Under("Enemys").Any(g => g.name == "SoldierSir(Clone)"), 20));
         Assert.True(RunUntil(() => Under("MagicCircles").Length > 0, 10));
-    }
-
-    [Fact]
-    public void J15_Weapons()
-    {
-        Play.Battle();
-        // The chest gives a knife; it orbits the hero and hurts the guard it touches.
-        Play.Do("drag PlayerControl -50 -50", "wait 6.22", "release PlayerControl", "wait 0.1");
-        var knife = WeaponManage.Instance.weaponList.Single().GetComponent<Weapon>();
-        Assert.Equal("Knife", knife.WeaponName);
-        float z = knife.transform.eulerAngles.z;
-        Play.Do("wait 0.5");
-        Assert.NotEqual(z, knife.transform.eulerAngles.z);
-        Assert.Equal((Vector2)Hero.transform.position, (Vector2)knife.transform.position);
-        Play.Do("key W 0.6", "wait 0.2");
-        var guard = Play.Find<SoldierGuard>("SoldierGuard");
-        Assert.True(guard.HP < 10); // 5, doubled in phase 2, less a blow
     }
 
     /// <summary>A soldier with 10 HP put beside the hero, inside the weapons' ring.</summary>
@@ -146,27 +141,28 @@ public class CombatTests
         var burnt = Target();
         Play.Do("wait 1.1");
         Assert.True(burnt.HP <= 10 - 1 - 3 * 0.4f + 0.01f);
-        Only("BombKnife");
+        Only("Knife");
+        wm.setAllWeaponCreateBomb(true, 1); // as SetKnifeCreateBomb does, every hit
         Target();
         Play.Do("wait 0.1");
         Assert.NotEmpty(Under("Bombs"));
-        // Three weapons spread 120 degrees apart; MeteorSword fires the hero's bullets.
+        // Three weapons spread 120 degrees apart.
         Assert.False(wm.AddWeapon("NoSuch"));
         foreach (var e in Under("Enemys")) Object.Destroy(e);
         Play.Do("wait 0.1");
         Hero.IsGod = false;
-        wm.AddWeapon("SnailSword"); wm.AddWeapon("MeteorSword");
+        wm.AddWeapon("SnailSword"); wm.AddWeapon("PhoenixSword");
         Play.Do("wait 0.6");
         var z = wm.weaponList.Select(w => w.transform.eulerAngles.z).ToArray();
         Assert.All(new[] { z[1] - z[0], z[2] - z[1] }, d => Assert.Equal(240, (d + 720) % 360, 0)); // clockwise
-        Assert.Contains(Under("Bullets"), b => b.name == "MeteorBullte(Clone)");
         Assert.Equal(3, Hearts);
-        // A controllable weapon shows the skill stick and points where it is pushed.
+        // The MeteorSword shows the skill stick, points where it is pushed and fires the hero's bullets that way.
         Assert.False(Gm.WeaponControl.activeSelf);
-        wm.AddWeapon("ControlSword");
-        Play.Do("wait 0.1", "drag SkillControl 0 50", "wait 0.1");
+        wm.AddWeapon("MeteorSword");
+        Play.Do("wait 0.1", "drag SkillControl 0 50", "wait 0.6");
         Assert.True(Gm.WeaponControl.activeSelf);
         Assert.Equal(270, wm.weaponList.Last().transform.eulerAngles.z, 0);
+        Assert.Contains(Under("Bullets"), b => b.name == "MeteorBullte(Clone)" && b.transform.position.y > Hero.transform.position.y + 0.6f);
         // Armor: one piece a part, and it takes the blow first.
         wm.AddDefense("StellArmorChest"); wm.AddDefense("StellArmorChest"); wm.AddDefense("StellArmorHead");
         Assert.Equal(2, wm.weaponDefenseList.Count);

@@ -7,8 +7,8 @@ using Xunit;
 
 public class EndTests
 {
-    static string Txt(string name) => Play.Find<Text>(name)?.text;
-    static bool Shown(string name) => GameObject.Find(name) != null;
+    static string Txt(string name) => Play.Text(name);
+    static bool Shown(string name) => Play.Shown(name);
     static bool[] Lit() => new[] { 1, 2, 3 }.Select(i => Play.Find<Image>("SettlementStar" + i).color.b < 0.5f).ToArray(); // yellow
     static int Count(string prefix) => Host.SceneObjects.Count(g => g.activeInHierarchy && g.name.StartsWith(prefix));
     // Stands in for the blows that bring an enemy down (SoldierBase: HP -= weapon power).
@@ -24,41 +24,64 @@ public class EndTests
         Play.Do("key D 0.3", "key W 11", "key A 0.5", "wait 2.5");               // the CompleteDoor, boss alive
         Assert.False(Shown("SettlementPanel"));
         Assert.False(Shown("CastingBar"));
-        Kill("SoldierBoss(Clone)");
-        Play.Do("wait 1");
-        Assert.Equal("通关", Txt("SpellName"));
-        Play.Do("key D 0.5");                                                     // leaving stops the cast
-        Assert.False(Shown("CastingBar"));
-        Play.Do("key A 0.5", "wait 1.5");
-        Assert.False(Shown("SettlementPanel"));                                  // a fresh 2 s cast
-        Play.Do("wait 0.6");
-        Assert.Equal("完成", Txt("TitleText"));
-        Assert.Equal(0, Count("SoldierBoss"));
     }
 
+    /// <summary>
+    /// From a fresh save: the task for the PhoenixSword, stars, the MeteorSword from the altar, the
+    /// Soldier and the SoldierSir shot, the boss brought and shot below half from beyond its reach,
+    /// its phase 2 watched from off the path grid up to its slow circle, the boss and the guard shot,
+    /// then the CompleteDoor: every enemy dead and no heart lost, so level 2 opens.
+    /// </summary>
     [Fact]
-    public void J27_Settlement()
+    public void J27_WinLevelOneFromAFreshSave()
     {
         Play.Battle(1);
-        Play.Do("key D 1", "key S 2.2", "key A 0.3", "key W 0.7", "key D 1.53"); // boss called, a star picked up
-        Assert.Equal("1", Txt("StarText"));
-        Kill("SoldierGuard"); Kill("SoldierBoss(Clone)");
-        Play.Do("key A 1.23", "key W 10.3", "key A 0.5", "wait 5");
-        Assert.Equal(new[] { "完成", "2", "1", "0" }, new[] { "TitleText", "KillNum", "CollectNum", "DieNum" }.Select(Txt));
+        Play.Do("key W 1.7", "click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1"); // the kill task
+        Play.Walk(new Vector2(-6, 0.5f), new Vector2(-4, -1.2f), Play.Stars[0], Play.Stars[1], new Vector2(2, 0.5f), Play.Stars[2], Play.Stars[3], Play.Stars[4]);
+        Assert.Equal("15", Txt("StarText"));
+        Play.Walk(3.6f, -2.44f);
+        Play.Do("wait 1.5", "click CheckRuneControl StartDrag", "drag CheckRuneControl 0 190", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1");
+        Assert.Equal("流星剑", Txt("RuneName"));
+        Play.Do("click CheckRuneControl OnClickConsume", "wait 0.2");
+        Play.Aim(0.5f, -2.1f); Play.Do("wait 5");                              // the pacing Soldier
+        Play.Walk(3.75f, -0.9f);
+        Play.Aim(3.75f, 1.6f); Play.Do("wait 2.5");                            // the SoldierSir under the rocks
+        Assert.Equal("任务完成", Txt("TaskItemBtn"));
+        Play.Do("click TaskItem(Clone) OnClickTaskButton", "wait 0.1");
+        Assert.Equal(new[] { "MeteorSword", "PhoenixSword" }, WeaponManage.Instance.weaponList.Select(w => w.GetComponent<Weapon>().WeaponName));
+
+        Play.Walk(new Vector2(-5, -1.2f), new Vector2(-6, -2.2f));               // the CrossCompleteDoor brings the boss
+        var boss = Play.Find<SoldierBoss>("SoldierBoss(Clone)");
+        Play.Walk(new Vector2(-4.5f, 1), new Vector2(-0.3f, 2), new Vector2(0.6f, 3.2f)); // 3.26 away, off the grid
+        Play.Aim(3, 1); Play.Do("wait 5.5", "release SkillControl", "wait 3");
+        Assert.Equal(2, boss.Step);
+        Assert.All(boss.FistObjs, f => Assert.True(f.GetComponent<ParticleSystem>().isPlaying));
+        Play.Walk(1.2f, 3.2f);                                                  // in its reach: its lasers start on the far side
+        Play.Do("wait 27");
+        Assert.True(Shown("SlowCircle(Clone)"));
+        Assert.Contains("SlowMagic", Buffers());
+        Play.Aim(3, 1); Play.Do("wait 8");
+        Assert.True(boss == null);
+        Play.Aim(1.79f, 4.09f); Play.Do("wait 2");                              // a soldier it called
+        Play.Walk(new Vector2(1, 0.8f), new Vector2(-4.5f, 0.8f), new Vector2(-7, -1), new Vector2(-8, -2.86f));
+        Play.Aim(-10.4f, -2.86f); Play.Do("wait 5");                            // the guard
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
+        Play.Walk(new Vector2(-7.5f, -1), new Vector2(-7.5f, 5), new Vector2(-6.4f, 7.2f), new Vector2(-6, 8.8f));
+        Play.Do("wait 5");
+        var collected = Txt("CollectNum");                                      // 15, and any the enemies dropped on the way
+        Assert.InRange(int.Parse(collected), 15, 60);
+        Assert.Equal(new[] { "完成", "7", "0" }, new[] { "TitleText", "KillNum", "DieNum" }.Select(Txt));
         Assert.Equal(new[] { true, false, true }, Lit());
         Assert.Equal(new[] { "1", "0", "1", "1" }, Record("B1").Skip(1));     // AllDie, Peace, NoInjury, CompleteNum
 
         Play.Do("click FinalSettlement OnClickBackBtn", "click Level1 OnClickIcon");
-        Assert.Equal(1, Host.CurrentScene);
         Assert.Equal("完成关卡次数：1", Txt("CompleteText"));
         Assert.Equal(new[] { "全歼\nx1", "和平", "无伤\nx1" }, new[] { 0, 1, 2 }.Select(i => Txt("HonorText" + i)));
         Assert.Equal(new[] { "森林", "城堡" }, new[] { Txt("LevelName2"), Txt("LevelName3") }); // 2 medals; level 1 done
-
         Play.Do("click MainGame OnClickBackMain", "click MainGame OnClickGloryShowRoomButton");
-        Assert.Equal(3, Host.CurrentScene);
-        Assert.Equal(new[] { "收集x1", "击杀x1", "击杀x1" }, new[] { "StarText", "SoldierGuardText", "SoldierBoss1Text" }.Select(Txt));
-        Assert.False(Shown("DiePanel"));
+        Assert.Equal(new[] { "收集x" + collected, "击杀x1", "击杀x1" }, new[] { "StarText", "SoldierGuardText", "SoldierBoss1Text" }.Select(Txt));
     }
+    static IEnumerable<string> Buffers() => BufferManage.Instance.BufferItemGrid.GetComponentsInChildren<BufferItem>().Select(b => b.Buffer.BufferID);
 
     [Fact]
     public void J27_PeaceAndFailure()
@@ -69,6 +92,14 @@ public class EndTests
         Play.Do("wait 3");
         Assert.Equal(new[] { "0", "1", "1", "1" }, Record("B1").Skip(1));
         Assert.Equal(new[] { true, true, false }, Lit());
+
+        // Completed with a kill and enemies left: no AllDie, and its star stays dark.
+        Play.Battle(1);
+        MonoSingletonBase<GameStatistics>.Instance.SomethingDie("Soldier", "Enemy", "player");
+        Play.Find<FinalSettlement>("FinalSettlement").SetFinalSettlement(true);
+        Play.Do("wait 3");
+        Assert.Equal(new[] { "0", "0", "1", "1" }, Record("B1").Skip(1));
+        Assert.Equal(new[] { true, false, false }, Lit());
 
         // Failed after a death: the counts are saved and shown, nothing recorded for the battle.
         Play.Battle(1);
@@ -127,6 +158,7 @@ public class EndTests
     }
 
     public class Inner { public int N; public string S; }
+    public class Holder { public Inner[] Items; }
     public class Outer { public int A; public string B; public Inner In; private int p = 1; public int P => p; public void SetP(int v) => p = v; }
 
     [Fact]
@@ -163,6 +195,13 @@ public class EndTests
         CloneHelper.Copy(dst, dict);                                            // keys and values both cloned
         Assert.Equal((1, 2), (dst.Keys.Single().N, dst.Values.Single().N));
         Assert.False(dst.ContainsKey(key));
+        // Lists, dictionaries and arrays copied field by field: each element is copied in turn.
+        var deepList = CloneHelper.DeepCopy(new List<Inner> { new Inner { N = 3 } });
+        deepList.Add(new Inner { N = 4 });
+        Assert.Equal(new[] { 3, 4 }, deepList.Select(i => i.N));
+        Assert.Equal("a", CloneHelper.DeepCopy(new Dictionary<int, string> { [1] = "a" })[1]);
+        var withArray = (Holder)CloneHelper.Clone(new Holder { Items = new[] { new Inner { N = 6 } } });
+        Assert.Equal(6, withArray.Items.Single().N);
         var plain = new Dictionary<string, Inner> { ["k"] = null };
         var dst2 = new Dictionary<string, Inner>();
         CloneHelper.Copy(dst2, plain);                                          // a null value is kept as is

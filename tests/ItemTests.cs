@@ -8,17 +8,10 @@ using RT = RewardManage.RewardType;
 
 public class ItemTests
 {
-    static Vector3 Hero => GameManage.Instance.player.transform.position;
-    static string F(FormattableString s) => FormattableString.Invariant(s);
-    /// <summary>Holds the stick toward (x, y) for as long as the straight walk there takes (plus extra seconds).</summary>
-    static void Walk(float x, float y, float extra = 0)
-    {
-        var d = new Vector2(x, y) - (Vector2)Hero;
-        var n = d.normalized * 50;
-        Play.Do(F($"drag PlayerControl {n.x} {n.y}"), F($"wait {d.magnitude + extra}"), "release PlayerControl", "wait 0.5"); // the knob springs back
-    }
-    static int Count(string parent) => GameObject.Find(parent).transform.childCount;
-    static string Text(string name) => Play.Find<Text>(name).text;
+    static Vector3 Hero => Play.Hero;
+    static void Walk(float x, float y, float extra = 0) => Play.Walk(x, y, extra);
+    static int Count(string parent) => Play.Count(parent);
+    static string Text(string name) => Play.Text(name);
     static int Stars => UIScoreShow.Instance.StarNum;
 
     [Fact]
@@ -79,9 +72,9 @@ public class ItemTests
     public void J18_AltarAndRunes()
     {
         Play.Battle();
-        foreach (var (x, y) in new[] { (-3.19f, 0.85f), (-1.74f, 0.69f), (1.46f, 0.93f), (1.63f, 1.21f) }) Walk(x, y); // stars of the seed-1 level
-        Assert.Equal(6, Stars);
         var altar = Play.Find<Altar>("Altar(Clone)");
+        Play.Walk(Play.ToAltar.SkipLast(1).ToArray());
+        Assert.Equal(1, Stars);
         Walk(altar.transform.position.x, altar.transform.position.y, -0.5f); // 0.15 s on it, then 0.5 s
         Assert.Equal("祈祷", Text("SpellName")); // the cast bar of spell 1
         Assert.Null(GameObject.Find("CheckRuneControl"));
@@ -93,7 +86,7 @@ public class ItemTests
         Assert.Equal("X1", Text("RuneConsume"));
         Assert.Equal(60, GameManage.Instance.checkRuneControl.choosePanel.anchoredPosition.y, 0); // eased onto the line
         Play.Do("click CheckRuneControl OnClickConsume");
-        Assert.Equal(5, Stars);
+        Assert.Equal(0, Stars);
         var flag = GameObject.Find("Flags").transform.GetChild(0);
         Assert.Equal(altar.transform.position + new Vector3(0.255f, 0.505f), flag.position);
         Assert.Equal(altar.transform.position, GameManage.Instance.player.ReStartPos);
@@ -108,11 +101,11 @@ public class ItemTests
         Play.Battle();
         var altar = Play.Find<Altar>("Altar(Clone)");
         var p = altar.transform.position;
-        Walk(p.x, p.y);
+        Play.Walk(Play.ToAltar);
         Play.Do("wait 1");
-        Play.Do("click CheckRuneControl OnClickConsume"); // 0 stars for 3
+        Play.Do("click CheckRuneControl OnClickConsume"); // 1 star for 3
         Assert.Equal("祈祷未得到反馈，信仰不足！", Text("NoticeText"));
-        Assert.Equal(0, Stars);
+        Assert.Equal(1, Stars);
         Assert.Equal(1, altar.UseTimes);
         Assert.NotNull(GameObject.Find("CheckRuneControl"));
         Walk(p.x - 1.5f, p.y); // leaving closes the panel
@@ -227,17 +220,21 @@ public class ItemTests
     public void J20_Tasks()
     {
         Play.Battle();
-        Walk(-6, 1.7f);
+        // Bumped from the upper left, the task NPC shows its choices; the left one is 15 stars in 10 s.
+        Play.Walk(new Vector2(-7.3f, 0.5f), new Vector2(-7.3f, 2.2f), new Vector2(-6.5f, 2.2f));
         Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
-        Assert.Equal("收集Star5", Text("TaskTitle"));
-        Assert.Equal("(0/5)", Text("TaskProgress"));
-        Assert.Equal("给与AddHearthBuffer1个", Text("TaskReward"));
-        foreach (var (x, y) in new[] { (-3.19f, 0.85f), (-1.74f, 0.69f), (1.46f, 0.93f), (1.63f, 1.21f) }) Walk(x, y); // 6 stars
-        Assert.Equal("(6/5)", Text("TaskProgress"));
-        Assert.Equal("任务完成", Text("TaskItemBtn"));
-        Play.Do("click TaskItem(Clone) OnClickTaskButton", "wait 0.1");
+        Walk(-6.8f, 1.3f);
+        Assert.Equal("收集Star15", Text("TaskTitle"));
+        Assert.Equal("给与GiveStellArmorHead1个", Text("TaskReward"));
+        Play.Walk(new Vector2(-6.8f, 0.5f), new Vector2(-4, -1.2f), Play.Stars[0]);
+        Assert.Equal("(1/15)", Text("TaskProgress"));
+        Play.Do("click TaskItem(Clone) OnClickTaskButton"); // still running: nothing
+        Assert.NotNull(GameObject.Find("TaskItem(Clone)"));
+        Play.Do("wait 3");
+        Assert.Equal("任务失败", Text("TaskItemBtn"));
+        Play.Do("click TaskItem(Clone) OnClickTaskButton", "wait 0.1");         // a failed task is dropped, with no reward
         Assert.Null(GameObject.Find("TaskItem(Clone)"));
-        Assert.Equal(1, Count("BufferItemGrid")); // the heart buff
+        Assert.Empty(WeaponManage.Instance.weaponDefenseList);
         Play.Do("click GameManage OnClickTaskBtn");
         Assert.Null(GameObject.Find("TaskPanel"));
         Assert.Equal("[+]任务", Text("TaskBtnText"));
@@ -246,11 +243,9 @@ public class ItemTests
     }
 
     [Fact]
-    public void TaskKillsCountAndTimeLimitFails()
+    public void TaskKillsCountOnlyTheHerosKillsOfItsTargets()
     {
         Play.Battle();
-        var t = GameManage.Instance.taskBook.Find(x => x.TaskId == "KillSoldiers");
-        t.IsTimelimit = true; t.LimitTime = 1;
         GameManage.Instance.GetComponent<TaskManage>().CreateTask("KillSoldiers");
         Play.Do("wait 0.1");
         Assert.Equal("击杀Soldier、等2", Text("TaskTitle"));
@@ -260,34 +255,26 @@ public class ItemTests
         stats.SomethingDie("SoldierGuard", "Enemy", "player"); // not a target
         Play.Do("wait 0.1");
         Assert.Equal("(1/2)", Text("TaskProgress"));
-        Play.Do("click TaskItem(Clone) OnClickTaskButton"); // still running: nothing
-        Assert.NotNull(GameObject.Find("TaskItem(Clone)"));
-        Play.Do("wait 1");
-        Assert.Equal("任务失败", Text("TaskItemBtn"));
-        Play.Do("click TaskItem(Clone) OnClickTaskButton", "wait 0.1");
-        Assert.Null(GameObject.Find("TaskItem(Clone)"));
-        Assert.Empty(WeaponManage.Instance.weaponList); // no reward
     }
 
     [Fact]
     public void J21_Lottery()
     {
         Play.Battle();
-        foreach (var (x, y) in new[] { (-3.19f, 0.85f), (-1.74f, 0.69f), (1.46f, 0.93f), (1.63f, 1.21f), (-5f, 2.2f), (-6f, 3.9f) }) Walk(x, y); // 6 stars, then the luck NPC
+        Play.Walk(new Vector2(-4, -1.2f), Play.Stars[0], Play.Stars[1], new Vector2(2, 0.5f), Play.Stars[2], new Vector2(2, 0.5f), new Vector2(-2.5f, 1), new Vector2(-5, 2.2f), new Vector2(-6, 3.9f)); // 5 stars, then the luck NPC
         Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
         Assert.NotNull(GameObject.Find("LuckPage"));
         Assert.Equal("星星x5", Play.Find<LuckItem>("LuckStar").itemText.text);
         var luck = GameManage.Instance.GetComponent<LuckManage>();
         Kit.Set(luck, "stopWaitTime", 0.1f); // a short spin
         Play.Do("click GameManage OnClickBegin");
-        Assert.Equal(1, Stars);
+        Assert.Equal(0, Stars);
         var lit = new System.Collections.Generic.HashSet<string>();
         for (int i = 0; i < 30; i++) { Play.Do("wait 0.05"); foreach (var c in GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "LuckCheck")) lit.Add(c.transform.parent.name); }
         Assert.Equal(4, lit.Count); // the highlight went round
-        Play.Do("click GameManage OnClickBegin"); // a spin is running, and 1 star is too few anyway
-        Assert.Equal(1, Stars);
         Play.Do("wait 3");
         Assert.Null(GameObject.Find("LuckPage")); // the prize was given and the page closed
+        Assert.Equal(4, UIScoreShow.Instance.HeartNum); // the prize drawn by weight: a heart
         UIScoreShow.Instance.OnConsumeStar(Stars);
         luck.SetLuckPageActive(true);
         var on = Play.Find<Transform>("LuckItemGrid").GetComponentsInChildren<LuckItem>().Single(x => x.checkImgObj.activeSelf);

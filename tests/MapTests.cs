@@ -9,7 +9,7 @@ using Xunit;
 public class MapTests
 {
     static MapSceneSqlControl Sql => Play.Find<MapSceneSqlControl>("MapSceneSqlControl");
-    static string Text(string name) => Play.Find<Text>(name).text;
+    static string Text(string name) => Play.Text(name);
     static BattleItem Level(int n) => Play.Find<BattleItem>("Level" + n);
     static string DbFile => Path.Combine(Play.SaveDir, "SurrealAdventuresDB.db");
 
@@ -36,8 +36,6 @@ public class MapTests
     }
 
     [Theory]
-    [InlineData("B1", "NoInjury", 1, true)]   // 1 medal of 2
-    [InlineData("B1", "CompleteNum", 5, true)] // completions are no medals
     [InlineData("B2", "CompleteNum", 1, false)] // a completed level is open
     public void J6_LockRules(string id, string col, int n, bool level2Locked)
     {

@@ -11,8 +11,8 @@ public class MenuTests
         Play.Find<SoundManage>("SoundManage").audioMixer.GetFloat(param, out var v);
         return v;
     }
-    static bool Shown(string name) => GameObject.Find(name) != null;
-    static string Text(string name) => Play.Find<Text>(name).text;
+    static bool Shown(string name) => Play.Shown(name);
+    static string Text(string name) => Play.Text(name);
 
     [Fact]
     public void J1_StartWithMusicAndSavedVolumes()
@@ -109,9 +109,10 @@ public class MenuTests
         var sql = Play.Find<MapSceneSqlControl>("MapSceneSqlControl");
         sql.SaveGameStatistics("Star", 100); // a new row: Type Item
         sql.SaveGameStatistics("Soldier", 12); // the shipped database types the enemies' rows
+        sql.SaveGameStatistics("Robber", 1);   // and the NPC pavilion's: a killed robber
         Play.Do("click MainGame OnClickBackMain"); // the map's connection closes
         var db = new SQLiteHelper("URI=file:" + Path.Combine(Play.SaveDir, "SurrealAdventuresDB.db"));
-        foreach (var (name, type, num) in new[] { ("Robber", "NPC", 1), ("Die", "Enemy", 5) })
+        foreach (var (name, type, num) in new[] { ("Die", "Enemy", 5) })
             db.InsertValues("GameStatistics", new[] { "Name", "Type", "Num" }, new[] { "'" + name + "'", "'" + type + "'", num.ToString() });
         db.CloseConnection();
         Play.Do("click MainGame OnClickGloryShowRoomButton");
