@@ -40,7 +40,11 @@ public class EndTests
         Play.Walk(new Vector2(-6, 0.5f), new Vector2(-4, -1.2f), Play.Stars[0], Play.Stars[1], new Vector2(2, 0.5f), Play.Stars[2], Play.Stars[3], Play.Stars[4]);
         Assert.Equal("15", Txt("StarText"));
         Play.Walk(3.6f, -2.44f);
-        Play.Do("wait 1.5", "click CheckRuneControl StartDrag", "drag CheckRuneControl 0 190", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1");
+        var soldier = Play.Find<Soldier>("Soldier").transform;                 // within 5 of the hero it paces to and fro
+        Vector3 from = soldier.position; float far = 0, back = 9;
+        for (int i = 0; i < 90; i++) { Play.Do("wait 0.0167"); far = Mathf.Max(far, (soldier.position - from).magnitude); if (i > 30) back = Mathf.Min(back, (soldier.position - from).magnitude); }
+        Assert.InRange(far, 0.2f, 0.6f); Assert.InRange(back, 0, 0.1f);
+        Play.Do("click CheckRuneControl StartDrag", "drag CheckRuneControl 0 190", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1");
         Assert.Equal("流星剑", Txt("RuneName"));
         Play.Do("click CheckRuneControl OnClickConsume", "wait 0.2");
         Play.Aim(0.5f, -2.1f); Play.Do("wait 5");                              // the pacing Soldier

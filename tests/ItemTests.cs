@@ -166,25 +166,7 @@ public class ItemTests
 
         Choose("MercenaryMan", "Hire", 0); // no stars: refused, the choice stays
         Assert.Equal("没钱就赶快走开！", Bubble(GameObject.Find("MercenaryMan")).GetComponentInChildren<Text>().text);
-        var m = GameObject.Find("MercenaryMan");
-        Assert.Null(m.GetComponent<Mercenary>());
-        GameManage.Instance.player.GetStar(1);
-        GameManage.Instance.player.transform.position = m.transform.position + new Vector3(3, 0);
-        Play.Do("wait 0.1");
-        GameManage.Instance.player.transform.position = m.transform.Find("Hire").position;
-        Play.Do("wait 0.1");
-        var merc = m.GetComponent<Mercenary>();
-        Assert.Equal(0, Stars);
-        Assert.Equal("Mercenary", m.tag);
-        merc.MercenaryTime = 0.05f; // counted on the frames it acts
-        GameManage.Instance.player.IsGod = true; // the soldier would knock the hero back to the start
-        GameManage.Instance.GetComponent<EnemyManage>().CreateEnemy("Soldier", Hero + new Vector3(1, 0));
-        var blade = m.transform.Find("Weapon");
-        Assert.Equal(0, blade.localEulerAngles.z);
-        // It looks around every half second (it cannot walk off the path grid) and swings at the enemy near the hero.
-        Assert.Contains(Enumerable.Range(0, 10), _ => { Play.Do("wait 0.1"); return blade.localEulerAngles.z > 1; });
-        Play.Do("wait 5.5");
-        Assert.True(m == null); // its time is up (then 1 s of farewell)
+        Assert.Null(GameObject.Find("MercenaryMan").GetComponent<Mercenary>());
 
         var robber = GameObject.Find("RobberMan");
         Choose("RobberMan", "Pay", 1);
@@ -202,6 +184,29 @@ public class ItemTests
         if (drop != null) GameManage.Instance.player.transform.position = drop.transform.position;
         Play.Do("wait 0.1");
         Assert.Equal(knives + 1, WeaponManage.Instance.weaponList.Count); // its hanging dagger, picked up
+    }
+
+    [Fact]
+    public void J19_MercenaryHiredFightsNearTheHeroAndLeaves()
+    {
+        Play.Battle();
+        Play.Walk(new Vector2(-4, -1.2f), Play.Stars[0], new Vector2(-2.5f, 1.75f)); // a star, then a bump into the mercenary
+        Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
+        Walk(-2.5f, 1.3f);                                                      // its choice: hired for the star
+        var m = GameObject.Find("MercenaryMan");
+        Assert.NotNull(m.GetComponent<Mercenary>());
+        Assert.Equal(0, Stars);
+        var bubble = Bubble(m);
+        Assert.Equal("交给我好了！", bubble.GetComponentInChildren<Text>().text);
+        Walk(0.5f, -0.9f);                                                      // by the Soldier: it follows along the path grid and fights it
+        var blade = m.transform.Find("Weapon");
+        Assert.Contains(Enumerable.Range(0, 100), _ => { Play.Do("wait 0.1"); return blade.localEulerAngles.z > 1; });
+        Assert.NotEqual(new Vector3(-2.5f, 2.2f), m.transform.position);
+        Assert.InRange((m.transform.position + new Vector3(0, 0.4f) - bubble.transform.position).magnitude, 0, 0.05f); // its words follow it
+        Play.Do("wait 90");                                                     // its 100 s of hire count the frames it acts
+        Assert.True(m != null);
+        for (int i = 0; i < 110 && m != null; i++) Play.Do("wait 1");
+        Assert.True(m == null);                                                 // its time is up
     }
 
     [Fact]
