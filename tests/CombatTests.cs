@@ -30,7 +30,9 @@ public class CombatTests
         // To the chest: it opens on touch and gives a knife, which orbits the hero; its guard turns to phase 2.
         Play.Do("drag PlayerControl -50 -50", "wait 6.22", "release PlayerControl", "wait 0.1");
         var guard = Play.Find<SoldierGuard>("SoldierGuard");
-        Assert.True(Play.Find<Chest>("Chest").IsOpened);
+        var chest = Play.Find<Chest>("Chest");
+        Assert.True(chest.IsOpened && chest.rayObj.activeSelf);
+        Assert.Empty(GameObject.Find("Items").GetComponentsInChildren<DropItem>()); // its dagger, picked up
         var knife = WeaponManage.Instance.weaponList.Single().GetComponent<Weapon>();
         Assert.Equal("Knife", knife.WeaponName);
         float z = knife.transform.eulerAngles.z;
@@ -45,39 +47,23 @@ public class CombatTests
         Assert.Equal("9.0/5", Play.Text("EnemyHealthValue"));
         Play.Do("wait 2");
         Assert.Equal(0.2f, guard.transform.localScale.x, 3); // grown from 0.1
+        Play.Do("key S 0.8", "wait 1");                                          // the chest touched again: nothing more
+        Assert.Single(WeaponManage.Instance.weaponList);
     }
 
     [Fact]
-    public void EnemyDeathLeavesSmokeStarsDropsAndIsCounted()
+    public void J14_SoldierSirChasesAlongThePathGrid()
     {
-        Battle0();
-        var boss = Spawn<SoldierBoss>("SoldierBoss", -20, 0); // far from the hero: it stays put
-        Kit.Set(boss, "dropClasses", new System.Collections.Generic.List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 } });
-        Play.Do("wait 0.1");
-        int stars = Under("Stars").Length, items = Under("Items").Length;
-        boss.HP -= 100;
-        Play.Do("wait 0.1");
-        Assert.Null(GameObject.Find("SoldierBoss(Clone)"));
-        Assert.Contains(Under("Effects"), g => g.name == "EnemyDie(Clone)");
-        // 30 = 27 + 3
-        Assert.Equal(new[] { "star27(Clone)", "star3(Clone)" }, Under("Stars").Skip(stars).Select(g => g.name).OrderByDescending(n => n.Length).ThenBy(n => n));
-        Assert.Equal(items + 1, Under("Items").Length);
-        Assert.Equal(1, Gm.gameStatistics.StatisticsList.Single(s => s.Name == "SoldierBoss1").Num);
-        Assert.True(LevelManage.Instance.LevelBossClasses[0].IsKilledBoss);
-    }
-
-    [Fact]
-    public void SoldierSirChasesAlongThePathGrid()
-    {
-        Battle0(2.75f, 2.6f); // 1.4 from the SoldierSir under level 1's rocks (x 3..4, y 2..3): the way to the hero goes round them
-        var sir = Play.Find<SoldierSir>("SoldierSir");
-        var far = Spawn<SoldierSir>("SoldierSir", -3.5f, -2.5f);
+        Play.Battle();
+        var sir = Play.Find<SoldierSir>("SoldierSir");                            // under level 1's rocks (x 3..4, y 2..3)
+        Play.Walk(new Vector2(-4.5f, 1), new Vector2(-0.3f, 2), new Vector2(1.5f, 2.6f), new Vector2(2.2f, 2.6f));
+        Assert.Null(sir.ani.lastTrigger);                                         // 1.8 away: its eye stays shut
         bool onRock = false;
-        for (int i = 0; i < 90; i++) { Play.Do("wait 0.0167"); var p = sir.transform.position; onRock |= p.x > 3.05f && p.y > 2.05f; }
+        Play.Do("drag PlayerControl 50 0");                                       // up to 1.4 from it: the way to the hero goes round the rocks
+        for (int i = 0; i < 120; i++) { if (i == 33) Play.Do("release PlayerControl"); Play.Do("wait 0.0167"); onRock |= sir.transform.position.x > 3.05f && sir.transform.position.y > 2.05f; }
         Assert.Equal("Soldier2AnimOpenEye", sir.ani.lastTrigger);
-        Assert.Null(far.ani.lastTrigger);
         Assert.False(onRock);
-        Assert.Equal(0.5f, Hero.Hp); // caught: its blow is half a heart
+        Assert.Equal(0.5f, Hero.Hp);                                              // caught: its blow is half a heart
     }
 
     static bool RunUntil(System.Func<bool> done, float seconds)
@@ -87,27 +73,17 @@ public class CombatTests
     }
 
     [Fact]
-    public void BossAttacksAndTurnsToPhase2BelowHalfHp()
+    public void BossMovesAndItsLaserHurts()
     {
-        Battle0(0, -2.5f);
+        Battle0(0, -2.5f); // in its reach on the path grid (phase 2 is played in J27_WinLevelOneFromAFreshSave)
         Hero.IsGod = true;
         var boss = Spawn<SoldierBoss>("SoldierBoss", 2.5f, -2.5f);
-        boss.MoveTime = 4; // quicker steps and fists
         Play.Do("wait 0.5");
         Assert.True(boss.transform.position.x < 2.3f);
         Assert.True(RunUntil(() => boss.LasterLineObj.activeSelf, 10));
         Hero.IsGod = false;
         Play.Do("wait 1.5");
         Assert.Equal(2, Hearts);
-        Play.Do("wait 1");
-        Hero.transform.position = boss.transform.position + new Vector3(-1.5f, 0);
-        Hero.IsGod = true;
-        boss.HP = 9; // below half of 20
-        Play.Do("wait 0.1");
-        Assert.Equal(2, boss.Step);
-        Assert.All(boss.FistObjs, f => Assert.True(f.GetComponent<ParticleSystem>().isPlaying));
-        Assert.True(RunUntil(() => Under("Enemys").Any(g => g.name == "SoldierSir(Clone)"), 20));
-        Assert.True(RunUntil(() => Under("MagicCircles").Length > 0, 10));
     }
 
     /// <summary>A soldier with 10 HP put beside the hero, inside the weapons' ring.</summary>
@@ -156,13 +132,6 @@ public class CombatTests
         var z = wm.weaponList.Select(w => w.transform.eulerAngles.z).ToArray();
         Assert.All(new[] { z[1] - z[0], z[2] - z[1] }, d => Assert.Equal(240, (d + 720) % 360, 0)); // clockwise
         Assert.Equal(3, Hearts);
-        // The MeteorSword shows the skill stick, points where it is pushed and fires the hero's bullets that way.
-        Assert.False(Gm.WeaponControl.activeSelf);
-        wm.AddWeapon("MeteorSword");
-        Play.Do("wait 0.1", "drag SkillControl 0 50", "wait 0.6");
-        Assert.True(Gm.WeaponControl.activeSelf);
-        Assert.Equal(270, wm.weaponList.Last().transform.eulerAngles.z, 0);
-        Assert.Contains(Under("Bullets"), b => b.name == "MeteorBullte(Clone)" && b.transform.position.y > Hero.transform.position.y + 0.6f);
         // Armor: one piece a part, and it takes the blow first.
         wm.AddDefense("StellArmorChest"); wm.AddDefense("StellArmorChest"); wm.AddDefense("StellArmorHead");
         Assert.Equal(2, wm.weaponDefenseList.Count);

@@ -47,6 +47,7 @@ public class EndTests
         Play.Do("click CheckRuneControl StartDrag", "drag CheckRuneControl 0 190", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1");
         Assert.Equal("流星剑", Txt("RuneName"));
         Play.Do("click CheckRuneControl OnClickConsume", "wait 0.2");
+        Assert.True(GameManage.Instance.WeaponControl.activeSelf);             // the skill stick shows: it aims the MeteorSword
         Play.Aim(0.5f, -2.1f); Play.Do("wait 5");                              // the pacing Soldier
         Play.Walk(3.75f, -0.9f);
         Play.Aim(3.75f, 1.6f); Play.Do("wait 2.5");                            // the SoldierSir under the rocks
@@ -61,11 +62,15 @@ public class EndTests
         Assert.Equal(2, boss.Step);
         Assert.All(boss.FistObjs, f => Assert.True(f.GetComponent<ParticleSystem>().isPlaying));
         Play.Walk(1.2f, 3.2f);                                                  // in its reach: its lasers start on the far side
-        Play.Do("wait 27");
+        bool laser = false;
+        for (int i = 0; i < 54; i++) { Play.Do("wait 0.5"); laser |= boss.LasterLineObj.activeSelf; }
+        Assert.True(laser);
         Assert.True(Shown("SlowCircle(Clone)"));
         Assert.Contains("SlowMagic", Buffers());
         Play.Aim(3, 1); Play.Do("wait 8");
-        Assert.True(boss == null);
+        Assert.True(boss == null);                                              // it leaves stars worth 30 (27 + 3) and its drop
+        Assert.Contains(Play.Kids("Stars"), g => g.name == "star27(Clone)");
+        Assert.Contains(Play.Kids("Items"), g => g.GetComponent<DropItem>()?.Drop.DropName == "GiveSnailSword");
         Play.Aim(1.79f, 4.09f); Play.Do("wait 2");                              // a soldier it called
         Play.Walk(new Vector2(1, 0.8f), new Vector2(-4.5f, 0.8f), new Vector2(-7, -1), new Vector2(-8, -2.86f));
         Play.Aim(-10.4f, -2.86f); Play.Do("wait 5");                            // the guard

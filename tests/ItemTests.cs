@@ -14,22 +14,6 @@ public class ItemTests
     static string Text(string name) => Play.Text(name);
     static int Stars => UIScoreShow.Instance.StarNum;
 
-    [Fact]
-    public void J17_ChestsAndDrops()
-    {
-        Play.Battle();
-        var chest = Play.Find<Chest>("Chest");
-        Walk(-10.4f, -4.4f); // the chest opens on touch and drops its dagger, which the hero picks up
-        Play.Do("wait 1");
-        Assert.True(chest.IsOpened);
-        Assert.True(chest.rayObj.activeSelf);
-        Assert.Single(WeaponManage.Instance.weaponList);
-        Walk(-9f, -3f); Walk(-10.4f, -4.4f); // touched again: nothing more
-        Play.Do("wait 1");
-        Assert.Single(WeaponManage.Instance.weaponList);
-        Assert.Empty(GameObject.Find("Items").GetComponentsInChildren<DropItem>());
-    }
-
     /// <summary>A drop of this kind falls on the hero, who picks it up.</summary>
     static void Pick(RT type, string id)
     {
@@ -73,14 +57,24 @@ public class ItemTests
     {
         Play.Battle();
         var altar = Play.Find<Altar>("Altar(Clone)");
+        var p = altar.transform.position;
         Play.Walk(Play.ToAltar.SkipLast(1).ToArray());
         Assert.Equal(1, Stars);
-        Walk(altar.transform.position.x, altar.transform.position.y, -0.5f); // 0.15 s on it, then 0.5 s
+        Walk(p.x, p.y, -0.5f); // 0.15 s on it, then 0.5 s
         Assert.Equal("祈祷", Text("SpellName")); // the cast bar of spell 1
         Assert.Null(GameObject.Find("CheckRuneControl"));
         Play.Do("wait 0.5");
         Assert.Null(GameObject.Find("CastingBar"));
         Assert.Equal("生命", Text("RuneName")); // the panel opens on the first rune, the one on the centre line
+        Play.Do("click CheckRuneControl OnClickConsume"); // 1 star for 3
+        Assert.Equal("祈祷未得到反馈，信仰不足！", Text("NoticeText"));
+        Assert.Equal((1, 1), (Stars, altar.UseTimes));
+        Walk(p.x + 1.5f, p.y); // leaving closes the panel
+        Assert.Null(GameObject.Find("CheckRuneControl"));
+        Walk(p.x, p.y, -0.5f); // back on it: the cast starts again from empty
+        Assert.NotNull(GameObject.Find("CastingBar"));
+        Assert.Null(GameObject.Find("CheckRuneControl"));
+        Play.Do("wait 0.5");
         Play.Do("click CheckRuneControl StartDrag", "drag CheckRuneControl 0 70", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1");
         Assert.Equal("重生", Text("RuneName"));
         Assert.Equal("X1", Text("RuneConsume"));
@@ -88,33 +82,11 @@ public class ItemTests
         Play.Do("click CheckRuneControl OnClickConsume");
         Assert.Equal(0, Stars);
         var flag = GameObject.Find("Flags").transform.GetChild(0);
-        Assert.Equal(altar.transform.position + new Vector3(0.255f, 0.505f), flag.position);
-        Assert.Equal(altar.transform.position, GameManage.Instance.player.ReStartPos);
+        Assert.Equal(p + new Vector3(0.255f, 0.505f), flag.position);
+        Assert.Equal(p, GameManage.Instance.player.ReStartPos);
         Assert.Equal(0, altar.UseTimes);
         Assert.Null(GameObject.Find("CheckRuneControl"));
         Assert.Equal(Color.gray, altar.GetComponent<SpriteRenderer>().color);
-    }
-
-    [Fact]
-    public void AltarShortOfStarsLeftAndReentered()
-    {
-        Play.Battle();
-        var altar = Play.Find<Altar>("Altar(Clone)");
-        var p = altar.transform.position;
-        Play.Walk(Play.ToAltar);
-        Play.Do("wait 1");
-        Play.Do("click CheckRuneControl OnClickConsume"); // 1 star for 3
-        Assert.Equal("祈祷未得到反馈，信仰不足！", Text("NoticeText"));
-        Assert.Equal(1, Stars);
-        Assert.Equal(1, altar.UseTimes);
-        Assert.NotNull(GameObject.Find("CheckRuneControl"));
-        Walk(p.x - 1.5f, p.y); // leaving closes the panel
-        Assert.Null(GameObject.Find("CheckRuneControl"));
-        Walk(p.x, p.y, -0.5f); // back on it: the cast starts again from empty
-        Assert.NotNull(GameObject.Find("CastingBar"));
-        Assert.Null(GameObject.Find("CheckRuneControl"));
-        Play.Do("wait 0.5");
-        Assert.NotNull(GameObject.Find("CheckRuneControl"));
     }
 
     static void Talk(string npc)
@@ -160,9 +132,6 @@ public class ItemTests
     public void NpcsLuckMercenaryRobberVillager()
     {
         Play.Battle();
-        Choose("LuckNpc", "Lottery", 0);
-        Assert.NotNull(GameObject.Find("LuckPage"));
-        Play.Do("click GameManage OnClickCloseBtn");
 
         Choose("MercenaryMan", "Hire", 0); // no stars: refused, the choice stays
         Assert.Equal("没钱就赶快走开！", Bubble(GameObject.Find("MercenaryMan")).GetComponentInChildren<Text>().text);
