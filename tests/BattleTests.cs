@@ -203,11 +203,13 @@ public class BattleTests
         Assert.Equal("0", Hud.HeartText.text);
         Assert.Equal(3, Stat("Die"));
         Assert.True(GameObject.Find("SettlementPanel"));
-        Assert.Equal("失败", Play.Find<FinalSettlement>("FinalSettlement").titleText.text);
+        Assert.Equal(new[] { "失败", "0", "3" }, new[] { "TitleText", "KillNum", "DieNum" }.Select(Play.Text));
+        Assert.Equal(new[] { "0", "0", "0", "0" }, MapSceneSqlControl.Instance.GetBattleInfoData("B1", "").Skip(1)); // nothing recorded for the battle
         Assert.True(Hero.IsDeath);
         Assert.NotEqual(-6, Hero.transform.position.x);
         // Back to the map from the hole: the scene changes before the hero can fall again, so the deaths are saved once.
         Play.Do("click FinalSettlement OnClickBackBtn");
+        Assert.Equal(1, Host.CurrentScene);
         Assert.Equal("3", MapSceneSqlControl.Instance.GetGameStatisticsByType("Item").Select("Name = 'Die'").Single()["Num"].ToString());
     }
 

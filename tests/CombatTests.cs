@@ -103,7 +103,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void WeaponEffectsSpreadSteeringAndArmor()
+    public void WeaponEffectsSpreadAndArmor()
     {
         Battle0();
         var wm = WeaponManage.Instance;

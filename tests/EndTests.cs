@@ -93,7 +93,7 @@ public class EndTests
     static IEnumerable<string> Buffers() => BufferManage.Instance.BufferItemGrid.GetComponentsInChildren<BufferItem>().Select(b => b.Buffer.BufferID);
 
     [Fact]
-    public void J27_PeaceAndFailure()
+    public void J27_PeaceAndEnemiesLeft()
     {
         // Completed with no kills: Peace and NoInjury, no AllDie; stars 1 and 2 lit.
         Play.Battle(1);
@@ -109,19 +109,6 @@ public class EndTests
         Play.Do("wait 3");
         Assert.Equal(new[] { "0", "0", "1", "1" }, Record("B1").Skip(1));
         Assert.Equal(new[] { true, false, false }, Lit());
-
-        // Failed after a death: the counts are saved and shown, nothing recorded for the battle.
-        Play.Battle(1);
-        MonoSingletonBase<GameStatistics>.Instance.SomethingDie("Player", "Kill", "");
-        Play.Find<FinalSettlement>("FinalSettlement").SetFinalSettlement(false);
-        Play.Do("wait 3");
-        Assert.Equal(new[] { "失败", "0", "0", "1" }, new[] { "TitleText", "KillNum", "CollectNum", "DieNum" }.Select(Txt));
-        Assert.Equal(new[] { "0", "0", "0", "0" }, Record("B1").Skip(1));
-        Assert.Equal(new[] { false, false, false }, Lit());
-        var saved = MonoSingletonBase<MapSceneSqlControl>.Instance.GetGameStatisticsByType("Item").Select("Name = 'Die'");
-        Assert.Equal("1", saved.Single()["Num"]);
-        Play.Do("click FinalSettlement OnClickBackBtn");
-        Assert.Equal(1, Host.CurrentScene);
     }
 
     [Fact]

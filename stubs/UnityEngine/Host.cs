@@ -297,7 +297,8 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        /// <summary>Ends the frame by destroying the scene and building scene index with the host's builder.</summary>
+        /// <summary>Ends the frame (asked between frames, as by a click, starts the next) by destroying the scene
+        /// and building scene index with the host's builder, before the next physics step.</summary>
         public static void LoadScene(int sceneBuildIndex) => Host.RequestScene(sceneBuildIndex);
     }
 }
