@@ -132,13 +132,9 @@ public class CombatTests
         var z = wm.weaponList.Select(w => w.transform.eulerAngles.z).ToArray();
         Assert.All(new[] { z[1] - z[0], z[2] - z[1] }, d => Assert.Equal(240, (d + 720) % 360, 0)); // clockwise
         Assert.Equal(3, Hearts);
-        // Armor: one piece a part, and it takes the blow first.
+        // Armor: one piece a part (J13 has it take the blow first).
         wm.AddDefense("StellArmorChest"); wm.AddDefense("StellArmorChest"); wm.AddDefense("StellArmorHead");
         Assert.Equal(2, wm.weaponDefenseList.Count);
-        Play.Do("wait 0.1");
-        Hero.Hurt(1);
-        Assert.Equal(3, Hearts);
-        Assert.Equal(5, UIScoreShow.Instance.CurrArmorValue);
     }
 
     [Fact]

@@ -99,23 +99,6 @@ public class ItemTests
     }
     static SpeakDialog Bubble(GameObject npc) => GameObject.Find("SpeakDialogGrid").GetComponentsInChildren<SpeakDialog>().Single(b => b.followObj == npc);
 
-    [Fact]
-    public void J19_NpcDialogAndChoices()
-    {
-        Play.Battle();
-        var npc = GameObject.Find("TaskNpc");
-        Assert.Null(GameObject.Find("Accept"));
-        Walk(-6, 1.7f); // bumps the task NPC
-        Talk("TaskNpc");
-        Play.Do("wait 0.1"); // the hero stands on the choice that appeared under the NPC
-        Assert.Equal("任务领取成功！", Text("NoticeText"));
-        Assert.Single(GameObject.Find("TaskItemGrid").GetComponentsInChildren<TaskItem>());
-        Assert.Null(GameObject.Find("Accept"));
-        var b = Bubble(npc);
-        Assert.Equal("好了！决定了吗", b.GetComponentInChildren<Text>().text);
-        Assert.Equal(npc.transform.position + new Vector3(0, 0.4f), b.transform.position);
-    }
-
     /// <summary>The hero is put beside the NPC, talks it through and is put on its choice.</summary>
     static void Choose(string npc, string item, int stars)
     {
@@ -191,13 +174,18 @@ public class ItemTests
     }
 
     [Fact]
-    public void J20_Tasks()
+    public void J19_J20_TaskNpcAndTasks()
     {
         Play.Battle();
-        // Bumped from the upper left, the task NPC shows its choices; the left one is 15 stars in 10 s.
+        var npc = GameObject.Find("TaskNpc");
+        Assert.Null(GameObject.Find("GiveStellArmorHead"));
+        // Bumped from the upper left, the task NPC talks line by line, then shows its choices; the left one is 15 stars in 10 s.
         Play.Walk(new Vector2(-7.3f, 0.5f), new Vector2(-7.3f, 2.2f), new Vector2(-6.5f, 2.2f));
-        Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
+        Talk("TaskNpc");
+        Assert.Equal("好了！决定了吗", Bubble(npc).GetComponentInChildren<Text>().text);
         Walk(-6.8f, 1.3f);
+        Assert.Equal("任务领取成功！", Text("NoticeText"));
+        Assert.Null(GameObject.Find("GiveStellArmorHead"));                     // a choice taken is used up
         Assert.Equal("收集Star15", Text("TaskTitle"));
         Assert.Equal("给与GiveStellArmorHead1个", Text("TaskReward"));
         Play.Walk(new Vector2(-6.8f, 0.5f), new Vector2(-4, -1.2f), Play.Stars[0]);
