@@ -128,7 +128,7 @@ static partial class Scenes
         Drop Drp(RT type, string name) => new Drop { RewardType = type, DropName = name, DropItemIcon = Kit.Sprite(name) };
         gm.dropBook = new List<Drop> { Drp(RT.Title, "Title"), Drp(RT.Give, "Star"), Drp(RT.Give, "GiveKnife"), Drp(RT.Give, "AddHearthBuffer"),
             Drp(RT.Rune, "FireRune"), Drp(RT.CreateItem, "ControlArea"), Drp(RT.CreateEnemy, "Soldier"), Drp(RT.CreateNpc, "TaskNpc"),
-            Drp(RT.Give, "GiveStellArmorShield"), Drp(RT.Give, "GiveSnailSword"), Drp(RT.Give, "Bomb"), Drp(RT.Give, "AddHearth"), Drp(RT.Give, "Die") };
+            Drp(RT.Give, "GiveStellArmorShield"), Drp(RT.Give, "GiveSnailSword"), Drp(RT.Give, "Bomb"), Drp(RT.Give, "AddHearth") };
 
         // NPCs talk on contact; their choice items (hidden until the talk ends) sit below them.
         GameObject Npc(NT type, params (string name, int choose)[] items)

@@ -11,8 +11,6 @@ public class EndTests
     static bool Shown(string name) => Play.Shown(name);
     static bool[] Lit() => new[] { 1, 2, 3 }.Select(i => Play.Find<Image>("SettlementStar" + i).color.b < 0.5f).ToArray(); // yellow
     static int Count(string prefix) => Host.SceneObjects.Count(g => g.activeInHierarchy && g.name.StartsWith(prefix));
-    // Stands in for the blows that bring an enemy down (SoldierBase: HP -= weapon power).
-    static void Kill(string name) => GameObject.Find(name).GetComponent<SoldierBase>().HP = 0;
     static string[] Record(string id) => MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleInfoData(id, "");
 
     [Fact]
