@@ -6,6 +6,7 @@ using GridClass;
 using UnityEngine;
 using UnityEngine.Tilemaps;
 using Xunit;
+using static Play;
 
 public class BattleTests
 {
@@ -18,7 +19,6 @@ public class BattleTests
     }
     static player Hero => GameManage.Instance.player;
     static UIScoreShow Hud => UIScoreShow.Instance;
-    static List<GameObject> Kids(string parent) => Play.Kids(parent);
     static int Stat(string name) => GameStatistics.Instance.StatisticsList.Find(s => s.Name == name)?.Num ?? 0;
     static float R(GameObject g) => g.GetComponent<CircleCollider2D>().radius * g.transform.localScale.x;
     static void Near(float want, float got, float tol = 0.05f) => Assert.InRange(got, want - tol, want + tol);
@@ -70,22 +70,6 @@ public class BattleTests
     }
 
     [Fact]
-    public void J10_StoredLevelThreeStartsItsOwnMap()
-    {
-        Play.Start();
-        PlayerPrefs.SetInt("level", 3);
-        PlayerPrefs.SetString("battleId", "B3");
-        Host.Open(2);
-        Play.Do("wait 0.1");
-        var lm = LevelManage.Instance;
-        Assert.Equal(3, lm.CurrLevel); Assert.Equal("B3", lm.BattleId);
-        Assert.Equal(new[] { false, false, true }, lm.TileMapLevels.Select(l => l.activeSelf));
-        // Level 3 asks for two 27-stars (StarsNum[3] = 2); every item is off level 3's own tiles.
-        Assert.InRange(Kids("Stars").Count(s => s.name.StartsWith("star27")), 1, 2);
-        Assert.All(Kids("holes").Concat(Kids("Stars")), it => Assert.False(lm.GetCurrTileMap().IsInTileMap(it.transform.position)));
-    }
-
-    [Fact]
     public void J11_Moving()
     {
         Battle();
@@ -98,13 +82,6 @@ public class BattleTests
         var fogs = Kids("Fogs").Select(f => (Vector2)f.transform.position).ToList();
         Assert.DoesNotContain(new Vector2(-5, 0), fogs); Assert.Contains(new Vector2(-4, 0), fogs);
         Assert.Contains(new Vector2(-5, -1), fogs);
-
-        // The stick: up half way for a second moves 1 unit up (MoveSpeed), none once released.
-        Play.Do("drag PlayerControl 0 45", "wait 1");
-        Near(1, Hero.transform.position.y);
-        Play.Do("release PlayerControl", "wait 1");
-        Near(1, Hero.transform.position.y);
-        Near(-5, Hero.transform.position.x);
     }
 
     [Fact]

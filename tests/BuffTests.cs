@@ -1,4 +1,4 @@
-// J22–J25: buffs, croplands, the slow circle, transfer doors.
+// J22–J25: buffs, croplands, transfer doors; the slow circle (J24) is seen in EndTests' win.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -133,26 +133,5 @@ public class BuffTests
         Hero.transform.position = south.transform.position;
         Play.Do("wait 1.5");
         Near(south.transform.position, Hero.transform.position);
-    }
-
-    [Fact]
-    public void J24_MagicCircle()
-    {
-        Play.Battle();
-        // The boss's second attack step lays a slow circle where the hero stands.
-        GameManage.Instance.GetComponent<MagicCircleManage>().CreateMagicCircle(MagicCircle.MagicTypeEnum.Slow, Hero.transform.position);
-        Play.Do("wait 0.5");
-        Assert.Equal(2 / 3f, Hero.MoveSpeed, 3);
-        var item = Assert.Single(Items);
-        Assert.Equal("SlowMagic", item.Buffer.BufferID);
-        Play.Do("key D 1.5"); // out of it
-        Assert.Equal(1f, Hero.MoveSpeed, 3);
-        Assert.Empty(Items);
-        Play.Do("key A 1.5", "wait 0.5");
-        Assert.Equal(2 / 3f, Hero.MoveSpeed, 3);
-        Play.Do("wait 3"); // expires after 5 s
-        Assert.Null(GameObject.Find("SlowCircle(Clone)"));
-        Assert.Equal(1f, Hero.MoveSpeed, 3);
-        Assert.Empty(Items);
     }
 }

@@ -15,7 +15,6 @@ public class CombatTests
         EnemyManage.Instance.CreateEnemy(name, new Vector3(x, y));
         return Under("Enemys").Select(g => g.GetComponent<T>()).Last(e => e != null);
     }
-    /// <summary>An inspector field, as the scene builder sets it.</summary>
     /// <summary>In the battle, the hero put at (x, y) (inside the level's range for the path grid).</summary>
     static void Battle0(float x = -6, float y = 0)
     {
@@ -75,11 +74,11 @@ public class CombatTests
     [Fact]
     public void BossMovesAndItsLaserHurts()
     {
-        Battle0(0, -2.5f); // in its reach on the path grid (phase 2 is played in J27_WinLevelOneFromAFreshSave)
+        Battle0(-2, 0.5f); // in its reach on the path grid, away from the Soldier (phase 2 is played in J27_WinLevelOneFromAFreshSave)
         Hero.IsGod = true;
-        var boss = Spawn<SoldierBoss>("SoldierBoss", 2.5f, -2.5f);
+        var boss = Spawn<SoldierBoss>("SoldierBoss", 0.5f, 0.5f);
         Play.Do("wait 0.5");
-        Assert.True(boss.transform.position.x < 2.3f);
+        Assert.True(boss.transform.position.x < 0.3f);
         Assert.True(RunUntil(() => boss.LasterLineObj.activeSelf, 10));
         Hero.IsGod = false;
         Play.Do("wait 1.5");

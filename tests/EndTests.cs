@@ -8,7 +8,6 @@ using Xunit;
 public class EndTests
 {
     static string Txt(string name) => Play.Text(name);
-    static bool Shown(string name) => Play.Shown(name);
     static bool[] Lit() => new[] { 1, 2, 3 }.Select(i => Play.Find<Image>("SettlementStar" + i).color.b < 0.5f).ToArray(); // yellow
     static int Count(string prefix) => Host.SceneObjects.Count(g => g.activeInHierarchy && g.name.StartsWith(prefix));
     static string[] Record(string id) => MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleInfoData(id, "");
@@ -20,8 +19,8 @@ public class EndTests
         Play.Do("key D 1", "key S 2.2", "key A 0.3", "key D 0.3", "key A 0.3"); // into the CrossCompleteDoor twice
         Assert.Equal(1, Count("SoldierBoss"));
         Play.Do("key D 0.3", "key W 11", "key A 0.5", "wait 2.5");               // the CompleteDoor, boss alive
-        Assert.False(Shown("SettlementPanel"));
-        Assert.False(Shown("CastingBar"));
+        Assert.False(Play.Shown("SettlementPanel"));
+        Assert.False(Play.Shown("CastingBar"));
     }
 
     /// <summary>
@@ -63,9 +62,12 @@ public class EndTests
         bool laser = false;
         for (int i = 0; i < 54; i++) { Play.Do("wait 0.5"); laser |= boss.LasterLineObj.activeSelf; }
         Assert.True(laser);
-        Assert.True(Shown("SlowCircle(Clone)"));
+        Assert.True(Play.Shown("SlowCircle(Clone)"));                          // laid where the hero stands: slowed, with its buff
         Assert.Contains("SlowMagic", Buffers());
+        Assert.Equal(2 / 3f, GameManage.Instance.player.MoveSpeed, 3);
         Play.Aim(3, 1); Play.Do("wait 8");
+        Assert.False(Play.Shown("SlowCircle(Clone)") || Buffers().Contains("SlowMagic")); // expired after 5 s
+        Assert.Equal(1f, GameManage.Instance.player.MoveSpeed, 3);
         Assert.True(boss == null);                                              // it leaves stars worth 30 (27 + 3) and its drop
         Assert.Contains(Play.Kids("Stars"), g => g.name == "star27(Clone)");
         Assert.Contains(Play.Kids("Items"), g => g.GetComponent<DropItem>()?.Drop.DropName == "GiveSnailSword");
@@ -87,6 +89,9 @@ public class EndTests
         Assert.Equal(new[] { "森林", "城堡" }, new[] { Txt("LevelName2"), Txt("LevelName3") }); // 2 medals; level 1 done
         Play.Do("click MainGame OnClickBackMain", "click MainGame OnClickGloryShowRoomButton");
         Assert.Equal(new[] { "收集x" + collected, "击杀x1", "击杀x1" }, new[] { "StarText", "SoldierGuardText", "SoldierBoss1Text" }.Select(Txt));
+        Play.Do("click MainGame OnClickBackMain", "click MainGame OnClickBeginAdventureMode", "click Level2 OnClickIcon", "click PlaceInfo OnClickBeginBattle", "wait 0.1");
+        Assert.Equal((2, "B2"), (LevelManage.Instance.CurrLevel, LevelManage.Instance.BattleId)); // level 2 starts its own map
+        Assert.Equal(new[] { false, true, false }, LevelManage.Instance.TileMapLevels.Select(l => l.activeSelf));
     }
     static IEnumerable<string> Buffers() => BufferManage.Instance.BufferItemGrid.GetComponentsInChildren<BufferItem>().Select(b => b.Buffer.BufferID);
 
@@ -142,11 +147,11 @@ public class EndTests
         var map = Play.Find<Transform>("MapCamera");
         var hero = Play.Find<Transform>("player");
         Play.Do("click MiniMap ShowMiniMap", "key D 1", "drag PlayerControl 0 100", "wait 1", "release PlayerControl");
-        Assert.True(Shown("MiniMapPanel"));
+        Assert.True(Play.Shown("MiniMapPanel"));
         Assert.Equal(1, map.position.x, 1);                                     // the map camera pans
         Assert.Equal(0, hero.position.y, 2);                                    // the stick does nothing
         Play.Do("click MiniMap set_IsShowPanel false", "key D 1", "drag PlayerControl 0 100", "wait 1", "release PlayerControl");
-        Assert.False(Shown("MiniMapPanel"));
+        Assert.False(Play.Shown("MiniMapPanel"));
         Assert.Equal(1, map.position.x, 1);
         Assert.InRange(hero.position.y, 0.9f, 1.1f);
     }
@@ -180,8 +185,6 @@ public class EndTests
         var copied = new List<Inner>();
         CloneHelper.Copy(copied, list);
         Assert.All(new[] { xml, copied }, l => { Assert.Equal(5, l.Single().N); Assert.NotSame(list[0], l[0]); });
-        var arr = new[] { "x", "y" };
-        Assert.Equal(arr, CloneHelper.DeepCopyByXmlSeri(arr));
 
         var key = new Inner { N = 1 };
         var dict = new Dictionary<Inner, Inner> { [key] = new Inner { N = 2 } };

@@ -4,14 +4,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 using RT = RewardManage.RewardType;
 
 public class ItemTests
 {
-    static Vector3 Hero => Play.Hero;
-    static void Walk(float x, float y, float extra = 0) => Play.Walk(x, y, extra);
-    static int Count(string parent) => Play.Count(parent);
-    static string Text(string name) => Play.Text(name);
     static int Stars => UIScoreShow.Instance.StarNum;
 
     /// <summary>A drop of this kind falls on the hero, who picks it up.</summary>
@@ -58,7 +55,7 @@ public class ItemTests
         Play.Battle();
         var altar = Play.Find<Altar>("Altar(Clone)");
         var p = altar.transform.position;
-        Play.Walk(Play.ToAltar.SkipLast(1).ToArray());
+        Walk(Play.ToAltar.SkipLast(1).ToArray());
         Assert.Equal(1, Stars);
         Walk(p.x, p.y, -0.5f); // 0.15 s on it, then 0.5 s
         Assert.Equal("祈祷", Text("SpellName")); // the cast bar of spell 1
@@ -142,7 +139,7 @@ public class ItemTests
     public void J19_MercenaryHiredFightsNearTheHeroAndLeaves()
     {
         Play.Battle();
-        Play.Walk(new Vector2(-4, -1.2f), Play.Stars[0], new Vector2(-2.5f, 1.75f)); // a star, then a bump into the mercenary
+        Walk(new Vector2(-4, -1.2f), Play.Stars[0], new Vector2(-2.5f, 1.75f)); // a star, then a bump into the mercenary
         Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
         Walk(-2.5f, 1.3f);                                                      // its choice: hired for the star
         var m = GameObject.Find("MercenaryMan");
@@ -180,7 +177,7 @@ public class ItemTests
         var npc = GameObject.Find("TaskNpc");
         Assert.Null(GameObject.Find("GiveStellArmorHead"));
         // Bumped from the upper left, the task NPC talks line by line, then shows its choices; the left one is 15 stars in 10 s.
-        Play.Walk(new Vector2(-7.3f, 0.5f), new Vector2(-7.3f, 2.2f), new Vector2(-6.5f, 2.2f));
+        Walk(new Vector2(-7.3f, 0.5f), new Vector2(-7.3f, 2.2f), new Vector2(-6.5f, 2.2f));
         Talk("TaskNpc");
         Assert.Equal("好了！决定了吗", Bubble(npc).GetComponentInChildren<Text>().text);
         Walk(-6.8f, 1.3f);
@@ -188,7 +185,7 @@ public class ItemTests
         Assert.Null(GameObject.Find("GiveStellArmorHead"));                     // a choice taken is used up
         Assert.Equal("收集Star15", Text("TaskTitle"));
         Assert.Equal("给与GiveStellArmorHead1个", Text("TaskReward"));
-        Play.Walk(new Vector2(-6.8f, 0.5f), new Vector2(-4, -1.2f), Play.Stars[0]);
+        Walk(new Vector2(-6.8f, 0.5f), new Vector2(-4, -1.2f), Play.Stars[0]);
         Assert.Equal("(1/15)", Text("TaskProgress"));
         Play.Do("click TaskItem(Clone) OnClickTaskButton"); // still running: nothing
         Assert.NotNull(GameObject.Find("TaskItem(Clone)"));
@@ -223,7 +220,7 @@ public class ItemTests
     public void J21_Lottery()
     {
         Play.Battle();
-        Play.Walk(new Vector2(-4, -1.2f), Play.Stars[0], Play.Stars[1], new Vector2(2, 0.5f), Play.Stars[2], new Vector2(2, 0.5f), new Vector2(-2.5f, 1), new Vector2(-5, 2.2f), new Vector2(-6, 3.9f)); // 5 stars, then the luck NPC
+        Walk(new Vector2(-4, -1.2f), Play.Stars[0], Play.Stars[1], new Vector2(2, 0.5f), Play.Stars[2], new Vector2(2, 0.5f), new Vector2(-2.5f, 1), new Vector2(-5, 2.2f), new Vector2(-6, 3.9f)); // 5 stars, then the luck NPC
         Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
         Assert.NotNull(GameObject.Find("LuckPage"));
         Assert.Equal("星星x5", Play.Find<LuckItem>("LuckStar").itemText.text);

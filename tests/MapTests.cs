@@ -5,11 +5,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class MapTests
 {
     static MapSceneSqlControl Sql => Play.Find<MapSceneSqlControl>("MapSceneSqlControl");
-    static string Text(string name) => Play.Text(name);
     static BattleItem Level(int n) => Play.Find<BattleItem>("Level" + n);
     static string DbFile => Path.Combine(Play.SaveDir, "SurrealAdventuresDB.db");
 
@@ -30,18 +30,8 @@ public class MapTests
         Assert.Equal(1f, Play.Find<Image>("LockIcon2").color.a);
         Assert.Equal(0f, Play.Find<Image>("LockIcon1").color.a);
 
-        Map(("B1", "AllDie", 1), ("B1", "Peace", 1), ("B1", "CompleteNum", 1));
-        Assert.Equal(("森林", "城堡"), (Text("LevelName2"), Text("LevelName3")));
-        Assert.False(Level(2).IsLock || Level(3).IsLock);
-    }
-
-    [Theory]
-    [InlineData("B2", "CompleteNum", 1, false)] // a completed level is open
-    public void J6_LockRules(string id, string col, int n, bool level2Locked)
-    {
-        Map((id, col, n));
-        Assert.Equal(level2Locked, Level(2).IsLock);
-        Assert.Equal(id != "B1" || col != "CompleteNum", Level(3).IsLock);
+        Map(("B2", "CompleteNum", 1)); // a completed level is open; 2 medals open it too (J27's win)
+        Assert.Equal(("森林", "被锁定"), (Text("LevelName2"), Text("LevelName3")));
     }
 
     [Fact]

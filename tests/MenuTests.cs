@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class MenuTests
 {
@@ -11,8 +12,6 @@ public class MenuTests
         Play.Find<SoundManage>("SoundManage").audioMixer.GetFloat(param, out var v);
         return v;
     }
-    static bool Shown(string name) => Play.Shown(name);
-    static string Text(string name) => Play.Text(name);
 
     [Fact]
     public void J1_StartWithMusicAndSavedVolumes()
@@ -112,8 +111,7 @@ public class MenuTests
         sql.SaveGameStatistics("Robber", 1);   // and the NPC pavilion's: a killed robber
         Play.Do("click MainGame OnClickBackMain"); // the map's connection closes
         var db = new SQLiteHelper("URI=file:" + Path.Combine(Play.SaveDir, "SurrealAdventuresDB.db"));
-        foreach (var (name, type, num) in new[] { ("Die", "Enemy", 5) })
-            db.InsertValues("GameStatistics", new[] { "Name", "Type", "Num" }, new[] { "'" + name + "'", "'" + type + "'", num.ToString() });
+        db.InsertValues("GameStatistics", new[] { "Name", "Type", "Num" }, new[] { "'Die'", "'Enemy'", "5" });
         db.CloseConnection();
         Play.Do("click MainGame OnClickGloryShowRoomButton");
 
