@@ -21,9 +21,7 @@ static partial class Scenes
         sound.effectSlider = S("EffectSlider"); sound.effectVolumeText = Kit.Text("EffectVolumeText", panel.transform);
 
         // The hero walks with WASD (or the joystick); its heart HUD is not part of the menu, so it stays off.
-        var stick = Kit.Ui("PlayerControl").AddComponent<PlayerControl>();
-        ((RectTransform)stick.transform).sizeDelta = new Vector2(200, 200);
-        stick.content = (RectTransform)Kit.Ui("Knob", stick.transform).transform;
+        var stick = Stick<PlayerControl>("PlayerControl", "Knob");
         var score = Kit.Obj("UIScoreShow").AddComponent<UIScoreShow>();
         score.enabled = false;
         var hero = Kit.Obj("player", null, Vector3.zero, "Player").Layer("Player");
@@ -47,6 +45,15 @@ static partial class Scenes
         exit.speakText = Kit.Text("SpeakText", exit.SpeakObj.transform);
         exit.TextExitBtnText = Kit.Text("ExitBtnText", exit.ExitGamePanelObj.transform);
         return game;
+    }
+
+    /// <summary>A 200 × 200 joystick whose content is its knob, as PlayerControl and SkillControl are laid out.</summary>
+    static T Stick<T>(string name, string knob, Transform parent = null) where T : ScrollRect
+    {
+        var stick = Kit.Ui(name, parent).AddComponent<T>();
+        ((RectTransform)stick.transform).sizeDelta = new Vector2(200, 200);
+        stick.content = (RectTransform)Kit.Ui(knob, stick.transform).transform;
+        return stick;
     }
 
     /// <summary>A panel that starts hidden, as its script's Start leaves it.</summary>

@@ -46,12 +46,8 @@ static partial class Scenes
 
         // The hero, left of the levels' range (x -4..4, y -3..3) so the first steps are clear: moves with
         // WASD or the joystick; its death clip calls OnReSetPlayerPos when it ends.
-        var stick = Kit.Ui("PlayerControl", ui).AddComponent<PlayerControl>();
-        ((RectTransform)stick.transform).sizeDelta = new Vector2(200, 200);
-        stick.content = (RectTransform)Kit.Ui("Knob", stick.transform).transform;
-        var skill = Kit.Ui("SkillControl", ui).AddComponent<SkillControl>();
-        ((RectTransform)skill.transform).sizeDelta = new Vector2(200, 200);
-        skill.content = (RectTransform)Kit.Ui("SkillKnob", skill.transform).transform;
+        var stick = Stick<PlayerControl>("PlayerControl", "Knob", ui);
+        var skill = Stick<SkillControl>("SkillControl", "SkillKnob", ui);
         gm.WeaponControl = skill.gameObject;
         foreach (var w in gm.Weapons ?? new List<GameObject>())
         {

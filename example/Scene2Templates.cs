@@ -13,6 +13,14 @@ using BT = Buffer.BufferTypeEnum;
 
 static partial class Scenes
 {
+    /// <summary>A part of an object, with a sprite, at (x, y) on it.</summary>
+    static GameObject Child(GameObject parent, string name, float x = 0, float y = 0)
+    {
+        var c = Kit.Obj(name, parent.transform, new Vector3(x, y));
+        c.Renderer();
+        return c;
+    }
+
     static void BattleTemplates(GameManage gm)
     {
         // A component with inspector fields given as name, value pairs.
@@ -30,12 +38,6 @@ static partial class Scenes
             if (r != 0) g.Circle(Mathf.Abs(r), r > 0);
             if (layer != null) g.Layer(layer);
             return g;
-        }
-        GameObject Child(GameObject parent, string name, float x = 0, float y = 0)
-        {
-            var c = Kit.Obj(name, parent.transform, new Vector3(x, y));
-            c.Renderer();
-            return c;
         }
         GameObject Ui(string name) { var g = Kit.Prefab(name); g.AddComponent<Image>(); return g; }
         DropClass Dc(string name, float pro) => new DropClass { DropName = name, DropPro = pro };
@@ -210,7 +212,6 @@ static partial class Scenes
             if (layer != null) g.Layer(layer);
             return g;
         }
-        GameObject Part(string name, GameObject owner) { var g = Kit.Obj(name, owner.transform); g.Renderer(); return g; }
         GameObject Spawn(List<GameObject> temps, string name, float x, float y, string parent, bool onGrid = false)
         {
             var at = onGrid ? new Vector3(x, y) : o + new Vector3(x, y) * s;
@@ -243,12 +244,12 @@ static partial class Scenes
         land.Box(1.2f, 1.2f, true);
         var crop = land.AddComponent<Cropland>();
         crop.ex_Mature = land.AddComponent<ParticleSystem>();
-        crop.cropObjs = new[] { -0.3f, 0.3f }.Select(x => { var c = Kit.Obj("Crop", land.transform, new Vector3(x, 0)); Part("Head", c); return c; }).ToArray();
+        crop.cropObjs = new[] { -0.3f, 0.3f }.Select(x => { var c = Kit.Obj("Crop", land.transform, new Vector3(x, 0)); Child(c, "Head"); return c; }).ToArray();
 
         var chest = Thing("Chest", -2, -2);
         chest.Box(0.6f, 0.5f);
         chest.AddComponent<Chest>().Set("OpenSprite", Kit.Sprite("ChestOpen")).Set("dropClasses", new List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 } })
-            .rayObj = Part("Ray", chest);
+            .rayObj = Child(chest, "Ray");
         Spawn(gm.EnemyTempList, "SoldierGuard", -2, -1.3f, "Enemys").GetComponent<SoldierGuard>().GuardItemObj = chest;
 
         // Standing in a door casts spell 0, then carries the hero to its partner.
@@ -256,7 +257,7 @@ static partial class Scenes
         {
             var d = Thing("TransferDoor", p.Item1, p.Item2);
             d.Circle(0.4f);
-            d.AddComponent<TransferDoor>().gameObjects = new[] { Part("Swirl", d) };
+            d.AddComponent<TransferDoor>().gameObjects = new[] { Child(d, "Swirl") };
             return d;
         }).ToArray();
         doors[0].GetComponent<TransferDoor>().cpObj = doors[1];

@@ -3,12 +3,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class BuffTests
 {
     static player Hero => GameManage.Instance.player;
     static BufferManage Buffs => BufferManage.Instance;
-    static BufferItem[] Items => Buffs.BufferItemGrid.transform.Cast<Transform>().Select(t => t.GetComponent<BufferItem>()).ToArray();
     static void Near(Vector2 a, Vector2 b) => Assert.True((a - b).magnitude < 0.05f, a + " vs " + b);
     // Round the laser traps to the plot at (-14.8,0).
     static void ToCropland() => Play.Do("key A 1", "key W 2.5", "key A 7.8", "key S 2.5");
@@ -25,14 +25,14 @@ public class BuffTests
         Buffs.CreateBuffer("SpeedUp", false); // may not repeat: replaces its twin
         Buffs.CreateBuffer("Mantuoluo", false);
         Play.Do("wait 0.1");
-        Assert.Equal(3, Items.Length);
+        Assert.Equal(3, BufferItems.Length);
         Assert.Equal(2 * power, w.Power, 3);
         Assert.Equal(1.5f, Hero.MoveSpeed, 3);
         Assert.Contains("[CameraExText] 曼陀罗", Play.Do("show"));
 
         Hero.GetHearth(-1); // a lost heart clears them all, undoing each
         Play.Do("wait 0.1");
-        Assert.Empty(Items);
+        Assert.Empty(BufferItems);
         Assert.Equal(power, w.Power, 3);
         Assert.Equal(1f, Hero.MoveSpeed, 3);
         Assert.DoesNotContain("CameraExText", Play.Do("show"));
@@ -40,11 +40,11 @@ public class BuffTests
         Buffs.CreateBuffer("AddHearthBuffer", true);
         Buffs.CreateBuffer("AddHearthBuffer", true); // may repeat: both run
         Play.Do("wait 0.1");
-        Assert.Equal(2, Items.Length);
+        Assert.Equal(2, BufferItems.Length);
         Assert.Equal(Color.red, Hero.GetComponent<SpriteRenderer>().color);
         Assert.Contains("[HeartText] 2", Play.Do("show"));
         Play.Do("wait 10.5"); // running out gives a heart each
-        Assert.Empty(Items);
+        Assert.Empty(BufferItems);
         Assert.Contains("[HeartText] 4", Play.Do("show"));
         Assert.Equal(Color.white, Hero.GetComponent<SpriteRenderer>().color);
     }
@@ -62,7 +62,7 @@ public class BuffTests
         Assert.Contains("[SpellName] 收获", show);
         Assert.True(land.IsMature);
         Play.Do("wait 1.5");
-        var item = Assert.Single(Items);                      // the plum blossom's harm buff, with its icon and countdown
+        var item = Assert.Single(BufferItems);                // the plum blossom's harm buff, with its icon and countdown
         Assert.Equal(Crop.CropTypeEnum.PlumBlossom.ToString(), item.Buffer.BufferID);
         Assert.Equal(new[] { Buffer.BufferTypeEnum.PlayerHarm }, item.Buffer.BufferTypes);
         Assert.Same(GameManage.Instance.crops[2].cropSprite, item.GetComponent<Image>().sprite);
@@ -70,9 +70,9 @@ public class BuffTests
         Assert.False(land.IsMature); // harvested: grows again
         Assert.DoesNotContain("收获", Play.Do("show")); // the cast bar is put away
         Play.Do("wait 3");
-        Assert.Single(Items); // one harvest per stay
+        Assert.Single(BufferItems); // one harvest per stay
         Play.Do("wait 6.5");
-        Assert.Empty(Items);
+        Assert.Empty(BufferItems);
     }
 
     [Fact]
@@ -88,7 +88,7 @@ public class BuffTests
         Hero.transform.position += Vector3.left * 2; // leaving mid-cast cancels it
         Play.Do("wait 1.5");
         Assert.DoesNotContain("收获", Play.Do("show"));
-        Assert.Empty(Items);
+        Assert.Empty(BufferItems);
 
         GameManage.Instance.crops[0].Probaility = GameManage.Instance.crops[2].Probaility = 0; // only the second crop has weight
         for (int i = 0; i < 4; i++)

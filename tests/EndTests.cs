@@ -93,7 +93,7 @@ public class EndTests
         Assert.Equal((2, "B2"), (LevelManage.Instance.CurrLevel, LevelManage.Instance.BattleId)); // level 2 starts its own map
         Assert.Equal(new[] { false, true, false }, LevelManage.Instance.TileMapLevels.Select(l => l.activeSelf));
     }
-    static IEnumerable<string> Buffers() => BufferManage.Instance.BufferItemGrid.GetComponentsInChildren<BufferItem>().Select(b => b.Buffer.BufferID);
+    static IEnumerable<string> Buffers() => Play.BufferItems.Select(b => b.Buffer.BufferID);
 
     [Fact]
     public void J27_PeaceAndEnemiesLeft()

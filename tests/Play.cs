@@ -36,6 +36,7 @@ static class Play
     public static bool Shown(string name) => GameObject.Find(name) != null;
     public static List<GameObject> Kids(string parent) => GameObject.Find(parent).transform.Cast<Transform>().Select(t => t.gameObject).ToList();
     public static int Count(string parent) => GameObject.Find(parent).transform.childCount;
+    public static BufferItem[] BufferItems => BufferManage.Instance.BufferItemGrid.GetComponentsInChildren<BufferItem>();
 
     public static Vector3 Hero => GameManage.Instance.player.transform.position;
     /// <summary>Level 1's stars with seed 1 on the win route (1, 3, 1, 1, 9: 15), from the task NPC round the holes.</summary>

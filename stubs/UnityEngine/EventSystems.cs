@@ -28,18 +28,7 @@ namespace UnityEngine.EventSystems
     {
         /// <summary>Where the pointer is now.</summary>
         public Vector2 position { get; set; }
-        /// <summary>How far the pointer moved since the last event.</summary>
         /// <summary>Where the pointer went down.</summary>
         public Vector2 pressPosition { get; set; }
-        /// <summary>True while a drag is going on.</summary>
-        public bool dragging { get; set; }
-
-        public PointerEventData() { }
-
-        public PointerEventData(Vector2 position)
-        {
-            this.position = position;
-            pressPosition = position;
-        }
     }
 }

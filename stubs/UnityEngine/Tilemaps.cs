@@ -70,67 +70,28 @@ namespace UnityEngine.Tilemaps
         [SerializeField] private List<Vector3Int> m_Cells = new List<Vector3Int>();
         [SerializeField] private List<TileBase> m_Tiles = new List<TileBase>();
 
-        private Dictionary<Vector3Int, int> index;
-        private List<Vector3Int> indexOf;
-        private int indexCount = -1;
-
-        private Dictionary<Vector3Int, int> Index()
-        {
-            if (m_Cells == null) m_Cells = new List<Vector3Int>();
-            if (m_Tiles == null) m_Tiles = new List<TileBase>();
-            if (index == null || !ReferenceEquals(indexOf, m_Cells) || indexCount != m_Cells.Count)
-            {
-                index = new Dictionary<Vector3Int, int>();
-                for (int i = 0; i < m_Cells.Count; i++) index[m_Cells[i]] = i;
-                indexOf = m_Cells;
-                indexCount = m_Cells.Count;
-            }
-            return index;
-        }
-
         /// <summary>Puts tile in the cell; null empties it.</summary>
         public void SetTile(Vector3Int position, TileBase tile)
         {
-            var idx = Index();
-            if (idx.TryGetValue(position, out int i))
+            int i = m_Cells.IndexOf(position);
+            if (i >= 0)
             {
-                if ((object)tile != null)
-                {
-                    m_Tiles[i] = tile;
-                    return;
-                }
-                int last = m_Cells.Count - 1;
-                if (i != last)
-                {
-                    m_Cells[i] = m_Cells[last];
-                    m_Tiles[i] = m_Tiles[last];
-                    idx[m_Cells[i]] = i;
-                }
-                m_Cells.RemoveAt(last);
-                m_Tiles.RemoveAt(last);
-                idx.Remove(position);
-                indexCount = m_Cells.Count;
+                m_Cells.RemoveAt(i);
+                m_Tiles.RemoveAt(i);
             }
-            else if ((object)tile != null)
+            if ((object)tile != null)
             {
                 m_Cells.Add(position);
                 m_Tiles.Add(tile);
-                idx[position] = m_Cells.Count - 1;
-                indexCount = m_Cells.Count;
             }
         }
 
         /// <summary>The tile in the cell, or null.</summary>
         public TileBase GetTile(Vector3Int position)
         {
-            if (Index().TryGetValue(position, out int i))
-            {
-                TileBase tile = m_Tiles[i];
-                return tile != null ? tile : null;
-            }
-            return null;
+            int i = m_Cells.IndexOf(position);
+            return i >= 0 && m_Tiles[i] != null ? m_Tiles[i] : null;
         }
-
 
         /// <summary>The cell holding the world point: floor of x and y relative to the map's position.</summary>
         public Vector3Int WorldToCell(Vector3 worldPosition)
