@@ -160,10 +160,11 @@ static partial class Scenes
         // A drag on the picker scrolls the offerings up and down (StartDrag/EndDrap wrap it).
         var scroll = rc.gameObject.AddComponent<ScrollRect>();
         scroll.content = rc.choosePanel; scroll.horizontal = false;
-        rc.choosePanel.sizeDelta = new Vector2(100, 400);
         rc.star = Kit.Image("RuneStar", rc.transform).gameObject;
         var runes = new[] { ("AddHearth", "生命", "获得一颗心", 3), ("RebirthPoint", "重生", "在此处重生", 1), ("GiveKnife", "匕首", "获得一把匕首", 2),
             ("GiveMeteorSword", "流星剑", "获得一把流星剑", 4), ("AddDefense", "护卫", "获得一件护卫", 2) };
+        // Tall enough (the 100 view plus the runes' span on each side) for the picker to rest each rune on the centre line.
+        rc.choosePanel.sizeDelta = new Vector2(100, 100 + 2 * 60 * (runes.Length - 1));
         rc.InsName = Kit.Text("RuneName", rc.transform);
         rc.InsContent = Kit.Text("RuneIns", rc.transform);
         rc.InsConsume = Kit.Text("RuneConsume", rc.transform);

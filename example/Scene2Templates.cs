@@ -42,11 +42,12 @@ static partial class Scenes
         GameObject Ui(string name) { var g = Kit.Prefab(name); g.AddComponent<Image>(); return g; }
         DropClass Dc(string name, float pro) => new DropClass { DropName = name, DropPro = pro };
 
-        // Weapons orbit the hero; a trigger ring hurts enemies (Type 1) or turns bullets (Type 2).
+        // Weapons orbit the hero; a trigger ring hurts enemies (Type 1) or turns bullets (Type 2). The
+        // armor's ring lies inside the MeteorSword's muzzle (0.6 out), so it turns only bullets coming in.
         GameObject Wpn(string name, int type = 1, params object[] f)
         {
             var g = Kit.Prefab(name, "Weapon").Layer("Weapon");
-            g.Circle(0.7f);
+            g.Circle(type == 2 ? 0.4f : 0.7f);
             var blade = Child(g, "Blade", 0.6f);
             Add<Weapon>(g, new object[] { "weaponName", name, "Type", type, "colorItem", blade, "EffectPointObj", blade }.Concat(f).ToArray());
             return g;
@@ -130,7 +131,7 @@ static partial class Scenes
         Drop Drp(RT type, string name) => new Drop { RewardType = type, DropName = name, DropItemIcon = Kit.Sprite(name) };
         gm.dropBook = new List<Drop> { Drp(RT.Title, "Title"), Drp(RT.Give, "Star"), Drp(RT.Give, "GiveKnife"), Drp(RT.Give, "AddHearthBuffer"),
             Drp(RT.Rune, "FireRune"), Drp(RT.CreateItem, "ControlArea"), Drp(RT.CreateEnemy, "Soldier"), Drp(RT.CreateNpc, "TaskNpc"),
-            Drp(RT.Give, "GiveStellArmorShield"), Drp(RT.Give, "GiveSnailSword"), Drp(RT.Give, "Bomb"), Drp(RT.Give, "AddHearth") };
+            Drp(RT.Give, "GiveStellArmorShield"), Drp(RT.Give, "GiveSnailSword"), Drp(RT.Give, "Bomb"), Drp(RT.Give, "AddHearth"), Drp(RT.Give, "Die") };
 
         // NPCs talk on contact; their choice items (hidden until the talk ends) sit below them.
         GameObject Npc(NT type, params (string name, int choose)[] items)
@@ -155,29 +156,29 @@ static partial class Scenes
         gm.npcTempList[3].GetComponent<NPC>().Set("distance_EndDialog", 1f);
         Add<HouseVillager>(gm.npcTempList[5], "hangingObj", Child(gm.npcTempList[5], "Hanging", 0, 0.5f), "dropClasses", new List<DropClass> { Dc("GiveKnife", 1) });
 
-        T Enemy<T>(string name, float hp, float drop, DropClass loot, params object[] f) where T : SoldierBase => Add<T>(Temp(name, -0.3f, "Enemy", "Enemy"),
-            new object[] { "enemyName", name, "enemyShowName", name, "hP", hp, "maxhP", hp, "DropValue", drop, "dropClasses", new List<DropClass> { Dc("Star", 30), loot } }.Concat(f).ToArray());
+        T Enemy<T>(string name, float hp, float drop, DropClass[] loot, params object[] f) where T : SoldierBase => Add<T>(Temp(name, -0.3f, "Enemy", "Enemy"),
+            new object[] { "enemyName", name, "enemyShowName", name, "hP", hp, "maxhP", hp, "DropValue", drop, "dropClasses", loot.Prepend(Dc("Star", 30)).ToList() }.Concat(f).ToArray());
         GameObject Eye(Component owner)
         {
             var eye = Child(owner.gameObject, "Eye", 0, 0.1f);
             Add<Eyes>(eye, "eyeballObj", Child(eye, "Eyeball"), "isSetEyeBall", true);
             return eye;
         }
-        var sir = Enemy<SoldierSir>("SoldierSir", 1, 3, Dc("Bomb", 50), "power", 0.5f);
+        var sir = Enemy<SoldierSir>("SoldierSir", 1, 3, new[] { Dc("Bomb", 50) }, "power", 0.5f);
         sir.ani = sir.gameObject.AddComponent<Animator>();
         sir.CautionScope = 1.5f;
         Eye(sir);
-        var guard = Enemy<SoldierGuard>("SoldierGuard", 5, 5, Dc("GiveStellArmorShield", 100));
+        var guard = Enemy<SoldierGuard>("SoldierGuard", 5, 5, new[] { Dc("GiveStellArmorShield", 100), Dc("Soldier", 100) }); // and a soldier comes
         guard.transform.localScale = Vector3.one * 0.1f; // grows to the 0.2 its phase 2 tweens to
         guard.GetComponent<CircleCollider2D>().radius = 3;
         guard.EyeObj = Eye(guard);
         guard.eyeball1Obj = guard.EyeObj.transform.GetChild(0).gameObject;
         // Beyond its CautionScope the boss stands still, so a steered MeteorSword (reach 3.6) can wear it down.
-        var boss = Enemy<SoldierBoss>("SoldierBoss", 20, 30, Dc("GiveSnailSword", 100), "CautionScope", 3f, "MoveTime", 2f, "mask", (LayerMask)LayerMask.GetMask("Player", "Wall"), "enemyMask", (LayerMask)LayerMask.GetMask("Enemy"));
+        var boss = Enemy<SoldierBoss>("SoldierBoss", 20, 30, new[] { Dc("GiveSnailSword", 100), Dc("TaskNpc", 100) }, "CautionScope", 3f, "MoveTime", 2f, "mask", (LayerMask)LayerMask.GetMask("Player", "Wall"), "enemyMask", (LayerMask)LayerMask.GetMask("Enemy"));
         boss.FistObjs = new[] { -1, 1 }.Select(s => { var f = Child(boss.gameObject, "Fist", 0.5f * s); f.AddComponent<ParticleSystem>(); return f; }).ToArray();
         boss.LasterLineObj = Kit.Obj("Laser", boss.transform);
         boss.LasterLineObj.AddComponent<LineRenderer>();
-        gm.EnemyTempList = new List<GameObject> { Enemy<Soldier>("Soldier", 2, 1, Dc("AddHearth", 50)).gameObject, sir.gameObject, guard.gameObject, boss.gameObject };
+        gm.EnemyTempList = new List<GameObject> { Enemy<Soldier>("Soldier", 2, 1, new[] { Dc("AddHearth", 50), Dc("Die", 100) }).gameObject, sir.gameObject, guard.gameObject, boss.gameObject };
 
         gm.effectTempList = System.Enum.GetValues(typeof(Effect.EffectTypeEnum)).Cast<Effect.EffectTypeEnum>()
             .Select(t => Add<Effect>(Temp(t.ToString()), "effectType", t, "destoryTime", 1f).gameObject).ToList();
@@ -248,7 +249,8 @@ static partial class Scenes
 
         var chest = Thing("Chest", -2, -2);
         chest.Box(0.6f, 0.5f);
-        chest.AddComponent<Chest>().Set("OpenSprite", Kit.Sprite("ChestOpen")).Set("dropClasses", new List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 } })
+        chest.AddComponent<Chest>().Set("OpenSprite", Kit.Sprite("ChestOpen")).Set("dropClasses", new List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 },
+            new DropClass { DropName = "AddHearthBuffer", DropPro = 100 }, new DropClass { DropName = "FireRune", DropPro = 100 } })
             .rayObj = Child(chest, "Ray");
         Spawn(gm.EnemyTempList, "SoldierGuard", -2, -1.3f, "Enemys").GetComponent<SoldierGuard>().GuardItemObj = chest;
 

@@ -108,14 +108,14 @@ public class Mercenary : MoveBase {
 
         set
         {
-            // lastEnemyObj only takes non-null values, so it keeps the previous target after
-            // AttackEnemyObj is cleared; move() compares against it to decide whether to shout
-            // again.
-            attackEnemyObj = value;
+            // lastEnemyObj takes the target being replaced (only a non-null one), so it keeps the
+            // previous target after AttackEnemyObj is cleared; move() compares a new pick against
+            // it to decide whether to shout again.
             if (attackEnemyObj != null)
             {
                 lastEnemyObj = attackEnemyObj;
             }
+            attackEnemyObj = value;
         }
     }
 

@@ -71,7 +71,7 @@ public class NPC : MonoBehaviour {
                     this.ClearDialog();
                     this.gameObject.AddComponent<SoldierGuard>();
                     // Every SoldierGuard field is set right after AddComponent, before the
-                    // component's own Start runs in a later frame.
+                    // component's own Start runs in a later frame; Start keeps this name.
                     this.gameObject.GetComponent<SoldierGuard>().enemyName = "Robber";
                     this.gameObject.GetComponent<SoldierGuard>().EnemyShowName = "强盗";
                     this.gameObject.GetComponent<SoldierGuard>().MoveInterval = 1.5f;

@@ -26,7 +26,8 @@ public class SoldierGuard : Soldier
     // Start is called before the first frame update
     void Start()
     {
-        enemyName = "SoldierGuard";
+        // A name given before Start (NPC names a hostile robber "Robber") is kept.
+        if (enemyName == "SoldierBase") enemyName = "SoldierGuard";
         if (eyeball1Obj != null)
         {
             eyeball1Obj.SetActive(false);
