@@ -168,13 +168,13 @@ static partial class Scenes
         sir.ani = sir.gameObject.AddComponent<Animator>();
         sir.CautionScope = 1.5f;
         Eye(sir);
-        var guard = Enemy<SoldierGuard>("SoldierGuard", 5, 5, new[] { Dc("GiveStellArmorShield", 100), Dc("Soldier", 100) }); // and a soldier comes
+        var guard = Enemy<SoldierGuard>("SoldierGuard", 5, 5, new[] { Dc("GiveStellArmorShield", 100), Dc("TaskNpc", 100) });
         guard.transform.localScale = Vector3.one * 0.1f; // grows to the 0.2 its phase 2 tweens to
         guard.GetComponent<CircleCollider2D>().radius = 3;
         guard.EyeObj = Eye(guard);
         guard.eyeball1Obj = guard.EyeObj.transform.GetChild(0).gameObject;
         // Beyond its CautionScope the boss stands still, so a steered MeteorSword (reach 3.6) can wear it down.
-        var boss = Enemy<SoldierBoss>("SoldierBoss", 20, 30, new[] { Dc("GiveSnailSword", 100), Dc("TaskNpc", 100) }, "CautionScope", 3f, "MoveTime", 2f, "mask", (LayerMask)LayerMask.GetMask("Player", "Wall"), "enemyMask", (LayerMask)LayerMask.GetMask("Enemy"));
+        var boss = Enemy<SoldierBoss>("SoldierBoss", 20, 30, new[] { Dc("GiveSnailSword", 100), Dc("Soldier", 100) }, "CautionScope", 3f, "MoveTime", 2f, "mask", (LayerMask)LayerMask.GetMask("Player", "Wall"), "enemyMask", (LayerMask)LayerMask.GetMask("Enemy"));
         boss.FistObjs = new[] { -1, 1 }.Select(s => { var f = Child(boss.gameObject, "Fist", 0.5f * s); f.AddComponent<ParticleSystem>(); return f; }).ToArray();
         boss.LasterLineObj = Kit.Obj("Laser", boss.transform);
         boss.LasterLineObj.AddComponent<LineRenderer>();

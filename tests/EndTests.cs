@@ -24,16 +24,20 @@ public class EndTests
     }
 
     /// <summary>
-    /// From a fresh save: the task for the PhoenixSword, stars, the MeteorSword from the altar, the
-    /// Soldier and the SoldierSir shot, the boss brought and shot below half from beyond its reach,
-    /// its phase 2 watched from off the path grid up to its slow circle, the boss and the guard shot,
-    /// then the CompleteDoor: every enemy dead and no heart lost, so level 2 opens.
+    /// From a fresh save: the tasks for the PhoenixSword and the chest armor, stars, the MeteorSword
+    /// from the altar, the Soldier shot, the boss brought and shot below half from beyond its reach,
+    /// its phase 2 watched from off the path grid up to its slow circle, the boss shot, the robber
+    /// refused and shot, the guard shot for the shield and the task NPC it frees, whose timed task
+    /// the robber's stars fill for the head armor, the SoldierSir shot in all three pieces, the
+    /// Soldier the boss left and its lost heart, then the CompleteDoor: every enemy dead and no
+    /// heart lost to a blow, so level 2 opens.
     /// </summary>
     [Fact]
     public void J27_WinLevelOneFromAFreshSave()
     {
         Play.Battle(1);
         Play.Do("key W 1.7", "click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1"); // the kill task
+        Play.Walk(-5.2f, 1.3f);                                                 // and the 5-star task
         Play.Walk(new Vector2(-6, 0.5f), new Vector2(-4, -1.2f), Play.Stars[0], Play.Stars[1], new Vector2(2, 0.5f), Play.Stars[2], Play.Stars[3], Play.Stars[4]);
         Assert.Equal("15", Txt("StarText"));
         Play.Walk(3.6f, -2.44f);
@@ -45,14 +49,9 @@ public class EndTests
         Assert.Equal("流星剑", Txt("RuneName"));
         Play.Do("click CheckRuneControl OnClickConsume", "wait 0.2");
         Assert.True(GameManage.Instance.WeaponControl.activeSelf);             // the skill stick shows: it aims the MeteorSword
-        Play.Aim(0.5f, -2.1f); Play.Do("wait 5");                              // the pacing Soldier
-        Play.Walk(3.75f, -0.9f);
-        Play.Aim(3.75f, 1.6f); Play.Do("wait 2.5");                            // the SoldierSir under the rocks
-        Assert.Equal("任务完成", Txt("TaskItemBtn"));
-        Play.Do("click TaskItem(Clone) OnClickTaskButton", "wait 0.1");
-        Assert.Equal(new[] { "MeteorSword", "PhoenixSword" }, WeaponManage.Instance.weaponList.Select(w => w.GetComponent<Weapon>().WeaponName));
+        Play.Aim(0.5f, -2.1f); Play.Do("wait 5");                              // the pacing Soldier; its lost heart lies off the way
 
-        Play.Walk(new Vector2(-5, -1.2f), new Vector2(-6, -2.2f));               // the CrossCompleteDoor brings the boss
+        Play.Walk(new Vector2(3.6f, -0.9f), new Vector2(2, 0.5f), new Vector2(-4.5f, 1), new Vector2(-5, -1.2f), new Vector2(-6, -2.2f)); // the CrossCompleteDoor brings the boss
         var boss = Play.Find<SoldierBoss>("SoldierBoss(Clone)");
         Play.Walk(new Vector2(-4.5f, 1), new Vector2(-0.3f, 2), new Vector2(0.6f, 3.2f)); // 3.26 away, off the grid
         Play.Aim(3, 1); Play.Do("wait 5.5", "release SkillControl", "wait 3");
@@ -68,18 +67,52 @@ public class EndTests
         Play.Aim(3, 1); Play.Do("wait 8");
         Assert.False(Play.Shown("SlowCircle(Clone)") || Buffers().Contains("SlowMagic")); // expired after 5 s
         Assert.Equal(1f, GameManage.Instance.player.MoveSpeed, 3);
-        Assert.True(boss == null);                                              // it leaves stars worth 30 (27 + 3) and its drop
+        Assert.True(boss == null);                                              // it leaves stars worth 30 (27 + 3) and its drops
         Assert.Contains(Play.Kids("Stars"), g => g.name == "star27(Clone)");
-        Assert.Contains(Play.Kids("Items"), g => g.GetComponent<DropItem>()?.Drop.DropName == "GiveSnailSword");
+        Assert.NotNull(Drop("GiveSnailSword")); Assert.NotNull(Drop("Soldier"));
         Play.Aim(1.79f, 4.09f); Play.Do("wait 2");                              // a soldier it called
-        Play.Walk(new Vector2(1, 0.8f), new Vector2(-4.5f, 0.8f), new Vector2(-7, -1), new Vector2(-8, -2.86f));
+        Assert.Equal("任务完成", Txt("TaskItemBtn"));                           // two kills, five stars
+        Play.Do("click TaskItem(Clone) OnClickTaskButton", "wait 0.1", "click TaskItem(Clone) OnClickTaskButton", "wait 0.1");
+        Assert.Equal(new[] { "MeteorSword", "PhoenixSword" }, WeaponManage.Instance.weaponList.Select(w => w.GetComponent<Weapon>().WeaponName));
+
+        Play.Walk(new Vector2(1, 0.8f), new Vector2(-4.5f, 0.8f), new Vector2(-4.5f, -2.5f), new Vector2(-6, -3.9f)); // the robber, refused
+        Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
+        var robber = GameObject.Find("RobberMan");
+        Play.Walk(new Vector2(-5.6f, -5.3f), new Vector2(-4, -5.3f));
+        Assert.Equal("Enemy", robber.tag);
+        Play.Aim(-6, -4.4f);
+        for (int i = 0; i < 30 && robber != null; i++) Play.Do("wait 1");
+        Assert.True(robber == null);                                            // it leaves stars worth 20 (9, 9, 1, 1)
+        Play.Walk(new Vector2(-4.5f, -2.5f), new Vector2(-8, -2.2f), new Vector2(-8, -2.86f));
         Play.Aim(-10.4f, -2.86f); Play.Do("wait 5");                            // the guard
+        var npcDrop = Drop("TaskNpc").Value;                                    // taken from below, the task NPC stands clear of the Laster's beam
+        Play.Walk(new Vector2(npcDrop.x, npcDrop.y - 0.9f), new Vector2(npcDrop.x, npcDrop.y - 0.43f));
+        var npc = GameObject.Find("TaskNpc(Clone)").transform.position;
+        Play.Walk(npc.x - 0.5f, npc.y);
+        Play.Do("click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "wait 0.1");
+        Play.Walk(npc.x - 0.8f, npc.y - 0.9f);                                  // 15 stars in 10 s for the head armor
+        Assert.Equal("收集Star15", Txt("TaskTitle"));
+        foreach (var star in Play.Kids("Stars").Where(g => g.name == "star9(Clone)").Select(g => g.transform.position).ToList()) Play.Walk(star.x, star.y);
+        Play.Do("click TaskItem(Clone) OnClickTaskButton", "wait 0.1");
+        if (Drop("GiveStellArmorShield") is Vector3 shield) Play.Walk(shield.x, shield.y); // unless picked up on the way
+        Assert.Equal(new[] { "StellArmorChest", "StellArmorHead", "StellArmorShield" }, Armor());
+
+        Play.Walk(new Vector2(-4.5f, -2.5f), new Vector2(-4.5f, 1), new Vector2(-0.3f, 2), new Vector2(0.6f, 3.2f), new Vector2(1.2f, 3.2f));
+        var sir = Play.Find<SoldierSir>("SoldierSir");
+        Play.Aim(3.75f, 1.6f); Play.Do("wait 3");                               // the SoldierSir under the rocks, in all three pieces: the bullets fly on
+        Assert.True(sir == null);
+        Assert.Equal(3, Armor().Count());
+        var left = Drop("Soldier").Value; Play.Walk(left.x, left.y);           // the Soldier the boss left: it comes beside the hero
+        if (Play.Kids("Enemys").LastOrDefault() is GameObject s) { Play.Aim(s.transform.position.x, s.transform.position.y); Play.Do("wait 2"); }
+        if (Drop("Die") is Vector3 die && (die - Play.Hero).magnitude < 2) Play.Walk(die.x, die.y); // its lost heart, unless picked up as it fell
+        Play.Do("wait 0.6");
+        Assert.Empty(WeaponManage.Instance.weaponList);                         // a lost heart takes the weapons
         Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
-        Play.Walk(new Vector2(-7.5f, -1), new Vector2(-7.5f, 5), new Vector2(-6.4f, 7.2f), new Vector2(-6, 8.8f));
+        Play.Walk(new Vector2(1.2f, 2), new Vector2(-0.3f, 2), new Vector2(-4.5f, 1), new Vector2(-4.5f, -1), new Vector2(-7.5f, -1), new Vector2(-7.5f, 5), new Vector2(-6.4f, 7.2f), new Vector2(-6, 8.8f));
         Play.Do("wait 5");
-        var collected = Txt("CollectNum");                                      // 15, and any the enemies dropped on the way
-        Assert.InRange(int.Parse(collected), 15, 60);
-        Assert.Equal(new[] { "完成", "7", "0" }, new[] { "TitleText", "KillNum", "DieNum" }.Select(Txt));
+        var collected = Txt("CollectNum");                                      // 15, 20 and 30, and any the others dropped on the way
+        Assert.InRange(int.Parse(collected), 35, 100);
+        Assert.Equal(new[] { "完成", "9", "0" }, new[] { "TitleText", "KillNum", "DieNum" }.Select(Txt));
         Assert.Equal(new[] { true, false, true }, Lit());
         Assert.Equal(new[] { "1", "0", "1", "1" }, Record("B1").Skip(1));     // AllDie, Peace, NoInjury, CompleteNum
 
@@ -88,11 +121,15 @@ public class EndTests
         Assert.Equal(new[] { "全歼\nx1", "和平", "无伤\nx1" }, new[] { 0, 1, 2 }.Select(i => Txt("HonorText" + i)));
         Assert.Equal(new[] { "森林", "城堡" }, new[] { Txt("LevelName2"), Txt("LevelName3") }); // 2 medals; level 1 done
         Play.Do("click MainGame OnClickBackMain", "click MainGame OnClickGloryShowRoomButton");
-        Assert.Equal(new[] { "收集x" + collected, "击杀x1", "击杀x1" }, new[] { "StarText", "SoldierGuardText", "SoldierBoss1Text" }.Select(Txt));
+        Assert.Equal(new[] { "收集x" + collected, "击杀x1", "击杀x1", "完成x1" }, new[] { "StarText", "SoldierGuardText", "SoldierBoss1Text", "RobberText" }.Select(Txt));
         Play.Do("click MainGame OnClickBackMain", "click MainGame OnClickBeginAdventureMode", "click Level2 OnClickIcon", "click PlaceInfo OnClickBeginBattle", "wait 0.1");
         Assert.Equal((2, "B2"), (LevelManage.Instance.CurrLevel, LevelManage.Instance.BattleId)); // level 2 starts its own map
         Assert.Equal(new[] { false, true, false }, LevelManage.Instance.TileMapLevels.Select(l => l.activeSelf));
     }
+    /// <summary>Where the drop of that name nearest the hero lies, if there is one.</summary>
+    static Vector3? Drop(string name) => Play.Kids("Items").Where(g => g.GetComponent<DropItem>()?.Drop.DropName == name)
+        .Select(g => (Vector3?)g.transform.position).OrderBy(p => (p.Value - Play.Hero).magnitude).FirstOrDefault();
+    static IEnumerable<string> Armor() => WeaponManage.Instance.weaponDefenseList.Select(w => w.GetComponent<Weapon>().WeaponName).OrderBy(n => n);
     static IEnumerable<string> Buffers() => Play.BufferItems.Select(b => b.Buffer.BufferID);
 
     [Fact]
