@@ -26,12 +26,15 @@ public class CombatTests
     public void J14_J15_ChestGuardAndKnife()
     {
         Play.Battle();
-        // To the chest: it opens on touch and gives a knife, which orbits the hero; its guard turns to phase 2.
+        // To the chest: it opens on touch and drops the heart buff, the FireRune and a knife, which orbits the hero; its guard turns to phase 2.
         Play.Do("drag PlayerControl -50 -50", "wait 6.22", "release PlayerControl", "wait 0.1");
         var guard = Play.Find<SoldierGuard>("SoldierGuard");
         var chest = Play.Find<Chest>("Chest");
         Assert.True(chest.IsOpened && chest.rayObj.activeSelf);
-        Assert.Empty(GameObject.Find("Items").GetComponentsInChildren<DropItem>()); // its dagger, picked up
+        Assert.Empty(GameObject.Find("Items").GetComponentsInChildren<DropItem>()); // its three drops, picked up: each slides 0.4 from the chest's centre, where the hero ends
+        Assert.Equal("FireRune", GameObject.Find("RuneItemGrid").GetComponentInChildren<RunePageItem>().Rune.RuneID);
+        Assert.Equal("AddHearthBuffer", Play.BufferItems.Single().Buffer.BufferID); // 10 s, then a heart
+        Assert.Equal(3, Hearts);
         var knife = WeaponManage.Instance.weaponList.Single().GetComponent<Weapon>();
         Assert.Equal("Knife", knife.WeaponName);
         float z = knife.transform.eulerAngles.z;
@@ -48,6 +51,12 @@ public class CombatTests
         Assert.Equal(0.2f, guard.transform.localScale.x, 3); // grown from 0.1
         Play.Do("key S 0.8", "wait 1");                                          // the chest touched again: nothing more
         Assert.Single(WeaponManage.Instance.weaponList);
+        Assert.Single(GameObject.Find("RuneItemGrid").GetComponentsInChildren<RunePageItem>());
+        Assert.Single(Play.BufferItems);                                          // the guard never reached the hero: the buff lives
+        Play.Do("wait 5.5");                                                      // its 10 s run out
+        Assert.Empty(Play.BufferItems);
+        Assert.Equal(4, Hearts);
+        Assert.Equal("4", Play.Text("HeartText"));
     }
 
     [Fact]
