@@ -55,32 +55,31 @@ public class ItemTests
         Play.Battle();
         var altar = Play.Find<Altar>("Altar(Clone)");
         var p = altar.transform.position;
-        Walk(Play.ToAltar.SkipLast(1).ToArray());
-        Assert.Equal(1, Stars);
+        Walk(Play.ToAltar.SkipLast(1).Append(Play.Stars[2]).ToArray()); // the first star and a 1-star by the altar
+        Assert.Equal(2, Stars);
         Walk(p.x, p.y, -0.5f); // 0.15 s on it, then 0.5 s
         Assert.Equal("祈祷", Text("SpellName")); // the cast bar of spell 1
         Assert.Null(GameObject.Find("CheckRuneControl"));
         Play.Do("wait 0.5");
         Assert.Null(GameObject.Find("CastingBar"));
         Assert.Equal("生命", Text("RuneName")); // the panel opens on the first rune, the one on the centre line
-        Play.Do("click CheckRuneControl OnClickConsume"); // 1 star for 3
+        Play.Do("click CheckRuneControl OnClickConsume"); // 2 stars for 3
         Assert.Equal("祈祷未得到反馈，信仰不足！", Text("NoticeText"));
-        Assert.Equal((1, 1), (Stars, altar.UseTimes));
+        Assert.Equal((2, 1), (Stars, altar.UseTimes));
         Walk(p.x + 1.5f, p.y); // leaving closes the panel
         Assert.Null(GameObject.Find("CheckRuneControl"));
         Walk(p.x, p.y, -0.5f); // back on it: the cast starts again from empty
         Assert.NotNull(GameObject.Find("CastingBar"));
         Assert.Null(GameObject.Find("CheckRuneControl"));
         Play.Do("wait 0.5");
-        Play.Do("click CheckRuneControl StartDrag", "drag CheckRuneControl 0 70", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1");
-        Assert.Equal("重生", Text("RuneName"));
-        Assert.Equal("X1", Text("RuneConsume"));
-        Assert.Equal(60, GameManage.Instance.checkRuneControl.choosePanel.anchoredPosition.y, 0); // eased onto the line
+        Play.Do("click CheckRuneControl StartDrag", "drag CheckRuneControl 0 250", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1");
+        Assert.Equal("护卫", Text("RuneName"));
+        Assert.Equal("X2", Text("RuneConsume"));
+        Assert.Equal(240, GameManage.Instance.checkRuneControl.choosePanel.anchoredPosition.y, 0); // eased onto the line
         Play.Do("click CheckRuneControl OnClickConsume");
         Assert.Equal(0, Stars);
-        var flag = GameObject.Find("Flags").transform.GetChild(0);
-        Assert.Equal(p + new Vector3(0.255f, 0.505f), flag.position);
-        Assert.Equal(p, GameManage.Instance.player.ReStartPos);
+        Assert.NotNull(GameObject.Find("Guard(Clone)")); // a piece of armor
+        Assert.Equal("Guard", Assert.Single(WeaponManage.Instance.weaponDefenseList).GetComponent<Weapon>().WeaponName);
         Assert.Equal(0, altar.UseTimes);
         Assert.Null(GameObject.Find("CheckRuneControl"));
         Assert.Equal(Color.gray, altar.GetComponent<SpriteRenderer>().color);
@@ -149,9 +148,11 @@ public class ItemTests
         Assert.Equal("交给我好了！", bubble.GetComponentInChildren<Text>().text);
         Walk(0.5f, -0.9f);                                                      // by the Soldier: it follows along the path grid and fights it
         var blade = m.transform.Find("Weapon");
-        Assert.Contains(Enumerable.Range(0, 100), _ => { Play.Do("wait 0.1"); return blade.localEulerAngles.z > 1; });
+        var shouted = false;                                                    // as it picks the Soldier, its 受死！ takes the place of its last words
+        Assert.Contains(Enumerable.Range(0, 100), _ => { Play.Do("wait 0.1"); shouted |= GameObject.Find("SpeakDialogGrid").GetComponentsInChildren<SpeakDialog>().Any(b => b.followObj == m && b.GetComponentInChildren<Text>().text == "受死！"); return blade.localEulerAngles.z > 1; });
+        Assert.True(shouted);
         Assert.NotEqual(new Vector3(-2.5f, 2.2f), m.transform.position);
-        Assert.InRange((m.transform.position + new Vector3(0, 0.4f) - bubble.transform.position).magnitude, 0, 0.05f); // its words follow it
+        Assert.InRange((m.transform.position + new Vector3(0, 0.4f) - Bubble(m).transform.position).magnitude, 0, 0.05f); // its words follow it
         Play.Do("wait 90");                                                     // its 100 s of hire count the frames it acts
         Assert.True(m != null);
         for (int i = 0; i < 110 && m != null; i++) Play.Do("wait 1");
