@@ -21,6 +21,9 @@ static partial class Scenes
         return c;
     }
 
+    /// <summary>A drop entry: its name and its chance (or weight).</summary>
+    static DropClass Dc(string name, float pro) => new DropClass { DropName = name, DropPro = pro };
+
     static void BattleTemplates(GameManage gm)
     {
         // A component with inspector fields given as name, value pairs.
@@ -40,7 +43,6 @@ static partial class Scenes
             return g;
         }
         GameObject Ui(string name) { var g = Kit.Prefab(name); g.AddComponent<Image>(); return g; }
-        DropClass Dc(string name, float pro) => new DropClass { DropName = name, DropPro = pro };
 
         // Weapons orbit the hero; a trigger ring hurts enemies (Type 1) or turns bullets (Type 2). The
         // armor's ring lies inside the MeteorSword's muzzle (0.6 out), so it turns only bullets coming in.
@@ -249,8 +251,7 @@ static partial class Scenes
 
         var chest = Thing("Chest", -2, -2);
         chest.Box(0.6f, 0.5f);
-        chest.AddComponent<Chest>().Set("OpenSprite", Kit.Sprite("ChestOpen")).Set("dropClasses", new List<DropClass> { new DropClass { DropName = "GiveKnife", DropPro = 100 },
-            new DropClass { DropName = "AddHearthBuffer", DropPro = 100 }, new DropClass { DropName = "FireRune", DropPro = 100 } })
+        chest.AddComponent<Chest>().Set("OpenSprite", Kit.Sprite("ChestOpen")).Set("dropClasses", new List<DropClass> { Dc("GiveKnife", 100), Dc("AddHearthBuffer", 100), Dc("FireRune", 100) })
             .rayObj = Child(chest, "Ray");
         Spawn(gm.EnemyTempList, "SoldierGuard", -2, -1.3f, "Enemys").GetComponent<SoldierGuard>().GuardItemObj = chest;
 
