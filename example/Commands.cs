@@ -83,9 +83,11 @@ public static class Commands
         var sb = new StringBuilder();
         sb.AppendLine("scene " + Host.CurrentScene + ", t=" + Time.time.ToString("F2", Inv));
         foreach (var g in Host.SceneObjects.Where(g => g.activeInHierarchy && !(g.transform is RectTransform)))
-            sb.AppendLine("  " + g.name + " " + ((Vector2)g.transform.position));
+            sb.AppendLine("  " + g.name + " " + ((Vector2)g.transform.position) + Icon(g.GetComponent<SpriteRenderer>() is { enabled: true } r ? r.sprite : null, g));
         foreach (var t in Host.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Text>()).Where(t => t.text != ""))
             sb.AppendLine("  [" + t.name + "] " + t.text.Replace("\n", " / "));
+        foreach (var i in Host.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Image>()).Where(i => i.enabled && Icon(i.sprite, i.gameObject) != ""))
+            sb.AppendLine("  [" + i.name + "]" + Icon(i.sprite, i.gameObject));
         foreach (var s in Host.SceneObjects.SelectMany(g => g.GetComponents<AudioSource>()))
         {
             if (s.isPlaying) sb.AppendLine("  playing " + s.clip.name + (s.loop ? " (loop)" : "") + " volume " + s.volume.ToString("F2", Inv));
@@ -96,4 +98,7 @@ public static class Commands
                 .Select(p => p + " " + (m.GetFloat(p, out var db) ? db.ToString("F1", Inv) + " dB" : "unset"))));
         return sb.ToString();
     }
+
+    /// <summary>The sprite an object shows, where it is not named after the object (as the start names most).</summary>
+    static string Icon(Sprite sprite, GameObject g) => sprite == null || sprite.name == g.name.Replace("(Clone)", "") ? "" : " " + sprite.name;
 }

@@ -32,7 +32,7 @@ public class CombatTests
         var chest = Play.Find<Chest>("Chest");
         Assert.True(chest.IsOpened && chest.rayObj.activeSelf);
         Assert.Empty(GameObject.Find("Items").GetComponentsInChildren<DropItem>()); // its three drops, picked up: each slides 0.4 from the chest's centre, where the hero ends
-        Assert.Equal("FireRune", GameObject.Find("RuneItemGrid").GetComponentInChildren<RunePageItem>().Rune.RuneID);
+        Assert.Contains("[RuneItem(Clone)] FireRune", Play.Do("show"));          // its icon on the rune page
         Assert.Equal("AddHearthBuffer", Play.BufferItems.Single().Buffer.BufferID); // 10 s, then a heart
         Assert.Equal(3, Hearts);
         var knife = WeaponManage.Instance.weaponList.Single().GetComponent<Weapon>();

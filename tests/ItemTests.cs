@@ -45,7 +45,7 @@ public class ItemTests
         Pick(RT.Give, "Die"); Assert.Equal(hearts, UIScoreShow.Instance.HeartNum);
         Pick(RT.Give, "AddHearthBuffer"); Assert.Equal(1, Count("BufferItemGrid"));
         Pick(RT.Give, "Bomb"); Assert.Equal(1, Count("Bombs"));
-        Pick(RT.Rune, "FireRune"); Assert.Equal("FireRune", GameObject.Find("RuneItemGrid").GetComponentInChildren<RunePageItem>().Rune.RuneID);
+        Pick(RT.Rune, "FireRune"); Assert.Contains("[RuneItem(Clone)] FireRune", Play.Do("show"));
         Pick(RT.Rune, "NoSuchRune"); Assert.Equal(1, Count("RuneItemGrid"));
     }
 
@@ -83,6 +83,14 @@ public class ItemTests
         Assert.Equal(0, altar.UseTimes);
         Assert.Null(GameObject.Find("CheckRuneControl"));
         Assert.Equal(Color.gray, altar.GetComponent<SpriteRenderer>().color);
+        // A battle of its own: 重生 for one star, then a fall into a hole brings the hero back at the altar.
+        Play.Battle();
+        Walk(Play.ToAltar.SkipLast(1).Append(p).ToArray());
+        Play.Do("wait 0.5", "click CheckRuneControl StartDrag", "drag CheckRuneControl 0 70", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1", "click CheckRuneControl OnClickConsume");
+        Assert.Equal(0, Stars);
+        Walk(1.26f, -0.4f);
+        Play.Do("wait 2");
+        Assert.Equal(p, Hero);
     }
 
     static void Talk(string npc)
