@@ -85,7 +85,7 @@ public class ItemTests
         Assert.Equal(Color.gray, altar.GetComponent<SpriteRenderer>().color);
         // A battle of its own: 重生 for one star, then a fall into a hole brings the hero back at the altar.
         Play.Battle();
-        Walk(Play.ToAltar.SkipLast(1).Append(p).ToArray());
+        Walk(Play.ToAltar); // with its one star, onto the altar
         Play.Do("wait 0.5", "click CheckRuneControl StartDrag", "drag CheckRuneControl 0 70", "release CheckRuneControl", "click CheckRuneControl EndDrap", "wait 1", "click CheckRuneControl OnClickConsume");
         Assert.Equal(0, Stars);
         Walk(1.26f, -0.4f);
