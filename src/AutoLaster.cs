@@ -181,7 +181,7 @@ public class AutoLaster : MonoBehaviour
         // frame.
         if (hitNumber > 1)
         { 
-            int num = Random.Range(0, hitNumber - 1);
+            int num = Random.Range(0, hitNumber);
 
             ///如果是已匹配或是自己则不匹设置
             if (cs[num].gameObject.GetComponent<AutoLaster>().IsMatchSuccess || cs[num].gameObject == this.gameObject)

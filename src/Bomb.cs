@@ -84,9 +84,9 @@ public class Bomb : MonoBehaviour {
         // The buffer holds at most 10 hits, so further overlaps in range go unreported.
         Collider2D[] colliders = new Collider2D[10];
         int intOverlapNums = Physics2D.OverlapCircleNonAlloc(transform.position, Harm_range, colliders);
-        if (intOverlapNums > 1)
+        if (intOverlapNums > 0)
         {
-            for (int i = 0; i < (intOverlapNums - 1 > colliders.Length ? colliders.Length : intOverlapNums - 1); i++)
+            for (int i = 0; i < (intOverlapNums > colliders.Length ? colliders.Length : intOverlapNums); i++)
             {
                 if (colliders[i].tag == "Enemy"  && colliders[i].gameObject!=null)
                 {

@@ -31,7 +31,7 @@ public class CameraEX : MonoSingletonBase<CameraEX> {
             {
                 // tweenerColor stays null until the first SetExAni, hence the check.
                 if(tweenerColor!=null)
-                tweenerColor.Pause();
+                tweenerColor.Kill();
             }
         }
     }
@@ -72,7 +72,7 @@ public class CameraEX : MonoSingletonBase<CameraEX> {
     }   
     public void SetExAni(Color colorEx,string _exId, string _text)
     {
-        // Hiding first pauses the previous pulse before a new one starts.
+        // Hiding first kills the previous pulse before a new one starts.
         if (IsShowPanel)
         {
             IsShowPanel = false;

@@ -31,7 +31,7 @@ public class Chest : MonoBehaviour {
     // Use this for initialization
     void Start () {
         rayObj.SetActive(false);
-        rayDirection = transform.rotation.z;
+        rayDirection = -rayObj.transform.localEulerAngles.z;
 	}
 	
 	// Update is called once per frame

@@ -32,15 +32,12 @@ public class CloneHelper
         // The runtime type needs a public parameterless constructor. A null argument throws at
         // GetType above.
         object retval = Activator.CreateInstance(obj.GetType());
-        System.Reflection.FieldInfo[] fields = obj.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        System.Reflection.FieldInfo[] fields = obj.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
         foreach (System.Reflection.FieldInfo field in fields)
         {
-            // A field whose copy throws keeps the new instance's default. A null field value
-            // throws inside the recursion, so it stays null.
-            try { field.SetValue(retval, DeepCopy(field.GetValue(obj))); }
-            catch
-            {
-            }
+            // A null field stays null; a field that cannot be copied throws to the caller.
+            object value = field.GetValue(obj);
+            if (value != null) field.SetValue(retval, DeepCopy(value));
         }
         return (T)retval;
     }
@@ -99,7 +96,8 @@ public class CloneHelper
                 foreach (var item in srcList)
                 {
 
-                    Type itemType = item.GetType();
+                    // A null item is treated like a string, so it is added as is.
+                    Type itemType = item != null ? item.GetType() : typeof(string);
                     //如果列表类型值是基础类型和string直接赋值
                     if ((itemType.IsPrimitive) || (itemType.IsValueType) || itemType == typeof(string))
                     {

@@ -196,11 +196,14 @@ public class CreateItemManage : MonoBehaviour
     /// </summary>
     public GameObject CreateItems(ItemTypeEnum itemType, Vector3 createPos)
     {
-        GameObject createObj = new GameObject();
+        GameObject createObj;
         switch (itemType)
         {
             case ItemTypeEnum.ControlArea:
                 createObj = CreateItems(GameManage.Instance.controlAreaTemp, createPos);
+                break;
+            default:
+                createObj = new GameObject();
                 break;
         }
         return createObj;

@@ -48,7 +48,9 @@ public class Cropland : MonoBehaviour
 
     void Update()
     {
-        CropGrowing();
+        // A plot that picked no crop stays empty.
+        if (chooseCrop != null)
+            CropGrowing();
     }
 
     private void SetCropShow()

@@ -38,7 +38,7 @@ public class Eyes : MonoBehaviour
     {
         // Spins the eyeball 450 degrees per second with no end; Incremental loops keep adding
         // rotation.
-        eyeballObj.transform.DORotate(new Vector3(0, 0, 450), 1).SetLoops(-1, LoopType.Incremental);
+        eyeballObj.transform.DORotate(new Vector3(0, 0, 450), 1, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Incremental);
 
         time += Time.deltaTime;
         if (time > 3)

@@ -47,7 +47,7 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
         completeFx.SetActive(false);
         // fxDirection collects degrees and Turn adds 20 per second, so 3 s of display turns the
         // effect 60 degrees (z is negated).
-        fxDirection = completeFx.transform.rotation.z;
+        fxDirection = -completeFx.transform.localEulerAngles.z;
     }
     void Update()
     {

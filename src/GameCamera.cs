@@ -44,7 +44,7 @@ public class GameCamera : MonoSingletonBase<GameCamera>
                 Vector3 playerPos = (MonoSingletonBase<GameManage>.Instance.player.transform.position + new Vector3(0, 0, -10));
                 // The blend factor is speed times deltaTime. At 10 and 60 fps, each frame covers
                 // about a sixth of the remaining distance.
-                transform.position = Vector3.Slerp(transform.position, playerPos, speed * Time.deltaTime);
+                transform.position = Vector3.Lerp(transform.position, playerPos, speed * Time.deltaTime);
             }
             
         }

@@ -249,9 +249,9 @@ public class LevelManage : MonoSingletonBase<LevelManage>
     /// <param name="level"></param>
     public void StartLevel(int level, string _battleId)
     {
-        // Levels are 1-based. A level above the array length leaves CurrLevel, BattleId and every
-        // tilemap unchanged.
-        if (TileMapLevels.Length >= level)
+        // Levels are 1-based. A level of 0 (none saved) or above the array length leaves CurrLevel,
+        // BattleId and every tilemap unchanged.
+        if (level > 0 && TileMapLevels.Length >= level)
         {
             CurrLevel = level;
             BattleId = _battleId;

@@ -109,8 +109,8 @@ public class LuckManage : MonoBehaviour
 
     /// <summary>
     /// Builds cumulative [start, end) ranges from the weights and draws an integer in [0,
-    /// total×10), divided back by 10 with integer division. For weights 10 and 30 the ranges are
-    /// [0,10) and [10,40), and a draw of 250 gives 25, which is index 1.
+    /// total×10), divided back by 10. For weights 10 and 30 the ranges are [0,10) and [10,40), and a
+    /// draw of 250 gives 25, which is index 1.
     /// </summary>
     private int getWeightRandom(List<float> weightList)
     {
@@ -127,7 +127,7 @@ public class LuckManage : MonoBehaviour
         int randomNum = ran.Next((int)(totalWeight*10));
         for (int i = 0; i < weightRand.Length; i++)
         {
-            if (randomNum/10 >= weightRand[i, 0] && randomNum/10 < weightRand[i, 1])
+            if (randomNum/10f >= weightRand[i, 0] && randomNum/10f < weightRand[i, 1])
             {
                 return i;
             }

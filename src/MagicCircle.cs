@@ -59,7 +59,7 @@ public class MagicCircle : MonoBehaviour
         playerMoveSpeed = MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = MonoSingletonBase<GameManage>.Instance.player.MoveSpeed;
 
         // The circle destroys itself after createTime seconds, which runs OnDestroy and restores
-        // speed.
+        // the speed of a player inside it.
         Destroy(this.gameObject, createTime);
     }
 
@@ -127,9 +127,9 @@ public class MagicCircle : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Runs even if the player is not inside the circle, so speed and the "SlowMagic" buffer
-        // are changed whenever a slow circle expires.
-        if (MagicType == MagicTypeEnum.Slow)
+        // Only a player still inside the circle gets the captured speed back, so a circle that
+        // expires elsewhere leaves speed and buffs as they are.
+        if (MagicType == MagicTypeEnum.Slow && IsStaying)
         {
             MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed;
             IsStaying = false;

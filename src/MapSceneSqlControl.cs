@@ -218,7 +218,9 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
             // key and operation go into SQL as raw text. value must already be quoted with
             // QuoteValue.
             SqliteDataReader reader = sql.ExecuteQuery("select * from " + tableName + " where " + key + operation + value);
-            if (reader.HasRows)
+            bool hasRows = reader.HasRows;
+            reader.Close();
+            if (hasRows)
             {
                 // Update values are SQL expressions, e.g. "Num+3" adds 3 to the stored count.
                 sql.UpdateValues(tableName, updateCol, updateColValue, key, operation, value);
@@ -258,8 +260,9 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
                 }
             }
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
+            print("update " + tableName + " Exception:" + e);
         }
 
     }
@@ -273,8 +276,10 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
 
         // Reads only the key column, just to test whether a row exists.
         SqliteDataReader reader =sql.ReadTable(tableName, new string[] {key}, new string[] {key}, new string[] { operation },new string[] { value });
+        bool hasRows = reader.HasRows;
+        reader.Close();
 
-        if (reader.HasRows)
+        if (hasRows)
         {
 
         }
@@ -343,6 +348,7 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
         else
         {
         }
+        sq.Close();
 
         return result;
 
@@ -394,6 +400,7 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
 
             dataTable.Rows.Add(dr);
         }
+        sq.Close();
 
         return dataTable;
 

@@ -113,8 +113,8 @@ public class MoveBase : MonoBehaviour
 
         time = 0;
 
-        // Zero or less covers both no path and arrival, each followed by a half-second pause.
-        if (MoveWithPath(tagPos, moveSpeed, MoveInterval) <= 0) {
+        // No path is followed by a half-second pause; arrival by MoveWithPath's MoveInterval one.
+        if (MoveWithPath(tagPos, moveSpeed, MoveInterval) < 0) {
             StartCoroutine(WaitSeconds(0.5f));
         };
     }

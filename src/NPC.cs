@@ -144,7 +144,7 @@ public class NPC : MonoBehaviour {
             IsTalking = false;
         }
         // 山贼控制区域
-        if (NPCType == NPCTypeEnum.RobberMan && distance_Player < distance_EndDialog * 3.5f && controlObjList.Count <= 0 && this.gameObject.tag != "Enemy") {
+        if (NPCType == NPCTypeEnum.RobberMan && distance_Player < distance_EndDialog * 3.5f && controlObjList.Count <= 0 && this.gameObject.tag != "Enemy" && !IsConsume) {
             controlObjList.Clear();
             controlObjList.Add(MonoSingletonBase<GameManage>.Instance.GetComponent<CreateItemManage>().CreateItems(CreateItemManage.ItemTypeEnum.ControlArea, MonoSingletonBase<GameManage>.Instance.player.transform.position));        
         }

@@ -53,9 +53,7 @@ public class NPCItemManage : MonoBehaviour {
     }
 
     private void OnEnter(Collider2D otherTrigger, Collision2D otherCollision) {
-        // A new GameObject is created on every entry, even when it is overwritten just after, so
-        // each contact leaves an empty object in the scene.
-        GameObject otherObj = new GameObject();
+        GameObject otherObj = null;
         if (otherTrigger != null) {
             otherObj = otherTrigger.gameObject;
         } else if (otherCollision != null) {

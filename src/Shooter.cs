@@ -13,7 +13,7 @@ public class Shooter : MonoBehaviour {
     protected float fireTimer;
 
     void Start() {
-        direction = transform.rotation.z;
+        direction = -transform.localEulerAngles.z;
     }
 
 

@@ -25,6 +25,8 @@ public class SoldierBoss : SoldierGuard
     private float LasterMovespeed = 0.5f;
 
     private bool isInAttack;
+    // The running attack loop, so that a phase change or leaving range stops it alone.
+    private Coroutine attackCoroutine;
 
     private int allowNearEnemyNum = 5;
     public int AllowNearEnemyNum { get => allowNearEnemyNum; set => allowNearEnemyNum = value; }
@@ -85,20 +87,21 @@ public class SoldierBoss : SoldierGuard
 
                 if (Step == 1)
                 {
-                    StartCoroutine(BeginAttackStep1());
+                    attackCoroutine = StartCoroutine(BeginAttackStep1());
                 }
                 else if (Step == 2)
                 {
-                    StartCoroutine(BeginAttackStep2());
+                    attackCoroutine = StartCoroutine(BeginAttackStep2());
                 }
             }
         }
         else
         {
             isInAttack = false;
-            // Leaving range stops every coroutine, including a running laser or fist attack, so
-            // the laser object or isFistAttacking can be left in their current state.
-            StopAllCoroutines();
+            // Leaving range stops the attack loop, including a running laser or fist attack, so
+            // the laser object or isFistAttacking can be left in their current state; special
+            // effects and waits run on.
+            StopCoroutine(attackCoroutine);
         }
     }
 
@@ -299,7 +302,7 @@ public class SoldierBoss : SoldierGuard
 
         float currTime = 0;
         // Angle is measured from +Y, matching the Sin for x and Cos for y used in the sweep.
-        float currAngel = Mathf.Acos(direction.y / direction.magnitude);
+        float currAngel = Mathf.Atan2(direction.x, direction.y);
         while (currTime < RaycastTimer)
         {
             currTime += Time.deltaTime;
@@ -339,8 +342,8 @@ public class SoldierBoss : SoldierGuard
             MoveTime *= 2 / 3f;
             MoveInterval *= 3 / 4f;
             currAttactStep = 2;
-            StartCoroutine(BeginAttackStep2());
-            StopCoroutine(BeginAttackStep1());
+            StopCoroutine(attackCoroutine);
+            attackCoroutine = StartCoroutine(BeginAttackStep2());
 
             for (int i = 0; i < FistObjs.Length; i++)
             {
@@ -369,6 +372,6 @@ public class SoldierBoss : SoldierGuard
 
 	protected void BeginStep1()
     {
-        StartCoroutine(BeginAttackStep1());
+        attackCoroutine = StartCoroutine(BeginAttackStep1());
     }
 }

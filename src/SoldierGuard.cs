@@ -37,12 +37,11 @@ public class SoldierGuard : Soldier
     // Update is called once per frame
     public override void Update()
     {
+        // Each step checks the player's distance itself, so the guard keeps to its item and
+        // wanders while the player is away.
         if (IsWaitCoroutineComplete)
         {
-            if (CheckPlayerCautionScope())
-            {
-                move();
-            }
+            move();
         }
     }
     protected virtual void SetNextStep()

@@ -267,8 +267,8 @@ public class SoundManage : MonoSingletonBase<SoundManage>
         // Volume falls linearly by one unit across the minDistance to maxDiatance band. With min
         // 2, max 12, distance 7 and maxVolume 1: 1 - 5/10 = 0.5. The two distances must differ.
         float playVolume = maxVolume - (diatance - minDistance)/(maxDiatance - minDistance);
-        // Clamped to 0..1. Sounds that end up at 0 are not played at all.
-        playVolume = playVolume > 1 ? 1 : (playVolume < 0 ? 0 : playVolume);
+        // Clamped to 0..maxVolume. Sounds that end up at 0 are not played at all.
+        playVolume = playVolume > maxVolume ? maxVolume : (playVolume < 0 ? 0 : playVolume);
         if (playVolume>0)
         {
            audioSourceEffect.PlayOneShot(effectSound.EffectSoundClip, playVolume);

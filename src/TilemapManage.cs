@@ -25,7 +25,7 @@ public class TilemapManage : MonoBehaviour
     {
         TileBase tile = tilemap.GetTile(position);
 
-        if (tile != null && tile == this)
+        if (tile != null)
         {
             return true;
         }

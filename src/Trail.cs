@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
@@ -39,7 +40,8 @@ public class Trail : MonoBehaviour
     {
         CheckDestory();
     }
-    float timer;
+    // One timer for each collider on the patch.
+    Dictionary<Collider2D, float> timers = new Dictionary<Collider2D, float>();
     float timerDes;
 
     /// <summary>
@@ -59,15 +61,17 @@ public class Trail : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D collision)
     {
-        // One timer is shared by all overlapping colliders, so several targets speed the tick.
+        // Each collider keeps its own timer, so every target takes one tick per HarmInterval.
+        timers.TryGetValue(collision, out float timer);
         timer += Time.deltaTime;
+        timers[collision] = timer;
         if (timer > HarmInterval)
         {
-            timer = 0;
+            timers[collision] = 0;
             if (collision.gameObject.tag == "Enemy")
             {
-                // Player-made trails damage neither enemies nor the player here.
-                if (BulletTypeEnum != Bullet.BulletTypeEnum.Player)
+                // As with bullets, enemy trails spare enemies and player trails spare the player.
+                if (BulletTypeEnum != Bullet.BulletTypeEnum.Enemy)
                 {
                     collision.gameObject.GetComponent<SoldierBase>().HP -= harm;
                 }

@@ -242,7 +242,7 @@ public class Weapon : MonoBehaviour
     // Awake, as Start would run after AddWeapon's ReSetdirection and undo the new weapon's place.
     void Awake()
     {
-        direction = this.transform.rotation.z;
+        direction = -this.transform.localEulerAngles.z;
         // MaxHp is taken from the inspector HP, overriding the serialized maxHp.
         MaxHp = HP;
     }

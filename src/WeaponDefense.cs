@@ -151,7 +151,7 @@ public class WeaponDefense : MonoBehaviour
 
     void Start()
     {
-        direction = this.transform.rotation.z;
+        direction = -this.transform.localEulerAngles.z;
         // MaxHp is taken from the inspector HP at start, overriding the serialized maxHp.
         MaxHp = HP;
     }

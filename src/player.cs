@@ -195,11 +195,11 @@ public class player : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs every frame and sets alpha from the timer alone, so any other alpha choice lasts at
-    /// most until the next Update.
+    /// Runs every frame and sets alpha from the timer and god mode, so any other alpha choice lasts
+    /// at most until the next Update.
     /// </summary>
     private void CheckPlayerInvincible() {
-        if (checkPlayerTime > playerInvincibleTime) {
+        if (checkPlayerTime > playerInvincibleTime && !IsGod) {
             SetPlayerColorA(1);
         }
         else {

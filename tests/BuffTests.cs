@@ -108,8 +108,11 @@ public class BuffTests
         Assert.Contains("[SpellName] 传送", Play.Do("show"));
         Play.Do("wait 0.5");
         Near(new Vector2(-5.8f, -8.8f), Hero.transform.position);
-        Play.Do("wait 0.7");
+        var camera = GameCamera.Instance.transform;
+        float minZ = -10;
+        for (int i = 0; i < 42; i++) { Host.Frame(); minZ = Mathf.Min(minZ, camera.position.z); }
         Near(new Vector2(-10.4f, 4.4f), Hero.transform.position); // its partner
+        Assert.Equal(-10, minZ, 3);                                // the camera follows in a straight line, in front of the plane
     }
 
     [Fact]

@@ -31,6 +31,7 @@ public class CombatTests
         var guard = Play.Find<SoldierGuard>("SoldierGuard");
         var chest = Play.Find<Chest>("Chest");
         Assert.True(chest.IsOpened && chest.rayObj.activeSelf);
+        Assert.Equal(2, guard.Step);                                              // though the hero stands beyond its guard radius of 1
         Assert.Empty(GameObject.Find("Items").GetComponentsInChildren<DropItem>()); // its three drops, picked up: each slides 0.4 from the chest's centre, where the hero ends
         Assert.Contains("[RuneItem(Clone)] FireRune", Play.Do("show"));          // its icon on the rune page
         Assert.Equal("AddHearthBuffer", Play.BufferItems.Single().Buffer.BufferID); // 10 s, then a heart
@@ -92,6 +93,26 @@ public class CombatTests
         Hero.IsGod = false;
         Play.Do("wait 1.5");
         Assert.Equal(2, Hearts);
+
+        // Below half HP with the hero in its reach, phase 2 takes over from phase 1 at once: its sweep
+        // starts at the hero on its left, and the first soldiers it calls are phase 2's three.
+        Hero.IsGod = true;
+        Hero.transform.position = new Vector3(-4.3f, boss.transform.position.y); // 2.55 away, off the path grid
+        Play.Do("wait 0.1");
+        Kit.Set(boss, "hP", 9f);
+        var line = boss.LasterLineObj.GetComponent<LineRenderer>();
+        Assert.True(RunUntil(() => boss.LasterLineObj.activeSelf && line.startWidth < 0.05f, 10));
+        Assert.True(RunUntil(() => line.startWidth > 0.05f, 2));
+        Assert.True(Vector3.Dot(line.positions[1].normalized, (Hero.transform.position - boss.transform.position).normalized) > 0.9f);
+        Assert.True(RunUntil(() => Under("Enemys").Any(g => g.name == "SoldierSir(Clone)"), 40));
+        Play.Do("wait 0.1");
+        Assert.Equal(3, Under("Enemys").Count(g => g.name == "SoldierSir(Clone)"));
+        // Leaving its reach stops its attacks, not a slow it is under.
+        var speed = boss.MoveSpeed;
+        boss.SetSpecialEffect((int)SpecialEffectType.Happy, 1);
+        Hero.transform.position = new Vector3(-6, 0);
+        Play.Do("wait 1.5");
+        Assert.Equal(speed, boss.MoveSpeed);
     }
 
     /// <summary>A soldier with 10 HP put beside the hero, inside the weapons' ring.</summary>
@@ -199,11 +220,13 @@ public class CombatTests
         var far = Spawn<Soldier>("Soldier", 3f, -2.5f);
         Kit.Set(near, "hP", 5f); Kit.Set(far, "hP", 5f);
         Gm.GetComponent<BombManage>().createBomb(new Vector3(0, -2.5f));
-        near.MoveSpeed = far.MoveSpeed = 0;
+        var late = Spawn<Soldier>("Soldier", -0.5f, -2.5f); // in range too, and found after the bomb
+        Kit.Set(late, "hP", 5f);
+        near.MoveSpeed = far.MoveSpeed = late.MoveSpeed = 0;
         Play.Do("wait 1.5");
         Assert.Equal(5, near.HP);
         Play.Do("wait 0.6");
-        Assert.Equal(3, near.HP);
+        Assert.Equal((3f, 3f), (near.HP, late.HP));
         Assert.Equal(5, far.HP);
     }
 
@@ -212,11 +235,20 @@ public class CombatTests
     {
         Battle0(-12.6f, 0); // between the AutoLaster pair
         Assert.True(RunUntil(() => Hearts == 2, 8));
-        Play.Do("wait 1.5");
+        var pair = Host.SceneObjects.Select(g => g.GetComponent<AutoLaster>()).Where(a => a != null).ToArray();
+        var fired = new System.Collections.Generic.HashSet<AutoLaster>(); // either end may pick the other and fire
+        Assert.True(RunUntil(() => { fired.UnionWith(pair.Where(a => a.lineObj.activeSelf)); return fired.Count == 2; }, 20));
         var tm = Hero.gameObject.AddComponent<TrailManage>();
         tm.CreateTrail("bloodTrail", Hero.gameObject, 1, 0.5f);
         Play.Do("wait 0.1");
         Assert.Contains(Under("Items"), g => g.name == "bloodTrail(Clone)");
         Assert.True(RunUntil(() => Hero.Hp == 0.75f, 3)); // a patch bleeds 0.25
+        // A trail of the hero's own hurts the enemies on it.
+        var soldier = Spawn<Soldier>("Soldier", 0.5f, -2.5f);
+        soldier.MoveSpeed = 0;
+        Kit.Set(soldier, "hP", 5f);
+        soldier.gameObject.AddComponent<TrailManage>().CreateTrail("bloodTrail", soldier.gameObject, 0.1f, 0.5f);
+        Under("Items").Last().GetComponent<Trail>().BulletTypeEnum = Bullet.BulletTypeEnum.Player;
+        Assert.True(RunUntil(() => soldier.HP < 5, 2));
     }
 }

@@ -1,4 +1,5 @@
 // J26–J29, J32: level end, settlement, notices, mini map, copies.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -26,7 +27,7 @@ public class EndTests
     /// <summary>
     /// From a fresh save: the tasks for the PhoenixSword and the chest armor, stars, the MeteorSword
     /// from the altar, the Soldier shot, the boss brought and shot below half from beyond its reach,
-    /// its phase 2 watched from off the path grid up to its slow circle, the boss shot, the robber
+    /// its phase 2 watched from off the path grid up to its slow circle, its two lasers dodged, the boss shot, the robber
     /// refused and shot, the guard shot for the shield and the task NPC it frees, whose timed task
     /// the robber's stars fill for the head armor, the SoldierSir shot in all three pieces, the
     /// Soldier the boss left and its lost heart, then the CompleteDoor: every enemy dead and no
@@ -57,10 +58,17 @@ public class EndTests
         Play.Aim(3, 1); Play.Do("wait 5.5", "release SkillControl", "wait 3");
         Assert.Equal(2, boss.Step);
         Assert.All(boss.FistObjs, f => Assert.True(f.GetComponent<ParticleSystem>().isPlaying));
-        Play.Walk(1.2f, 3.2f);                                                  // in its reach: its lasers start on the far side
-        bool laser = false;
-        for (int i = 0; i < 54; i++) { Play.Do("wait 0.5"); laser |= boss.LasterLineObj.activeSelf; }
-        Assert.True(laser);
+        Play.Walk(new Vector2(0.6f, 4.4f), new Vector2(3.9f, 4.4f));           // round above its reach
+        Play.Do("drag PlayerControl 0 -50", "wait 0.7", "release PlayerControl"); // into it, still off the grid
+        int lasers = 0;                                                         // each laser starts at the hero, who steps quickly round against its sweep
+        for (int i = 0; i < 600 && !Play.Shown("SlowCircle(Clone)"); i++)
+        {
+            Play.Do("wait 0.05");
+            if (!Play.Shown("Laser")) continue;
+            lasers++; Dodge(boss.transform.position);
+            for (int j = 0; j < 100 && Play.Shown("Laser"); j++) Play.Do("wait 0.05");
+        }
+        Assert.Equal(2, lasers);
         Assert.True(Play.Shown("SlowCircle(Clone)"));                          // laid where the hero stands: slowed, with its buff
         Assert.Contains("SlowMagic", Buffers());
         Assert.Equal(2 / 3f, GameManage.Instance.player.MoveSpeed, 3);
@@ -125,6 +133,14 @@ public class EndTests
         Play.Do("click MainGame OnClickBackMain", "click MainGame OnClickBeginAdventureMode", "click Level2 OnClickIcon", "click PlaceInfo OnClickBeginBattle", "wait 0.1");
         Assert.Equal((2, "B2"), (LevelManage.Instance.CurrLevel, LevelManage.Instance.BattleId)); // level 2 starts its own map
         Assert.Equal(new[] { false, true, false }, LevelManage.Instance.TileMapLevels.Select(l => l.activeSelf));
+    }
+    /// <summary>The moment its laser's line shows, the hero steps quickly round the boss against the beam's sweep.</summary>
+    static void Dodge(Vector3 boss)
+    {
+        var r = Play.Hero - boss;
+        var t = new Vector2(-r.y, r.x).normalized;
+        var key = Mathf.Abs(t.x) > Mathf.Abs(t.y) ? (t.x > 0 ? "D" : "A") : (t.y > 0 ? "W" : "S");
+        Play.Do(FormattableString.Invariant($"drag PlayerControl {t.x * 50} {t.y * 50}"), $"key {key} 0.3", "release PlayerControl");
     }
     /// <summary>Where the drop of that name nearest the hero lies, if there is one.</summary>
     static Vector3? Drop(string name) => Play.Kids("Items").Where(g => g.GetComponent<DropItem>()?.Drop.DropName == name)
@@ -195,7 +211,8 @@ public class EndTests
 
     public class Inner { public int N; public string S; }
     public class Holder { public Inner[] Items; }
-    public class Outer { public int A; public string B; public Inner In; private int p = 1; public int P => p; public void SetP(int v) => p = v; }
+    public class NoDefault { public NoDefault(int n) { } }
+    public class Outer { public int A; public string B; public Inner In; public NoDefault Ctor; private int p = 1; public int P => p; public void SetP(int v) => p = v; }
 
     [Fact]
     public void J32_Copies()
@@ -234,6 +251,7 @@ public class EndTests
         deepList.Add(new Inner { N = 4 });
         Assert.Equal(new[] { 3, 4 }, deepList.Select(i => i.N));
         Assert.Equal("a", CloneHelper.DeepCopy(new Dictionary<int, string> { [1] = "a" })[1]);
+        Assert.Throws<MissingMethodException>(() => CloneHelper.DeepCopy(new Outer { Ctor = new NoDefault(1) })); // a field it cannot copy is no silent gap
         var withArray = (Holder)CloneHelper.Clone(new Holder { Items = new[] { new Inner { N = 6 } } });
         Assert.Equal(6, withArray.Items.Single().N);
         var plain = new Dictionary<string, Inner> { ["k"] = null };

@@ -130,6 +130,7 @@ public class ItemTests
         Assert.Equal("算你识相！", Bubble(robber).GetComponentInChildren<Text>().text);
         Play.Do("wait 1.1");
         Assert.True(robber == null);
+        Assert.DoesNotContain("ControlArea", Play.Do("show"));                  // it leaves no control area behind
 
         var v = GameObject.Find("HouseVillageNpc");
         var knives = WeaponManage.Instance.weaponList.Count;

@@ -12,6 +12,8 @@ namespace DG.Tweening
 
     public enum Ease { Linear, OutQuad }
 
+    public enum RotateMode { Fast, FastBeyond360 }
+
     public abstract class Tween
     {
         internal UnityEngine.Object target;         // null for sequences
@@ -21,6 +23,7 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;          // DOTween's default ease
         internal bool alive = true, playing = true, started;
         internal double time;                       // total time played
+        internal float delay;                       // waited once before the first loop
         internal float inSeqAt;                     // offset inside a sequence
         internal bool seqDone;                      // reached its end in the current sequence loop
 
@@ -196,6 +199,8 @@ namespace DG.Tweening
         }
 
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
+
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
     }
 
     public static class DOTween
@@ -216,7 +221,7 @@ namespace DG.Tweening
                     else if (t.playing)
                     {
                         t.time += dt;
-                        if (t.Goto(t.time)) t.Kill();     // finished: no longer plays, auto-killed
+                        if (t.time > t.delay && t.Goto(t.time - t.delay)) t.Kill();     // finished: no longer plays, auto-killed
                     }
                 }
                 catch (Exception ex)
@@ -233,14 +238,10 @@ namespace DG.Tweening
         internal static V4 C(Color c) => new V4(c.r, c.g, c.b, c.a);
         internal static Color K(V4 v) => new Color(v.X, v.Y, v.Z, v.W);
 
-        // Shortest way for angles within one turn; larger targets (e.g. 450) turn that far.
+        // RotateMode.Fast: the shortest way, so a target of 450 turns as 90.
         internal static V4 AngleDelta(V4 s, V4 e)
         {
-            static float W(float a, float b)
-            {
-                float d = b - a;
-                return MathF.Abs(b) > 360f ? d : ((d % 360f) + 540f) % 360f - 180f;
-            }
+            static float W(float a, float b) => (((b - a) % 360f) + 540f) % 360f - 180f;
             return new V4(W(s.X, e.X), W(s.Y, e.Y), W(s.Z, e.Z), 0f);
         }
     }
@@ -275,9 +276,10 @@ namespace DG.Tweening
             => Make(t, duration, () => new V4(t.localScale.y, 0, 0, 0),
                 v => { var s = t.localScale; s.y = v.X; t.localScale = s; }, new V4(endValue, 0, 0, 0));
 
-        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration)
+        // FastBeyond360 turns the whole way to the target, e.g. 450 as a turn and a quarter.
+        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
             => Make(t, duration, () => DOTween.V(t.eulerAngles), v => t.eulerAngles = DOTween.P(v),
-                DOTween.V(endValue), DOTween.AngleDelta);
+                DOTween.V(endValue), mode == RotateMode.Fast ? DOTween.AngleDelta : null);
 
         public static Tweener DOShakePosition(this Transform t, float duration, Vector3 strength, int vibrato = 10,
             float randomness = 90, bool snapping = false, bool fadeOut = true)
