@@ -47,6 +47,14 @@ public class BuffTests
         Assert.Empty(BufferItems);
         Assert.Contains("[HeartText] 4", Play.Do("show"));
         Assert.Equal(Color.white, Hero.GetComponent<SpriteRenderer>().color);
+
+        // A slow circle that expires away from the hero leaves a speed buff taken meanwhile alone.
+        GameManage.Instance.GetComponent<MagicCircleManage>().CreateMagicCircle(MagicCircle.MagicTypeEnum.Slow, Hero.transform.position + new Vector3(5, 0));
+        Play.Do("wait 0.1");
+        Buffs.CreateBuffer("SpeedUp", false);
+        Play.Do("wait 5.5");
+        Assert.False(Play.Shown("SlowCircle(Clone)"));
+        Assert.Equal(1.5f, Hero.MoveSpeed, 3);
     }
 
     [Fact]

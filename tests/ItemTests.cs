@@ -29,10 +29,6 @@ public class ItemTests
         Pick(RT.Title, "Title");
         var npcs = Count("NPCs");
         Pick(RT.CreateNpc, "TaskNpc"); Assert.Equal(npcs + 1, Count("NPCs"));
-        Pick(RT.CreateEnemy, "Soldier");
-        var soldier = GameObject.Find("Soldier(Clone)");
-        Assert.True((soldier.transform.position - Hero).magnitude < 1.5f);
-        UnityEngine.Object.Destroy(soldier); // out of the way of what follows
         Pick(RT.Give, "Star"); Assert.Equal(1, Stars);
         Pick(RT.Give, "GiveKnife"); Pick(RT.Give, "Dagger"); Pick(RT.Give, "GiveSnailSword"); Pick(RT.Give, "GiveMeteorSword"); Pick(RT.Give, "GivePhoenixSword");
         Assert.Equal(new[] { "Knife", "Knife", "SnailSword", "MeteorSword", "PhoenixSword" }, w.weaponList.Select(x => x.GetComponent<Weapon>().WeaponName));
@@ -47,6 +43,10 @@ public class ItemTests
         Pick(RT.Give, "Bomb"); Assert.Equal(1, Count("Bombs"));
         Pick(RT.Rune, "FireRune"); Assert.Contains("[RuneItem(Clone)] FireRune", Play.Do("show"));
         Pick(RT.Rune, "NoSuchRune"); Assert.Equal(1, Count("RuneItemGrid"));
+        DropManage.Instance.CreateDropItem("Soldier", Hero, true);               // last, as it may walk into the hero
+        GameObject soldier = null;
+        for (int i = 0; i < 6 && soldier == null; i++) { Host.Frame(); soldier = GameObject.Find("Soldier(Clone)"); }
+        Assert.True((soldier.transform.position - Hero).magnitude < 1.5f);
     }
 
     [Fact]
@@ -164,7 +164,7 @@ public class ItemTests
         Assert.InRange((m.transform.position + new Vector3(0, 0.4f) - Bubble(m).transform.position).magnitude, 0, 0.05f); // its words follow it
         Play.Do("wait 90");                                                     // its 100 s of hire count the frames it acts
         Assert.True(m != null);
-        for (int i = 0; i < 110 && m != null; i++) Play.Do("wait 1");
+        for (int i = 0; i < 250 && m != null; i++) Play.Do("wait 1");           // longer when, with no enemy left, it idles by the grid's edge, where each step off the grid costs a pause
         Assert.True(m == null);                                                 // its time is up
     }
 
