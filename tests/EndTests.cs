@@ -27,11 +27,11 @@ public class EndTests
     /// <summary>
     /// From a fresh save: the tasks for the PhoenixSword and the chest armor, stars, the MeteorSword
     /// from the altar, the Soldier shot, the boss brought and shot below half from beyond its reach,
-    /// its phase 2 watched from off the path grid up to its slow circle, its two lasers dodged, the boss shot, the robber
-    /// refused and shot, the guard shot for the shield and the task NPC it frees, whose timed task
-    /// the robber's stars fill for the head armor, the SoldierSir shot in all three pieces, the
-    /// Soldier the boss left and its lost heart, then the CompleteDoor: every enemy dead and no
-    /// heart lost to a blow, so level 2 opens.
+    /// its phase 2 watched from off the path grid up to its slow circle, its two lasers dodged, the
+    /// boss shot, the robber refused and shot, the guard shot for the shield and the task NPC it
+    /// frees, whose timed task the robber's stars fill for the head armor, the SoldierSir shot in all
+    /// three pieces, the Soldier the boss left and its lost heart, then the CompleteDoor: every enemy
+    /// dead and no heart lost to a blow, so level 2 opens.
     /// </summary>
     [Fact]
     public void J27_WinLevelOneFromAFreshSave()
