@@ -42,6 +42,6 @@ public class AboutPanel : MonoSingletonBase<AboutPanel>
     public void OnClickCloseBtn()
     {
         IsShowPanel = false;
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
+        SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
     }
 }

@@ -171,9 +171,9 @@ public class Altar : MonoBehaviour
                 isStaying = false;
                 isSpelling = false;
 
-            if (MonoSingletonBase<CheckRuneControl>.Instance != null)
+            if (CheckRuneControl.Instance != null)
             {
-                MonoSingletonBase<CheckRuneControl>.Instance.isShowRunePanel = false;
+                CheckRuneControl.Instance.isShowRunePanel = false;
             }
             GameManage.Instance.spellBook.StopCasting();
         }

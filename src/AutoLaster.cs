@@ -247,7 +247,7 @@ public class AutoLaster : MonoBehaviour
                 if (r.collider.name == "player" && checkPlayerTime > playerNoCheckTime)
                 {
                     checkPlayerTime = 0;
-                    MonoSingletonBase<GameManage>.Instance.player.HurtWithOutArmor(1);
+                    GameManage.Instance.player.HurtWithOutArmor(1);
                 }
             }
         }

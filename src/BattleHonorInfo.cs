@@ -38,7 +38,7 @@ public class BattleHonorInfo : MonoSingletonBase<BattleHonorInfo>
     void Awake()
     {
         // The total medal count is read in Awake so BattleItem can use it in its Start.
-        AllHonorNum = MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleStarsNum();
+        AllHonorNum = MapSceneSqlControl.Instance.GetBattleStarsNum();
     }
     void Start()
     {
@@ -88,7 +88,7 @@ public class BattleHonorInfo : MonoSingletonBase<BattleHonorInfo>
         IsShowPanel = true;
         battleHonorPanelObj.transform.position = createPos + new Vector3(0, 0.3f, 0);
         battleID = _battleID;
-        var val = MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleInfoData(battleID,_battleName);
+        var val = MapSceneSqlControl.Instance.GetBattleInfoData(battleID,_battleName);
         // The data row holds a leading field then the three honor counts, so val[i+1] is used; a
         // shorter row leaves the previous counts showing.
         if (HonorValues.Length==3 && val.Length>=4)

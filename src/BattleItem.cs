@@ -38,7 +38,7 @@ public class BattleItem : MonoBehaviour
     {
         // Field 4 of the returned row is treated as the completion count; an empty value counts as
         // zero.
-        BattleInfos = MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleInfoData(battle.BattleId,battle. BattleName);
+        BattleInfos = MapSceneSqlControl.Instance.GetBattleInfoData(battle.BattleId,battle. BattleName);
         // A completed level is unlocked here, whatever its lock rule.
         if (System.Convert.ToInt32(BattleInfos[4]==string.Empty?"0": BattleInfos[4]) > 0)
         {
@@ -51,7 +51,7 @@ public class BattleItem : MonoBehaviour
         else if (battle.BattleLockType == Battle.BattleLockTypeEnum.LockNeedStar)
         {
             // An empty requirement keeps the level locked; a non-numeric one throws.
-            if (battle.LockTypeStr!=string.Empty&&MonoSingletonBase<BattleHonorInfo>.Instance.AllHonorNum >= System.Convert.ToInt32(battle.LockTypeStr))
+            if (battle.LockTypeStr!=string.Empty&&BattleHonorInfo.Instance.AllHonorNum >= System.Convert.ToInt32(battle.LockTypeStr))
             {
                 SetLockShow(false, false);
             }
@@ -64,7 +64,7 @@ public class BattleItem : MonoBehaviour
         else if (battle.BattleLockType == Battle.BattleLockTypeEnum.LockNeedCompleteBat)
         {
             // The earlier level unlocks this one once its completion count is above zero.
-            var info = MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleInfoData(battle.LockTypeStr, battle.PreBattleName);
+            var info = MapSceneSqlControl.Instance.GetBattleInfoData(battle.LockTypeStr, battle.PreBattleName);
             if (System.Convert.ToInt32(info[4] == string.Empty ? "0" : info[4]) > 0)
             {
                 SetLockShow(false, false);
@@ -105,14 +105,14 @@ public class BattleItem : MonoBehaviour
 
     public void OnClickIcon()
     {
-        MonoSingletonBase<MapSceneManage>.Instance.GetComponent<PlaceInfoManage>().IsShowPanel = true;
-        MonoSingletonBase<MapSceneManage>.Instance.GetComponent<PlaceInfoManage>().ShowPlaceInfo(battle, this.gameObject);
-        MonoSingletonBase<BattleHonorInfo>.Instance.SetBattleHonor(battle.BattleId, battle.BattleName, this.transform.position);
+        MapSceneManage.Instance.GetComponent<PlaceInfoManage>().IsShowPanel = true;
+        MapSceneManage.Instance.GetComponent<PlaceInfoManage>().ShowPlaceInfo(battle, this.gameObject);
+        BattleHonorInfo.Instance.SetBattleHonor(battle.BattleId, battle.BattleName, this.transform.position);
         if (IsLock)
         {
             // Clicking a locked level still opens its info and honor panels, but also shakes the
             // icon.
-            MonoSingletonBase<MapCamera>.Instance.ShakeSomething(this.gameObject, 0.1f, 0.5f);
+            MapCamera.Instance.ShakeSomething(this.gameObject, 0.1f, 0.5f);
         }
     }
 }

@@ -74,7 +74,7 @@ public class Bomb : MonoBehaviour {
         exploreRangeSprite.GetComponent<SpriteRenderer>().color = Color.clear;
         fx_flame.Stop();
         fx_bomb.Play();
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSoundWithPoint(SoundManage.SoundTypeEnum.Explode,this.transform.position, 0.8f);
+        SoundManage.Instance.PlayOnceSoundWithPoint(SoundManage.SoundTypeEnum.Explode,this.transform.position, 0.8f);
         CheckHarmOverlapCircle();
         // The 3 s delay leaves time for fx_bomb to finish.
         Destroy(this.gameObject,3);
@@ -94,7 +94,7 @@ public class Bomb : MonoBehaviour {
                 }
                 if (colliders[i].name == "player" && isHarmToPlayer)
                 {
-                    MonoSingletonBase<GameManage>.Instance.player.Hurt(Harm);
+                    GameManage.Instance.player.Hurt(Harm);
                 }
 
             }

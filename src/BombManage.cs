@@ -19,9 +19,9 @@ public class BombManage : MonoBehaviour {
     /// </summary>
     public void createBomb(Vector3 CreatePos)
     {
-        if (MonoSingletonBase<GameManage>.Instance.BombTemps.Length > 0)
+        if (GameManage.Instance.BombTemps.Length > 0)
         {
-            GameObject bombprefab = MonoSingletonBase<GameManage>.Instance.BombTemps[0];
+            GameObject bombprefab = GameManage.Instance.BombTemps[0];
 
             GameObject g = Instantiate(bombprefab, CreatePos, Quaternion.identity);
             if (Bombs != null)

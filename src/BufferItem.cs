@@ -15,7 +15,7 @@ public class BufferItem : MonoBehaviour
     void Start()
     {
         // Applying the effect in Start means that instantiating the item is what starts the buff.
-        MonoSingletonBase<GameManage>.Instance.GetComponent<BufferManage>().DoBufferBegin(Buffer);
+        GameManage.Instance.GetComponent<BufferManage>().DoBufferBegin(Buffer);
 
         SetBufferItemShow();
 
@@ -55,7 +55,7 @@ public class BufferItem : MonoBehaviour
             {
                 TimeObj.text = "0";
                 // true marks natural expiry, unlike the removal paths, which pass false.
-                MonoSingletonBase<GameManage>.Instance.GetComponent<BufferManage>().DoBufferEnd(Buffer, true);
+                GameManage.Instance.GetComponent<BufferManage>().DoBufferEnd(Buffer, true);
                 Destroy(gameObject);
             }
             yield return null;

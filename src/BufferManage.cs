@@ -14,7 +14,7 @@ public class BufferManage : MonoSingletonBase<BufferManage>
     void Start()
     {
         //监听玩家血量变化
-        MonoSingletonBase<GameManage>.Instance.player.OnHeartChangeNotify += Player_OnHeartChangeNotify;
+        GameManage.Instance.player.OnHeartChangeNotify += Player_OnHeartChangeNotify;
   
     }
 
@@ -49,9 +49,9 @@ public class BufferManage : MonoSingletonBase<BufferManage>
 
                 if (IsDone)
                 {
-                    MonoSingletonBase<GameManage>.Instance.player.GetHearth(1);
+                    GameManage.Instance.player.GetHearth(1);
                 }
-                MonoSingletonBase<GameManage>.Instance.player.GetComponent<SpriteRenderer>().color = Color.white;
+                GameManage.Instance.player.GetComponent<SpriteRenderer>().color = Color.white;
                 break;
             // AddArmor has no effect on either begin or end.
             case "AddArmor":
@@ -75,7 +75,7 @@ public class BufferManage : MonoSingletonBase<BufferManage>
         switch (buffer.BufferID)
         {
             case "AddHearthBuffer":
-                MonoSingletonBase<GameManage>.Instance.player.GetComponent<SpriteRenderer>().color = Color.red;
+                GameManage.Instance.player.GetComponent<SpriteRenderer>().color = Color.red;
                 break;
             case "AddArmor":
 
@@ -104,7 +104,7 @@ public class BufferManage : MonoSingletonBase<BufferManage>
                     {
                         // Multiplies the speed, e.g. 5 × 1.5 = 7.5, and the end divides by the
                         // same 1.5; the value must be non-zero because of that division.
-                        MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = MonoSingletonBase<GameManage>.Instance.player.MoveSpeed * buffer.BufferValues[i];
+                        GameManage.Instance.player.MoveSpeed = GameManage.Instance.player.MoveSpeed * buffer.BufferValues[i];
                     }
 
                     break;
@@ -113,18 +113,18 @@ public class BufferManage : MonoSingletonBase<BufferManage>
                     if (buffer.BufferValues.Count > i)
                     {
                         // The end call passes the reciprocal, e.g. 2 here and 0.5 there.
-                        MonoSingletonBase<WeaponManage>.Instance.SetPlayerWeaponHarm(buffer.BufferValues[i]);
+                        WeaponManage.Instance.SetPlayerWeaponHarm(buffer.BufferValues[i]);
                     }
                     break;
                 case Buffer.BufferTypeEnum.ViewEffect:
                     // The effect is chosen by BufferName; any other name does nothing.
                     if(buffer.BufferName == "曼陀罗")
                     {
-                        MonoSingletonBase<CameraEX>.Instance.SetExAni(CameraEX.cameraExEnum.Mantuoluo);
+                        CameraEX.Instance.SetExAni(CameraEX.cameraExEnum.Mantuoluo);
                     }
                     else if (buffer.BufferName == "彼岸花")
                     {
-                        MonoSingletonBase<CameraEX>.Instance.SetExAni(CameraEX.cameraExEnum.BianHua);
+                        CameraEX.Instance.SetExAni(CameraEX.cameraExEnum.BianHua);
                     }
                     break;
             }
@@ -145,24 +145,24 @@ public class BufferManage : MonoSingletonBase<BufferManage>
 
                     if (buffer.BufferValues.Count > i)
                     {
-                        MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = MonoSingletonBase<GameManage>.Instance.player.MoveSpeed / buffer.BufferValues[i];
+                        GameManage.Instance.player.MoveSpeed = GameManage.Instance.player.MoveSpeed / buffer.BufferValues[i];
                     }
                     break;
                 case Buffer.BufferTypeEnum.PlayerHarm:
 
                     if (buffer.BufferValues.Count > i)
                     {
-                        MonoSingletonBase<WeaponManage>.Instance.SetPlayerWeaponHarm((float)1 / buffer.BufferValues[i]);
+                        WeaponManage.Instance.SetPlayerWeaponHarm((float)1 / buffer.BufferValues[i]);
                     }
                     break; 
                 case Buffer.BufferTypeEnum.ViewEffect:
                     if(buffer.BufferName == "曼陀罗")
                     {
-                        MonoSingletonBase<CameraEX>.Instance.RemoveEx("Mantuoluo");
+                        CameraEX.Instance.RemoveEx("Mantuoluo");
                     }
                     else if(buffer.BufferName == "彼岸花")
                     {
-                        MonoSingletonBase<CameraEX>.Instance.RemoveEx("BianHua");
+                        CameraEX.Instance.RemoveEx("BianHua");
                     }
                     break;
             }
@@ -183,10 +183,10 @@ public class BufferManage : MonoSingletonBase<BufferManage>
 
 
         // Unknown IDs are ignored.
-        Buffer buffer = MonoSingletonBase<GameManage>.Instance.bufferBook.Find(x=>x.BufferID == BufferID );
+        Buffer buffer = GameManage.Instance.bufferBook.Find(x=>x.BufferID == BufferID );
         if (buffer != null)
         {
-            GameObject obj = MonoSingletonBase<GameManage>.Instance.bufferItemTemp;
+            GameObject obj = GameManage.Instance.bufferItemTemp;
             // Instantiate copies serialized fields, so the clone gets its own copy of this buffer;
             // the shared template keeps the last one assigned.
             obj.GetComponent<BufferItem>().Buffer = buffer;
@@ -211,7 +211,7 @@ public class BufferManage : MonoSingletonBase<BufferManage>
             RemoveBuffer(buffer.BufferID);
         }
 
-        GameObject obj = MonoSingletonBase<GameManage>.Instance.bufferItemTemp;
+        GameObject obj = GameManage.Instance.bufferItemTemp;
         obj.GetComponent<BufferItem>().Buffer = buffer;
         GameObject bufferItm1 = Instantiate(obj, BufferItemGrid.transform);
     }

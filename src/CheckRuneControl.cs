@@ -174,7 +174,7 @@ public class CheckRuneControl : MonoSingletonBase<CheckRuneControl> {
     }
     public void OnClickConsume()
     {
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
+        SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
         // The cost of the selected rune. The reward is made and the altar marked used only if the
         // stars were taken.
         bool isCanPray = ConsumeStar(elementsList[minEleNum].Consume);//判断当前星星数量是否满足消费
@@ -182,11 +182,11 @@ public class CheckRuneControl : MonoSingletonBase<CheckRuneControl> {
         {
             //供奉Rune创建到RunePage
             GameManage.Instance.GetComponent<RewardManage>().CreateReward(elementsList[minEleNum].RewardType, elementsList[minEleNum].RuneID,1);
-            MonoSingletonBase<GameManage>.Instance.Altar_Curr.GetComponent<Altar>().SetUsedAltar();
+            GameManage.Instance.Altar_Curr.GetComponent<Altar>().SetUsedAltar();
         }
         else
         {
-            MonoSingletonBase<SystemNotice>.Instance.ShowSystemNotice("祈祷未得到反馈，信仰不足！");
+            SystemNotice.Instance.ShowSystemNotice("祈祷未得到反馈，信仰不足！");
             // Pulses the star only if it is not already pulsing. Four yoyo loops end at the
             // original scale.
             if (tweener == null || !tweener.IsPlaying())

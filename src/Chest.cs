@@ -62,7 +62,7 @@ public class Chest : MonoBehaviour {
         rayObj.SetActive(true);
         // The ray fades to fully transparent over 5 s while it keeps spinning.
         rayObj.GetComponent<SpriteRenderer>().DOColor(new Color(1, 1, 1, 0), 5);
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.OpenChesk);
+        SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.OpenChesk);
     }
     void OnCollisionEnter2D(Collision2D other)
     {
@@ -71,7 +71,7 @@ public class Chest : MonoBehaviour {
         if (other.gameObject.name == "player" && !isUseKey && !IsOpened)
         {
             OpenChest(true);
-            MonoSingletonBase<DropManage>.Instance.CreateDropItemBySiglePro(dropClasses, transform.position);
+            DropManage.Instance.CreateDropItemBySiglePro(dropClasses, transform.position);
         }
     }
 

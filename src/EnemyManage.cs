@@ -19,14 +19,14 @@ public class EnemyManage : MonoSingletonBase<EnemyManage>
     {
         // Templates are matched on the enemyName field of their SoldierBase; unknown names spawn
         // nothing. Each call searches for the Enemys object, which must exist.
-        GameObject tempObj = MonoSingletonBase<GameManage>.Instance.EnemyTempList.Find(x => x.GetComponent<SoldierBase>().enemyName == enemyName);
+        GameObject tempObj = GameManage.Instance.EnemyTempList.Find(x => x.GetComponent<SoldierBase>().enemyName == enemyName);
         if (tempObj != null)
         {
             Transform enemyParentTrans = GameObject.Find("Enemys").transform;
             Instantiate(tempObj, createPos, Quaternion.identity, enemyParentTrans);
 
             //制造烟雾
-            MonoSingletonBase<GameManage>.Instance.GetComponent<EffectManage>().createEffect(Effect.EffectTypeEnum.Die_smoke, createPos);
+            GameManage.Instance.GetComponent<EffectManage>().createEffect(Effect.EffectTypeEnum.Die_smoke, createPos);
         }
     }
 

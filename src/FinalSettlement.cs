@@ -69,22 +69,22 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
     public void SetFinalSettlement(bool isComplete)
     {
         IsShowPanel = true;
-        MonoSingletonBase<GameManage>.Instance.player.IsGod = true;
-        MonoSingletonBase<GameManage>.Instance.player.IsPlayerCollisionEnable = false;
-        MonoSingletonBase<GameManage>.Instance.player.IsPlayerControlEnable = false;
+        GameManage.Instance.player.IsGod = true;
+        GameManage.Instance.player.IsPlayerCollisionEnable = false;
+        GameManage.Instance.player.IsPlayerControlEnable = false;
 
         if (isComplete)
         {
-            MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.VictoryWeapon);
+            SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.VictoryWeapon);
             titleText.text = "完成";
             this.isComplete = true;
             completeFx.SetActive(true);
             TitleBg.color=Color.red;
-            MonoSingletonBase<GameManage>.Instance.GetComponent<EffectManage>().createUIEffect(Effect.EffectTypeEnum.Celebrate, completeFx.transform.position + new Vector3(0,0.35f,0), thiPanel.transform);
+            GameManage.Instance.GetComponent<EffectManage>().createUIEffect(Effect.EffectTypeEnum.Celebrate, completeFx.transform.position + new Vector3(0,0.35f,0), thiPanel.transform);
         }
         else
         {
-            MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.FailedWeapon);
+            SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.FailedWeapon);
             titleText.text = "失败";
             TitleBg.color = Color.gray;
         }
@@ -92,7 +92,7 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
         // 0, 1 and 2 hold the kill, collect and death counts.
         if (msgTexts.Length >= 3)
         {
-            List<GameStatistics.StatisticsClass> statisticsList = MonoSingletonBase<GameStatistics>.Instance.StatisticsList;
+            List<GameStatistics.StatisticsClass> statisticsList = GameStatistics.Instance.StatisticsList;
             //连接数据库，存储数据表StatisticsClass（用name和num做判断）
             int killNum = 0;
             int collectNum = 0;
@@ -101,8 +101,8 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
             {
                 // Every entry goes to both the totals and the current-battle tables, whatever its
                 // category and even on failure.
-                MonoSingletonBase<MapSceneSqlControl>.Instance.SaveGameStatistics(statisticsList[i].Name, statisticsList[i].Num);
-                MonoSingletonBase<MapSceneSqlControl>.Instance.SaveCurrBattleStatistics(statisticsList[i].Name, statisticsList[i].Num);
+                MapSceneSqlControl.Instance.SaveGameStatistics(statisticsList[i].Name, statisticsList[i].Num);
+                MapSceneSqlControl.Instance.SaveCurrBattleStatistics(statisticsList[i].Name, statisticsList[i].Num);
                 // Kill is matched by Type but Star and Die by Name, so an entry with Type "Kill"
                 // is never counted as Star or Die.
                 if (statisticsList[i].Type == "Kill")
@@ -120,19 +120,19 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
             }
             if (isComplete)
             {
-                MonoSingletonBase<MapSceneSqlControl>.Instance.SaveBattleInfo(MonoSingletonBase<LevelManage>.Instance.BattleId, "CompleteNum", 1);
+                MapSceneSqlControl.Instance.SaveBattleInfo(LevelManage.Instance.BattleId, "CompleteNum", 1);
                 // Star 0 means no deaths, star 1 means zero kills and star 2 means every enemy
                 // killed. Stars 1 and 2 exclude each other, so at most two are awarded.
                 bool[] stars=new bool[3];
                 if (dieNum == 0)
                 {
                     stars[0] = true;
-                    MonoSingletonBase<MapSceneSqlControl>.Instance.SaveBattleInfo(MonoSingletonBase<LevelManage>.Instance.BattleId, "NoInjury", 1);
+                    MapSceneSqlControl.Instance.SaveBattleInfo(LevelManage.Instance.BattleId, "NoInjury", 1);
                 }
                 if(killNum==0)
                 {
                     stars[1] = true;
-                    MonoSingletonBase<MapSceneSqlControl>.Instance.SaveBattleInfo(MonoSingletonBase<LevelManage>.Instance.BattleId, "Peace", 1);
+                    MapSceneSqlControl.Instance.SaveBattleInfo(LevelManage.Instance.BattleId, "Peace", 1);
                 }
                 if(killNum>0)
                 {
@@ -142,13 +142,13 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
                     if (enemys == null ||enemys.Length <= 0)
                     {
                         stars[2] = true;
-                        MonoSingletonBase<MapSceneSqlControl>.Instance.SaveBattleInfo(MonoSingletonBase<LevelManage>.Instance.BattleId, "AllDie", 1);
+                        MapSceneSqlControl.Instance.SaveBattleInfo(LevelManage.Instance.BattleId, "AllDie", 1);
                     }
 
                 }
                 StartCoroutine(SetStarShow(stars));
             }
-            MonoSingletonBase<SystemNotice>.Instance.ShowSystemNotice("数据保存成功！");
+            SystemNotice.Instance.ShowSystemNotice("数据保存成功！");
             msgTexts[0].text = killNum.ToString();
             msgTexts[1].text = collectNum.ToString();
             msgTexts[2].text = dieNum.ToString();
@@ -167,7 +167,7 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
             {
                 stars[i].GetComponent<Image>().DOColor(Color.yellow, 0.5f);
                 stars[i].transform.DOScale(2, 0.5f).SetLoops(2, LoopType.Yoyo);
-                MonoSingletonBase<GameManage>.Instance.GetComponent<EffectManage>().createUIEffect(Effect.EffectTypeEnum.Star, stars[i].transform.position, thiPanel.transform);
+                GameManage.Instance.GetComponent<EffectManage>().createUIEffect(Effect.EffectTypeEnum.Star, stars[i].transform.position, thiPanel.transform);
                 yield return new WaitForSeconds(1);
             }
             else
@@ -178,9 +178,9 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
     }
     public void OnClickBackBtn()
     {
-        MonoSingletonBase<GameManage>.Instance.player.IsGod = false;
-        MonoSingletonBase<GameManage>.Instance.player.IsPlayerCollisionEnable = true;
-        MonoSingletonBase<GameManage>.Instance.player.IsPlayerControlEnable = true;
+        GameManage.Instance.player.IsGod = false;
+        GameManage.Instance.player.IsPlayerCollisionEnable = true;
+        GameManage.Instance.player.IsPlayerControlEnable = true;
         // Loads the scene at build index 1.
         SceneManager.LoadScene(1);
     }

@@ -20,7 +20,7 @@ public class FogManage : MonoSingletonBase<FogManage> {
     /// </summary>
     public void InitFogs()
     {
-        CreateItemClass groudMap = MonoSingletonBase<LevelManage>.Instance.GetCurrTileMapRange();
+        CreateItemClass groudMap = LevelManage.Instance.GetCurrTileMapRange();
         float Xmin = groudMap.createRange_Xmin;
         float Xmax = groudMap.createRange_Xmax;
         float Ymin = groudMap.createRange_Ymin;
@@ -36,7 +36,7 @@ public class FogManage : MonoSingletonBase<FogManage> {
     }
     void CreateFog(Vector3 createPos)
     {
-        GameObject fogTemp = MonoSingletonBase<GameManage>.Instance.fogTemp;
+        GameObject fogTemp = GameManage.Instance.fogTemp;
         // Needs a scene object named "Fogs" to parent the tiles.
         Instantiate(fogTemp, createPos, Quaternion.identity, GameObject.Find("Fogs").transform);
     }

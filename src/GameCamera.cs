@@ -38,10 +38,10 @@ public class GameCamera : MonoSingletonBase<GameCamera>
         } 
         if (IsFllowPlayer)
         {
-            if(MonoSingletonBase<GameManage>.Instance.player != null)
+            if(GameManage.Instance.player != null)
             {
                 // The -10 on z keeps the camera in front of the 2D plane.
-                Vector3 playerPos = (MonoSingletonBase<GameManage>.Instance.player.transform.position + new Vector3(0, 0, -10));
+                Vector3 playerPos = (GameManage.Instance.player.transform.position + new Vector3(0, 0, -10));
                 // The blend factor is speed times deltaTime. At 10 and 60 fps, each frame covers
                 // about a sixth of the remaining distance.
                 transform.position = Vector3.Lerp(transform.position, playerPos, speed * Time.deltaTime);

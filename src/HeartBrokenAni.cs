@@ -10,7 +10,7 @@ public class HeartBrokenAni : MonoBehaviour
     void Start ()
     {
         // The player must exist when this component starts.
-        MonoSingletonBase<GameManage>.Instance.player.OnHeartChangeNotify += OnHeartChange;
+        GameManage.Instance.player.OnHeartChangeNotify += OnHeartChange;
     }
 
     // Update is called once per frame

@@ -25,7 +25,7 @@ public class HonorShowManage : MonoBehaviour
 
     private void SetEnemyPavilionShow()
     {
-        var result = MonoSingletonBase<MapSceneSqlControl>.Instance.GetGameStatisticsByType("Enemy");
+        var result = MapSceneSqlControl.Instance.GetGameStatisticsByType("Enemy");
         foreach (Transform trans in EnemyPavilionObj.transform)
         {
             // The filter is built by string concatenation, so a name containing a single quote
@@ -53,7 +53,7 @@ public class HonorShowManage : MonoBehaviour
     private void SetCollectPavilionShow()
     {
         // Same matching as the enemy pavilion, but against the "Item" statistics.
-        var result = MonoSingletonBase<MapSceneSqlControl>.Instance.GetGameStatisticsByType("Item");
+        var result = MapSceneSqlControl.Instance.GetGameStatisticsByType("Item");
         foreach (Transform trans in CollectPavilionObj.transform)
         {
             var rowData = result.Select("Name ='" + trans.gameObject.GetComponent<HonorShowItem>().HonorName + "'");
@@ -75,7 +75,7 @@ public class HonorShowManage : MonoBehaviour
     private void SetNPCPavilionShow()
     {
         // Same matching as the enemy pavilion, but against the "NPC" statistics.
-        var result = MonoSingletonBase<MapSceneSqlControl>.Instance.GetGameStatisticsByType("NPC");
+        var result = MapSceneSqlControl.Instance.GetGameStatisticsByType("NPC");
         foreach (Transform trans in NPCPavilionObj.transform)
         {
             var rowData = result.Select("Name ='" + trans.gameObject.GetComponent<HonorShowItem>().HonorName + "'");

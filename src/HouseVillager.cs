@@ -29,7 +29,7 @@ public class HouseVillager : MonoBehaviour
     /// </summary>
     private void SetHagingObj()
     {
-        int dropIndex = MonoSingletonBase<DropManage>.Instance.CreateDropItemIndexByPro(dropClasses, hangingObj.transform.position);
+        int dropIndex = DropManage.Instance.CreateDropItemIndexByPro(dropClasses, hangingObj.transform.position);
         if (dropIndex >= 0)
         {
             // The name must also exist in the shared drop book, otherwise the roll is ignored.
@@ -46,7 +46,7 @@ public class HouseVillager : MonoBehaviour
     {
         // The drop is created slightly below and left of the villager; the hanging sprite is then
         // made fully transparent rather than removed.
-        MonoSingletonBase<DropManage>.Instance.CreateDropItem(this.gameObject.GetComponent<HouseVillager>().HagingName, this.gameObject.transform.position+new Vector3(-0.1f,-0.2f), true);
+        DropManage.Instance.CreateDropItem(this.gameObject.GetComponent<HouseVillager>().HagingName, this.gameObject.transform.position+new Vector3(-0.1f,-0.2f), true);
         hangingObj.GetComponent<SpriteRenderer>().color = Color.clear;
     }
 }

@@ -89,7 +89,7 @@ public class Laster : MonoBehaviour
             if (hit2D.collider != null && hit2D.collider.name == "player" && checkPlayerTime>playerNoCheckTime)
             {
             checkPlayerTime = 0f;
-                MonoSingletonBase<GameManage>.Instance.player.HurtWithOutArmor(1);
+                GameManage.Instance.player.HurtWithOutArmor(1);
             }
     }
 }

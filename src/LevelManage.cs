@@ -161,7 +161,7 @@ public class LevelManage : MonoSingletonBase<LevelManage>
     private void Awake()
     {
         // Current battle statistics are cleared before the level tilemap is activated.
-        MonoSingletonBase<MapSceneSqlControl>.Instance.ClearAllCurrBattleStatistics();
+        MapSceneSqlControl.Instance.ClearAllCurrBattleStatistics();
         if (isTest)
         {
             StartLevel(testLevel, testBattleId);
@@ -173,14 +173,14 @@ public class LevelManage : MonoSingletonBase<LevelManage>
             string battleId = PlayerPrefs.GetString("battleId");
             StartLevel(level, battleId);
         }
-        MonoSingletonBase<SoundManage>.Instance.LoadSoundPrefs();
+        SoundManage.Instance.LoadSoundPrefs();
     }
 
     // Start is called before the first frame update
     void Start()
     {
         // Deaths reported before this subscription in Start are not seen.
-        MonoSingletonBase<GameStatistics>.Instance.OnSomethingDieNotify += new GameStatistics.SomethingDieNotify(OnSomethingDieNotify);
+        GameStatistics.Instance.OnSomethingDieNotify += new GameStatistics.SomethingDieNotify(OnSomethingDieNotify);
     }
 
     // Update is called once per frame
@@ -217,7 +217,7 @@ public class LevelManage : MonoSingletonBase<LevelManage>
         if (LevelBossClasses.Count >= CurrLevel && LevelBossClasses[CurrLevel - 1].IsHaveBoss && !LevelBossClasses[CurrLevel - 1].IsKilledBoss)
         {
             LevelBossClasses[CurrLevel - 1].IsCreatedBoss = true;
-            MonoSingletonBase<EnemyManage>.Instance.CreateEnemy(LevelBossClasses[CurrLevel - 1].BossName, LevelBossClasses[CurrLevel - 1].createPos);
+            EnemyManage.Instance.CreateEnemy(LevelBossClasses[CurrLevel - 1].BossName, LevelBossClasses[CurrLevel - 1].createPos);
         }
     }
 
@@ -258,7 +258,7 @@ public class LevelManage : MonoSingletonBase<LevelManage>
             // Tilemaps activated earlier are not deactivated here. The grid is initialised only
             // after the new tilemap is active.
             TileMapLevels[level - 1].SetActive(true);
-            MonoSingletonBase<FindPath>.Instance.InitGrid();
+            FindPath.Instance.InitGrid();
         }
 
     }

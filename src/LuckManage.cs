@@ -143,7 +143,7 @@ public class LuckManage : MonoBehaviour
     {
         if (!isLotterying)
         {
-            bool isEnough = MonoSingletonBase<UIScoreShow>.Instance.OnConsumeStar((int)Consume);
+            bool isEnough = UIScoreShow.Instance.OnConsumeStar((int)Consume);
             if (isEnough)
             {
                 isLotterying = true;

@@ -39,11 +39,11 @@ public class MagicCircle : MonoBehaviour
             isStaying = value;
             if (IsStaying)
             {
-                MonoSingletonBase<GameManage>.Instance.GetComponent<BufferManage>().CreateBuffer("SlowMagic",false);
+                GameManage.Instance.GetComponent<BufferManage>().CreateBuffer("SlowMagic",false);
             }
             else
             {
-                MonoSingletonBase<GameManage>.Instance.GetComponent<BufferManage>().RemoveBuffer("SlowMagic");
+                GameManage.Instance.GetComponent<BufferManage>().RemoveBuffer("SlowMagic");
             }
         }
     }
@@ -56,7 +56,7 @@ public class MagicCircle : MonoBehaviour
 
         // The assignment writes MoveSpeed back to itself, so this just captures the player's speed
         // at spawn.
-        playerMoveSpeed = MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = MonoSingletonBase<GameManage>.Instance.player.MoveSpeed;
+        playerMoveSpeed = GameManage.Instance.player.MoveSpeed = GameManage.Instance.player.MoveSpeed;
 
         // The circle destroys itself after createTime seconds, which runs OnDestroy and restores
         // the speed of a player inside it.
@@ -72,7 +72,7 @@ public class MagicCircle : MonoBehaviour
 
     private void CheckPlayerDistance()
     {
-        if ((transform.position - MonoSingletonBase<GameManage>.Instance.player.transform.position).magnitude < 3f)
+        if ((transform.position - GameManage.Instance.player.transform.position).magnitude < 3f)
         {
             Turn();
             if (!tweener.IsPlaying())
@@ -104,7 +104,7 @@ public class MagicCircle : MonoBehaviour
         {
             // Runs every frame of contact and sets speed to two thirds of the captured value, so
             // repeated calls do not compound; with 6 the player moves at 4.
-            MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed*2/3f;
+            GameManage.Instance.player.MoveSpeed = playerMoveSpeed*2/3f;
             IsStaying = true;
         }
     }
@@ -120,7 +120,7 @@ public class MagicCircle : MonoBehaviour
         if (other.gameObject.name.Contains("player") && MagicType == MagicTypeEnum.Slow)
         {
             // Exit and destroy set speed back to the captured value.
-            MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed;
+            GameManage.Instance.player.MoveSpeed = playerMoveSpeed;
             IsStaying = false;
         }
     }
@@ -131,7 +131,7 @@ public class MagicCircle : MonoBehaviour
         // expires elsewhere leaves speed and buffs as they are.
         if (MagicType == MagicTypeEnum.Slow && IsStaying)
         {
-            MonoSingletonBase<GameManage>.Instance.player.MoveSpeed = playerMoveSpeed;
+            GameManage.Instance.player.MoveSpeed = playerMoveSpeed;
             IsStaying = false;
         }
     }

@@ -12,7 +12,7 @@ public class MainGame : MonoBehaviour
     void Awake()
     {
         // Sound settings are loaded before any Start so other scripts see them.
-        MonoSingletonBase<SoundManage>.Instance.LoadSoundPrefs();
+        SoundManage.Instance.LoadSoundPrefs();
     }
     void Start()
     {
@@ -29,8 +29,8 @@ public class MainGame : MonoBehaviour
     /// </summary>
     public void OnClickBeginAdventureMode()
     {
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
-        MonoSingletonBase<SoundManage>.Instance.SaveSoundPrefs();
+        SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
+        SoundManage.Instance.SaveSoundPrefs();
         // Build index 1 opens adventure mode, 3 the trophy room and 0 the main menu; the order in
         // the build settings must match.
         SceneManager.LoadScene(1);
@@ -38,25 +38,25 @@ public class MainGame : MonoBehaviour
 
     public void OnClickGloryShowRoomButton()
     {
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
-        MonoSingletonBase<SoundManage>.Instance.SaveSoundPrefs();
+        SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
+        SoundManage.Instance.SaveSoundPrefs();
         SceneManager.LoadScene(3);
     }
 
     public void OnClickBackMain()
     {
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
-        MonoSingletonBase<SoundManage>.Instance.SaveSoundPrefs();
+        SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
+        SoundManage.Instance.SaveSoundPrefs();
         SceneManager.LoadScene(0);
     }
 
     public void OnClickAboutGame()
     {
-        MonoSingletonBase<AboutPanel>.Instance.IsShowPanel = true;
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
+        AboutPanel.Instance.IsShowPanel = true;
+        SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
     }
     public void OnClickSound()
     {
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
+        SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
     }
 }

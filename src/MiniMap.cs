@@ -22,13 +22,13 @@ public class MiniMap : MonoSingletonBase<MiniMap> {
             miniMapObj.SetActive(IsShowPanel);
             if (IsShowPanel)
             {
-                MonoSingletonBase<MapCamera>.Instance.IsCanMove = true;
-                MonoSingletonBase<GameManage>.Instance.player.IsPlayerControlEnable = false;
+                MapCamera.Instance.IsCanMove = true;
+                GameManage.Instance.player.IsPlayerControlEnable = false;
             }
             else
             {
-                MonoSingletonBase<MapCamera>.Instance.IsCanMove = false;
-                MonoSingletonBase<GameManage>.Instance.player.IsPlayerControlEnable = true;
+                MapCamera.Instance.IsCanMove = false;
+                GameManage.Instance.player.IsPlayerControlEnable = true;
             }
         }
     }

@@ -33,14 +33,14 @@ public class NPC : MonoBehaviour {
                 if (NPCType == NPCTypeEnum.MercenaryMan) {
                     // The notice text is fixed; the amount actually charged is the item's Consume
                     // value in NPCItemManage.
-                    MonoSingletonBase<SystemNotice>.Instance.ShowSystemNotice("雇佣成功！消耗50信仰");
+                    SystemNotice.Instance.ShowSystemNotice("雇佣成功！消耗50信仰");
                     this.gameObject.tag = "Mercenary";
                     // Clearing both dialogue lists means a later collision with the player no
                     // longer opens the panel, because OnCollisionEnter2D needs at least one
                     // non-empty list.
                     this.ClearDialog();
                     this.gameObject.AddComponent<Mercenary>();
-                    this.gameObject.GetComponent<Mercenary>().GuardItemObj = MonoSingletonBase<GameManage>.Instance.player.gameObject;
+                    this.gameObject.GetComponent<Mercenary>().GuardItemObj = GameManage.Instance.player.gameObject;
                     // GetComponent returns the Mercenary added just above, so these assignments
                     // must stay after AddComponent.
                     this.gameObject.GetComponent<Mercenary>().mask = LayerMask.GetMask("Enemy");
@@ -49,13 +49,13 @@ public class NPC : MonoBehaviour {
                     // Removes the control area this robber spawned, so it is not left behind after
                     // the robber leaves.
                     this.ClearControlObjs();
-                    MonoSingletonBase<GameManage>.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.gameObject, new List<string>{"算你识相！", "兄弟们,我们走！"}, false);
-                    MonoSingletonBase<GameManage>.Instance.GetComponent<EffectManage>().createEffect(Effect.EffectTypeEnum.Die_smoke, this.transform.position);
+                    GameManage.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.gameObject, new List<string>{"算你识相！", "兄弟们,我们走！"}, false);
+                    GameManage.Instance.GetComponent<EffectManage>().createEffect(Effect.EffectTypeEnum.Die_smoke, this.transform.position);
                     // The one-second delay lets the parting lines and the smoke effect show before
                     // the object is removed.
                     Destroy(this.gameObject, 1f);
                 } else if (NPCType == NPCTypeEnum.HouseVillageNpc) {
-                    MonoSingletonBase<SystemNotice>.Instance.ShowSystemNotice("消耗信仰");
+                    SystemNotice.Instance.ShowSystemNotice("消耗信仰");
                     this.GetComponent<HouseVillager>().GiveHagingObj();
                 }
             }else{
@@ -66,7 +66,7 @@ public class NPC : MonoBehaviour {
                     // check in CheckDistance stops it spawning a new area on the next frame.
                     this.gameObject.layer = LayerMask.NameToLayer("Enemy");
                     this.ClearControlObjs();
-                    MonoSingletonBase<GameManage>.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.gameObject, new List<string>{"小子,敬酒不吃吃罚酒"}, false);
+                    GameManage.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.gameObject, new List<string>{"小子,敬酒不吃吃罚酒"}, false);
                     // The robber keeps its hostile line but can no longer be talked to.
                     this.ClearDialog();
                     this.gameObject.AddComponent<SoldierGuard>();
@@ -102,7 +102,7 @@ public class NPC : MonoBehaviour {
         for (int i = 0; i < npcItemObjs.Length; i++) {
             npcItemObjs[i].GetComponent<NPCItemManage>().IsShow = false;
         }
-        MonoSingletonBase<GameManage>.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.gameObject, worldSpeaks, true);
+        GameManage.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.gameObject, worldSpeaks, true);
     }
 
     // Update is called once per frame
@@ -136,17 +136,17 @@ public class NPC : MonoBehaviour {
     private void CheckDistance() {
         // The distance is measured on every frame to the player object held by GameManage, so that
         // player must exist for the whole lifetime of this NPC.
-        distance_Player = (MonoSingletonBase<GameManage>.Instance.player.transform.position - this.transform.position).magnitude;
+        distance_Player = (GameManage.Instance.player.transform.position - this.transform.position).magnitude;
         
         // 结束对话
         if (IsTalking && distance_Player > distance_EndDialog) {
-            MonoSingletonBase<GameManage>.Instance.npcDialog.isShowDialogPanel = false;
+            GameManage.Instance.npcDialog.isShowDialogPanel = false;
             IsTalking = false;
         }
         // 山贼控制区域
         if (NPCType == NPCTypeEnum.RobberMan && distance_Player < distance_EndDialog * 3.5f && controlObjList.Count <= 0 && this.gameObject.tag != "Enemy" && !IsConsume) {
             controlObjList.Clear();
-            controlObjList.Add(MonoSingletonBase<GameManage>.Instance.GetComponent<CreateItemManage>().CreateItems(CreateItemManage.ItemTypeEnum.ControlArea, MonoSingletonBase<GameManage>.Instance.player.transform.position));        
+            controlObjList.Add(GameManage.Instance.GetComponent<CreateItemManage>().CreateItems(CreateItemManage.ItemTypeEnum.ControlArea, GameManage.Instance.player.transform.position));        
         }
     }
 
@@ -165,7 +165,7 @@ public class NPC : MonoBehaviour {
             for (int i = 0; i < npcItemObjs.Length; i++) {
                 npcItemObjs[i].GetComponent<NPCItemManage>().IsShow = true;
             }
-            MonoSingletonBase<GameManage>.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.gameObject, new List<string>{"好了！决定了吗"}, false);    
+            GameManage.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.gameObject, new List<string>{"好了！决定了吗"}, false);    
         }
     }
 
@@ -180,22 +180,22 @@ public class NPC : MonoBehaviour {
         // This match uses the object's name, not its tag, so the player object must be named
         // exactly "player".
         if (other.gameObject.name == "player") {
-            MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Crash);
+            SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Crash);
             if (!IsTalking) {
                 // An NPC with both lists empty, such as a hired mercenary, never opens the panel.
                 if (diags.Count > 0 || completeDiags.Count > 0) {
                     IsTalking = true;
-                    if (MonoSingletonBase<GameManage>.Instance.npcDialog != null) {
-                        MonoSingletonBase<GameManage>.Instance.npcDialog.isShowDialogPanel = true;
-                        MonoSingletonBase<GameManage>.Instance.npcDialog.NpcObj = this.gameObject;
+                    if (GameManage.Instance.npcDialog != null) {
+                        GameManage.Instance.npcDialog.isShowDialogPanel = true;
+                        GameManage.Instance.npcDialog.NpcObj = this.gameObject;
                         // After completion the follow-up lines are shown instead of the quest
                         // lines.
                         if (IsComplete) {
                             // The lists are handed over by reference, so ClearDialog also empties
                             // whatever the panel is showing.
-                            MonoSingletonBase<NpcDialog>.Instance.Dialogs = completeDiags;
+                            NpcDialog.Instance.Dialogs = completeDiags;
                         }else{
-                            MonoSingletonBase<NpcDialog>.Instance.Dialogs = diags;
+                            NpcDialog.Instance.Dialogs = diags;
                         }
                     }
                 }

@@ -69,22 +69,22 @@ public class NPCItemManage : MonoBehaviour {
                 // check at the end reads it.
                 if (!isLimitTimes || (isLimitTimes && limitTimes > 0)) {
                     limitTimes--;
-                    MonoSingletonBase<SystemNotice>.Instance.ShowSystemNotice("任务领取成功！");
+                    SystemNotice.Instance.ShowSystemNotice("任务领取成功！");
                     if (this.ItemName == "Random") {
-                        List<Task> tasks = MonoSingletonBase<GameManage>.Instance.taskBook;
+                        List<Task> tasks = GameManage.Instance.taskBook;
                         if (tasks != null && tasks.Count > 0) {
                             // 抽取一个任务
                             RandomI = (int)Random.Range(0, tasks.Count);
-                            MonoSingletonBase<GameManage>.Instance.GetComponent<TaskManage>().CreateTask(tasks[RandomI].TaskId);
+                            GameManage.Instance.GetComponent<TaskManage>().CreateTask(tasks[RandomI].TaskId);
                         }
                     }else{
                         // Finds the first task whose reward name matches this item's name; if none
                         // matches, no task is created.
-                        Task temp = MonoSingletonBase<GameManage>.Instance.taskBook.Find(delegate(Task x) {
+                        Task temp = GameManage.Instance.taskBook.Find(delegate(Task x) {
                             return x.RewardName == this.ItemName;
                         });
                         if (temp != null) {
-                            MonoSingletonBase<GameManage>.Instance.GetComponent<TaskManage>().CreateTask(temp.TaskId);
+                            GameManage.Instance.GetComponent<TaskManage>().CreateTask(temp.TaskId);
                         }
                     }
                 }
@@ -93,7 +93,7 @@ public class NPCItemManage : MonoBehaviour {
             if (NPCType == NPC.NPCTypeEnum.LuckNpc) {
                 if (!isLimitTimes || (isLimitTimes && limitTimes > 0)) {
                     limitTimes--;
-                    MonoSingletonBase<GameManage>.Instance.GetComponent<LuckManage>().SetLuckPageActive(true);
+                    GameManage.Instance.GetComponent<LuckManage>().SetLuckPageActive(true);
                 }
             }
             // 雇佣NPC
@@ -101,30 +101,30 @@ public class NPCItemManage : MonoBehaviour {
                 if (!isLimitTimes || (isLimitTimes && limitTimes > 0)) {
                     // Consume is truncated to int, so 1.9 costs 1. A failed payment leaves the
                     // count untouched, so the player can retry.
-                    bool result = MonoSingletonBase<UIScoreShow>.Instance.OnConsumeStar((int)this.Consume);
+                    bool result = UIScoreShow.Instance.OnConsumeStar((int)this.Consume);
                     if (result) {
                         // 成功
-                        MonoSingletonBase<GameManage>.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.npcObj, new List<string>{"交给我好了！", "保证你物超所值！"}, false);
+                        GameManage.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.npcObj, new List<string>{"交给我好了！", "保证你物超所值！"}, false);
                         npcObj.GetComponent<NPC>().IsConsume = true;
                         limitTimes--;
                     }else{
                         // 失败
-                        MonoSingletonBase<GameManage>.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.npcObj, new List<string>{"没钱就赶快走开！", "不要打扰我..."}, false);
+                        GameManage.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.npcObj, new List<string>{"没钱就赶快走开！", "不要打扰我..."}, false);
                     }
                 }
             }
             // 村民NPC
             if (NPCType == NPC.NPCTypeEnum.HouseVillageNpc) {
                 if (!isLimitTimes || (isLimitTimes && limitTimes > 0)) {
-                    bool result = MonoSingletonBase<UIScoreShow>.Instance.OnConsumeStar((int)this.Consume);
+                    bool result = UIScoreShow.Instance.OnConsumeStar((int)this.Consume);
                     if (result) {
                         // 成功
-                        MonoSingletonBase<GameManage>.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.npcObj, new List<string>{"你真是个好人！", "这个东西送给你了！"}, false);
+                        GameManage.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.npcObj, new List<string>{"你真是个好人！", "这个东西送给你了！"}, false);
                         npcObj.GetComponent<NPC>().IsConsume = true;
                         limitTimes--;
                     }else{
                         // 失败
-                        MonoSingletonBase<GameManage>.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.npcObj, new List<string>{"原来你也是个缺乏信仰的可怜鬼..."}, false);
+                        GameManage.Instance.GetComponent<SpeakDialogManage>().CreateSpeakDialog(this.npcObj, new List<string>{"原来你也是个缺乏信仰的可怜鬼..."}, false);
                     }
                 }
             }
@@ -134,7 +134,7 @@ public class NPCItemManage : MonoBehaviour {
                     // A failed payment falls through to refusal within the same contact, so a
                     // robber the player cannot pay turns hostile.
                     if (ChooseOptions == 1) {
-                        bool result = MonoSingletonBase<UIScoreShow>.Instance.OnConsumeStar((int)this.Consume);
+                        bool result = UIScoreShow.Instance.OnConsumeStar((int)this.Consume);
                         if(result) {
                             npcObj.GetComponent<NPC>().IsConsume = true;
                             limitTimes--;

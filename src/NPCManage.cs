@@ -18,7 +18,7 @@ public class NPCManage : MonoBehaviour
     public void CreateNpc(NPC.NPCTypeEnum nPCTypeEnum, Vector3 createPos) {
         // Uses the first template whose NPC type matches; if there is none, nothing is spawned.
         // Each template needs an NPC component.
-        var npcTemp = MonoSingletonBase<GameManage>.Instance.npcTempList.Find(delegate(GameObject x) {
+        var npcTemp = GameManage.Instance.npcTempList.Find(delegate(GameObject x) {
             return x.GetComponent<NPC>().NPCType == nPCTypeEnum;
         });
         if (npcTemp != null) {
@@ -26,7 +26,7 @@ public class NPCManage : MonoBehaviour
             // null and reading .transform throws.
             var npcListObj = GameObject.Find("NPCs").transform;
             Object.Instantiate(npcTemp, createPos, Quaternion.identity, npcListObj);
-            MonoSingletonBase<GameManage>.Instance.GetComponent<EffectManage>().createEffect(Effect.EffectTypeEnum.Die_smoke, createPos);
+            GameManage.Instance.GetComponent<EffectManage>().createEffect(Effect.EffectTypeEnum.Die_smoke, createPos);
         }
     }
 }

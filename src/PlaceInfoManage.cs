@@ -47,7 +47,7 @@ public class PlaceInfoManage : MonoSingletonBase<PlaceInfoManage>
         {
             PlayerPrefs.SetInt("level", battle.LoadSceneIndex);
             PlayerPrefs.SetString("battleId", battle.BattleId);
-            MonoSingletonBase<SoundManage>.Instance.SaveSoundPrefs();
+            SoundManage.Instance.SaveSoundPrefs();
             SceneManager.LoadScene(2);
         }
     }

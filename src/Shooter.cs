@@ -23,7 +23,7 @@ public class Shooter : MonoBehaviour {
     }
 
     private void CheckPlayerDistance() {
-        if ((gameObject.transform.position - MonoSingletonBase<GameManage>.Instance.player.transform.position)
+        if ((gameObject.transform.position - GameManage.Instance.player.transform.position)
             .magnitude < 5) {
             // The fire timer advances only in range, so progress is kept while the hero is away.
             fireTimer += Time.deltaTime;
@@ -49,7 +49,7 @@ public class Shooter : MonoBehaviour {
             bulletMessage.speed += bulletSpeedAddition;
             fireTimer = 0f;
             //创建子弹
-            MonoSingletonBase<SoundManage>.Instance.PlayOnceSoundWithPoint(SoundManage.SoundTypeEnum.Shoot, gameObject.transform.position);
+            SoundManage.Instance.PlayOnceSoundWithPoint(SoundManage.SoundTypeEnum.Shoot, gameObject.transform.position);
         }
     }
 }

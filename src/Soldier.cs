@@ -26,7 +26,7 @@ public class Soldier : SoldierBase
     private void CheckPlayerDistance()
     {
         // Soldiers only move while the player is within 5 units; otherwise they stand still.
-        if ((transform.position - MonoSingletonBase<GameManage>.Instance.player.transform.position).magnitude < 5)
+        if ((transform.position - GameManage.Instance.player.transform.position).magnitude < 5)
         {
             move();
         }

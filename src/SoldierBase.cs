@@ -46,17 +46,17 @@ public class SoldierBase : MoveBase
             if (isInhurt==false)
             {
                 isInhurt = true;
-                MonoSingletonBase<EnemyHealthPanel>.Instance.SetEnemyHealthShow(EnemyShowName, MaxhP, HP);
-                MonoSingletonBase<SoundManage>.Instance.PlayOnceSoundWithPoint(SoundManage.SoundTypeEnum.Hurt, this.transform.position, 0.3f);
+                EnemyHealthPanel.Instance.SetEnemyHealthShow(EnemyShowName, MaxhP, HP);
+                SoundManage.Instance.PlayOnceSoundWithPoint(SoundManage.SoundTypeEnum.Hurt, this.transform.position, 0.3f);
                 if (hP <= 0)
                 {
-                    MonoSingletonBase<DropManage>.Instance.CreateDrop((int)DropValue, transform);
-                    MonoSingletonBase<DropManage>.Instance.CreateDropItemBySiglePro(this.dropClasses, this.transform.position);
+                    DropManage.Instance.CreateDrop((int)DropValue, transform);
+                    DropManage.Instance.CreateDropItemBySiglePro(this.dropClasses, this.transform.position);
                     RoleDie();
                 }
                 else
                 {
-                    MonoSingletonBase<EffectManage>.Instance.createEffect(Effect.EffectTypeEnum.KnifeTraceWithBleed, transform.position, transform);
+                    EffectManage.Instance.createEffect(Effect.EffectTypeEnum.KnifeTraceWithBleed, transform.position, transform);
 
                     // Starts a new red flash only when none is running, so rapid hits do not stack
                     // tweens; two Yoyo loops of 0.25 s fade to red and back in 0.5 s.
@@ -157,7 +157,7 @@ public class SoldierBase : MoveBase
             MoveSpeed = MoveSpeed * 0.8f;
             // Uses staticSigns[0] for this branch and staticSigns[1] for the other, so GameManage
             // must hold at least two signs.
-            GameObject signTemp = MonoSingletonBase<GameManage>.Instance.staticSigns[0];
+            GameObject signTemp = GameManage.Instance.staticSigns[0];
             GameObject createBuffer = Instantiate(signTemp, this.transform.position + new Vector3(0.1f, 0.1f, 0), Quaternion.identity, this.transform);
 
             Destroy(createBuffer, time);
@@ -169,7 +169,7 @@ public class SoldierBase : MoveBase
         }
         else if (effectType == (int)SpecialEffectType.Slow)
         {
-            GameObject signTemp = MonoSingletonBase<GameManage>.Instance.staticSigns[1];
+            GameObject signTemp = GameManage.Instance.staticSigns[1];
             // This sets the color on the shared template itself, so every later instance of that
             // sign is red as well.
             signTemp.GetComponent<SpriteRenderer>().color = Color.red;
@@ -190,12 +190,12 @@ public class SoldierBase : MoveBase
 
     protected virtual void RoleDie()
     {
-        MonoSingletonBase<GameManage>.Instance.GetComponent<EffectManage>().createEffect(Effect.EffectTypeEnum.EnemyDie, transform.position);
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSoundWithPoint(SoundManage.SoundTypeEnum.Die, transform.position);
+        GameManage.Instance.GetComponent<EffectManage>().createEffect(Effect.EffectTypeEnum.EnemyDie, transform.position);
+        SoundManage.Instance.PlayOnceSoundWithPoint(SoundManage.SoundTypeEnum.Die, transform.position);
         Destroy(this.gameObject);
 
         // Destroy is deferred to the end of the frame, so gameObject.tag is still readable here.
-        MonoSingletonBase<GameManage>.Instance.gameStatistics.SomethingDie(enemyName, gameObject.tag, "player");
+        GameManage.Instance.gameStatistics.SomethingDie(enemyName, gameObject.tag, "player");
 
     }
 

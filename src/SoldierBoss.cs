@@ -76,7 +76,7 @@ public class SoldierBoss : SoldierGuard
 
     private void CheckPlayerRange()
     {
-        distance = (transform.position - MonoSingletonBase<GameManage>.Instance.player.transform.position).magnitude;
+        distance = (transform.position - GameManage.Instance.player.transform.position).magnitude;
         
         if (distance < CautionScope)
         {
@@ -188,7 +188,7 @@ public class SoldierBoss : SoldierGuard
         for (int i = 0; i < Times; i++)
         {
 
-            Vector3 targetPos = MonoSingletonBase<GameManage>.Instance.player.transform.position;
+            Vector3 targetPos = GameManage.Instance.player.transform.position;
             while (true)
             {
                 // Steps along the path each frame until within 0.5 units of the position taken at
@@ -218,7 +218,7 @@ public class SoldierBoss : SoldierGuard
             {
                 if (FistObjs[j] != null)
                 {
-                    Vector3 targetPos = MonoSingletonBase<GameManage>.Instance.player.transform.position + new Vector3(Random.Range(-fistAttackRandomOffset, fistAttackRandomOffset), Random.Range(-fistAttackRandomOffset, fistAttackRandomOffset), 0);
+                    Vector3 targetPos = GameManage.Instance.player.transform.position + new Vector3(Random.Range(-fistAttackRandomOffset, fistAttackRandomOffset), Random.Range(-fistAttackRandomOffset, fistAttackRandomOffset), 0);
                     float disstance = (targetPos - FistObjs[j].transform.position).magnitude;
                     // Fist travel time is distance divided by MoveTime with distance clamped to at
                     // least 1: 3 units at MoveTime 0.7 gives about 4.3 s each way.
@@ -252,8 +252,8 @@ public class SoldierBoss : SoldierGuard
 
                 for (int i = 0; i < (currAllowCreateEnemyNum<createNum?currAllowCreateEnemyNum:createNum); i++)
                 {
-                    Vector3 createPos = MonoSingletonBase<GameManage>.Instance.player.transform.position + new Vector3(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), 0);
-                    MonoSingletonBase<GameManage>.Instance.GetComponent<EnemyManage>().CreateEnemy(EnemyName, createPos);
+                    Vector3 createPos = GameManage.Instance.player.transform.position + new Vector3(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), 0);
+                    GameManage.Instance.GetComponent<EnemyManage>().CreateEnemy(EnemyName, createPos);
                 }
                 yield return new WaitForSeconds(MoveInterval);
             }
@@ -265,8 +265,8 @@ public class SoldierBoss : SoldierGuard
 
         for (int i = 0; i < createNum; i++)
         {
-            Vector3 createPos = MonoSingletonBase<GameManage>.Instance.player.transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(-0.2f, 0.2f), 0);
-            MonoSingletonBase<GameManage>.Instance.GetComponent<MagicCircleManage>().CreateMagicCircle(magicType, createPos);
+            Vector3 createPos = GameManage.Instance.player.transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(-0.2f, 0.2f), 0);
+            GameManage.Instance.GetComponent<MagicCircleManage>().CreateMagicCircle(magicType, createPos);
         }
 
 
@@ -282,7 +282,7 @@ public class SoldierBoss : SoldierGuard
         LasterLineObj.GetComponent<LineRenderer>().endWidth = 0.01f;
         // The laser end is 1.5 times the offset to the player, so it reaches past them;
         // LineRenderer position 1 is this offset.
-        Vector3 lineEndPos = (MonoSingletonBase<GameManage>.Instance.player.transform.position - transform.position) * 1.5f;
+        Vector3 lineEndPos = (GameManage.Instance.player.transform.position - transform.position) * 1.5f;
         LasterLineObj.GetComponent<LineRenderer>().SetPosition(1, lineEndPos);
 
         // A thin line acts as a warning for MoveInterval seconds before the beam widens and starts
@@ -328,7 +328,7 @@ public class SoldierBoss : SoldierGuard
         {
             // Damage is applied every frame the ray touches the player, so the total scales with
             // frame rate.
-            MonoSingletonBase<GameManage>.Instance.player.HurtWithOutArmor(1f);
+            GameManage.Instance.player.HurtWithOutArmor(1f);
         }
     }
     #endregion

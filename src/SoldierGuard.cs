@@ -91,11 +91,11 @@ public class SoldierGuard : Soldier
 
     protected virtual bool CheckPlayerCautionScope()
     {
-        distance = (transform.position - MonoSingletonBase<GameManage>.Instance.player.transform.position).magnitude;
+        distance = (transform.position - GameManage.Instance.player.transform.position).magnitude;
 
         if (distance < CautionScope)
         {
-            Vector3 tagPos = MonoSingletonBase<GameManage>.Instance.player.transform.position;
+            Vector3 tagPos = GameManage.Instance.player.transform.position;
             // Falls back to random wandering only when the path call returns a negative result.
             if (MoveWithPath(tagPos, MoveTime, 0) < 0)
             {

@@ -16,7 +16,7 @@ public class SoldierSir : Soldier
     void Start()
     {
         enemyName = "SoldierSir";
-        tagPos = MonoSingletonBase<GameManage>.Instance.player.transform.position;
+        tagPos = GameManage.Instance.player.transform.position;
         // Starting at -1 delays the first timed turn by an extra second.
         time = -1;
         
@@ -37,7 +37,7 @@ public class SoldierSir : Soldier
 
     private void CheckCautionScope()
     {
-        distance = (transform.position - MonoSingletonBase<GameManage>.Instance.player.transform.position).magnitude;
+        distance = (transform.position - GameManage.Instance.player.transform.position).magnitude;
         // Open and close use strict comparisons, so at exactly CautionScope the eye keeps its
         // current state and the trigger is not re-sent every frame.
         if (distance < CautionScope && !isEyeOpen)
@@ -57,7 +57,7 @@ public class SoldierSir : Soldier
     {
         if (isEyeOpen)
         {
-            tagPos = MonoSingletonBase<GameManage>.Instance.player.transform.position;
+            tagPos = GameManage.Instance.player.transform.position;
 
             // Chases only while the eye is open, retargeting the player's current position every
             // frame.

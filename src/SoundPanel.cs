@@ -48,20 +48,20 @@ public class SoundPanel : MonoSingletonBase<SoundPanel>
         // Polled every frame and applied only on change. "F0" rounds the label to a whole number.
         if (masterSlider.value != lastmasterValue)
         {
-            MonoSingletonBase<SoundManage>.Instance.MasterVolume = masterSlider.value;
+            SoundManage.Instance.MasterVolume = masterSlider.value;
             masterVolumeText.text = masterSlider.value.ToString("F0");
             lastmasterValue = masterSlider.value;
         }
         if (bgmSlider.value != lastbgmValue)
         {
-            MonoSingletonBase<SoundManage>.Instance.BgmVolume =bgmSlider.value;
+            SoundManage.Instance.BgmVolume =bgmSlider.value;
             bgmVolumeText.text = bgmSlider.value.ToString("F0");
             lastbgmValue = bgmSlider.value;
         }
         if (effectSlider.value != lasteffectValue)
         {
 
-            MonoSingletonBase<SoundManage>.Instance.EffectVolume = effectSlider.value;
+            SoundManage.Instance.EffectVolume = effectSlider.value;
             effectVolumeText.text = effectSlider.value.ToString("F0");
             lasteffectValue = effectSlider.value;
         }
@@ -69,6 +69,6 @@ public class SoundPanel : MonoSingletonBase<SoundPanel>
     public void OnClickSoundPanel()
     {
         IsShowPanel = !IsShowPanel;
-        MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
+        SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Click);
     }
 }

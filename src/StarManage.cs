@@ -37,7 +37,7 @@ public class StarManage : MonoBehaviour
     {
         // The Animator plays only while the player is closer than 3 world units; this is checked
         // every frame.
-        if((transform.position-MonoSingletonBase<GameManage>.Instance.player.transform.position).magnitude < 3)
+        if((transform.position-GameManage.Instance.player.transform.position).magnitude < 3)
         {
             gameObject.GetComponent<Animator>().enabled = true;
         }
@@ -67,7 +67,7 @@ public class StarManage : MonoBehaviour
         Debug.Log("Trigger：" + other.gameObject.name +" by "+ gameObject.name + " time: " + Time.time);
         if (other.gameObject.name == "player")
         {
-            MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.GetItem);
+            SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.GetItem);
             // Destroy takes effect at the end of the frame, so the lines after it still run.
             Destroy(gameObject);
             if (OnGetStarNotify != null)

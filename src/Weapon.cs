@@ -267,7 +267,7 @@ public class Weapon : MonoBehaviour
             if (timer > 1 / fireRate)
             {
                 // Bullets leave from EffectPointObj with the weapon's current local rotation.
-                MonoSingletonBase<BulletManage>.Instance.CreateBullet("MeteorBullte", EffectPointObj.transform.position, this.transform.localEulerAngles, 1f);
+                BulletManage.Instance.CreateBullet("MeteorBullte", EffectPointObj.transform.position, this.transform.localEulerAngles, 1f);
                 timer = 0;
             }
         }
@@ -356,7 +356,7 @@ public class Weapon : MonoBehaviour
     private void DestoryWeapon()
     {
         //删除列表中的武器并销毁物体
-        MonoSingletonBase<WeaponManage>.Instance.RemovePlayerWeapon(this.gameObject);
+        WeaponManage.Instance.RemovePlayerWeapon(this.gameObject);
         Destroy(this.gameObject);
     }
     /// <summary>

@@ -262,7 +262,7 @@ public class WeaponManage : MonoSingletonBase<WeaponManage>
 
         }
         // These are totals over all DefenseType 2 pieces, not per part.
-        MonoSingletonBase<UIScoreShow>.Instance.MaxArmorValue = MaxHp;
-        MonoSingletonBase<UIScoreShow>.Instance.CurrArmorValue = CurrHp;
+        UIScoreShow.Instance.MaxArmorValue = MaxHp;
+        UIScoreShow.Instance.CurrArmorValue = CurrHp;
     }
 }

@@ -50,7 +50,7 @@ public class player : MonoBehaviour {
                 PlayerDie();
                 GameCamera.Instance.ShakeCamera(0.3f);
                 EffectManage.Instance.createEffect(Effect.EffectTypeEnum.KnifeTraceWithBleed, transform.position, transform);
-                MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Hurt);
+                SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Hurt);
                 //获取一个30%几率创建一个血液短时间拖尾
                 if (UnityEngine.Random.Range(0f, 3f) > 2) {
                     var tempTrailManage = gameObject.GetComponent<TrailManage>();
@@ -231,7 +231,7 @@ public class player : MonoBehaviour {
         var newHarmValue = WeaponManage.Instance.ComputeHarmValue(HarmValue);
         if (newHarmValue == 0) {
             GameCamera.Instance.ShakeCamera(0.05f);
-            MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.HitArmor);
+            SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.HitArmor);
         }
 
         HurtWithOutArmor(newHarmValue);
@@ -259,7 +259,7 @@ public class player : MonoBehaviour {
             Hp -= newHarmValue;
             GameCamera.Instance.ShakeCamera(0.1f);
             EffectManage.Instance.createEffect(Effect.EffectTypeEnum.KnifeTraceWithBleed, transform.position, transform);
-            MonoSingletonBase<SoundManage>.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Hurt);
+            SoundManage.Instance.PlayOnceSound(SoundManage.SoundTypeEnum.Hurt);
         }
     }
 
@@ -283,7 +283,7 @@ public class player : MonoBehaviour {
     /// stays at zero Hp.
     /// </summary>
     private void PlayerDie() {
-        MonoSingletonBase<GameStatistics>.Instance.SomethingDie("Player", "Kill", string.Empty);
+        GameStatistics.Instance.SomethingDie("Player", "Kill", string.Empty);
         if (OnHeartChangeNotify != null) {
             OnHeartChangeNotify(-1);
             Hp = MaxHp;
@@ -316,7 +316,7 @@ public class player : MonoBehaviour {
 
     private void OnNoHeart() {
         IsDeath = true;
-        MonoSingletonBase<FinalSettlement>.Instance.SetFinalSettlement(false);
+        FinalSettlement.Instance.SetFinalSettlement(false);
     }
 
     public UIScoreShow uiScoreShow;
@@ -450,7 +450,7 @@ public class player : MonoBehaviour {
                         StayTime = 0;
                         GameManage.Instance.spellBook.StopCasting();
                         print("任务完成！！！！");
-                        MonoSingletonBase<FinalSettlement>.Instance.SetFinalSettlement(true);
+                        FinalSettlement.Instance.SetFinalSettlement(true);
                     }
                 }
             }

@@ -11,7 +11,7 @@ public class EndTests
     static string Txt(string name) => Play.Text(name);
     static bool[] Lit() => new[] { 1, 2, 3 }.Select(i => Play.Find<Image>("SettlementStar" + i).color.b < 0.5f).ToArray(); // yellow
     static int Count(string prefix) => Host.SceneObjects.Count(g => g.activeInHierarchy && g.name.StartsWith(prefix));
-    static string[] Record(string id) => MonoSingletonBase<MapSceneSqlControl>.Instance.GetBattleInfoData(id, "");
+    static string[] Record(string id) => MapSceneSqlControl.Instance.GetBattleInfoData(id, "");
 
     [Fact]
     public void J26_LevelEnd()
@@ -160,7 +160,7 @@ public class EndTests
 
         // Completed with a kill and enemies left: no AllDie, and its star stays dark.
         Play.Battle(1);
-        MonoSingletonBase<GameStatistics>.Instance.SomethingDie("Soldier", "Enemy", "player");
+        GameStatistics.Instance.SomethingDie("Soldier", "Enemy", "player");
         Play.Find<FinalSettlement>("FinalSettlement").SetFinalSettlement(true);
         Play.Do("wait 3");
         Assert.Equal(new[] { "0", "0", "1", "1" }, Record("B1").Skip(1));
@@ -172,7 +172,7 @@ public class EndTests
     {
         Play.Battle(1);
         Play.Do("key W 1.8", "click NpcDialog OnClickDialogBtn", "click NpcDialog OnClickDialogBtn", "key S 0.3", "key W 0.3"); // the task taken: a notice
-        var notice = MonoSingletonBase<SystemNotice>.Instance;
+        var notice = SystemNotice.Instance;
         notice.ShowSystemNotice("甲");
         notice.ShowSystemNotice("乙");
         var text = Play.Find<Text>("NoticeText");
@@ -220,7 +220,7 @@ public class EndTests
         // The game's use: a statistic seen for the first time is inserted from copies of the table's
         // defaults, so every new row still starts from them.
         Play.Battle(1);
-        var sql = MonoSingletonBase<MapSceneSqlControl>.Instance;
+        var sql = MapSceneSqlControl.Instance;
         sql.SaveGameStatistics("A", 2); sql.SaveGameStatistics("B", 3); sql.SaveGameStatistics("A", 1);
         var rows = sql.GetGameStatisticsByType("Item");
         Assert.Equal(new[] { "3", "3" }, new[] { "A", "B" }.Select(n => (string)rows.Select($"Name = '{n}'").Single()["Num"]));
