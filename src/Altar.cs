@@ -129,7 +129,7 @@ public class Altar : MonoBehaviour
             if (!isSpelling)
             {
                 isSpelling = true;
-                Spell spell1 = GameManage.Instance.spellBook.CastSpedd(1);
+                GameManage.Instance.spellBook.CastSpedd(1);
             }
 
             StayTime = StayTime + Time.deltaTime;

@@ -190,7 +190,7 @@ public class BufferManage : MonoSingletonBase<BufferManage>
             // Instantiate copies serialized fields, so the clone gets its own copy of this buffer;
             // the shared template keeps the last one assigned.
             obj.GetComponent<BufferItem>().Buffer = buffer;
-            GameObject bufferItm1 = Instantiate(obj, BufferItemGrid.transform);
+            Instantiate(obj, BufferItemGrid.transform);
 
         }
         else
@@ -213,7 +213,7 @@ public class BufferManage : MonoSingletonBase<BufferManage>
 
         GameObject obj = GameManage.Instance.bufferItemTemp;
         obj.GetComponent<BufferItem>().Buffer = buffer;
-        GameObject bufferItm1 = Instantiate(obj, BufferItemGrid.transform);
+        Instantiate(obj, BufferItemGrid.transform);
     }
     /// <summary>
     /// 移除Buffer

@@ -138,7 +138,6 @@ public class CheckRuneControl : MonoSingletonBase<CheckRuneControl> {
         float n = elementsList[minEleNum].RectTransform.transform.position.y;
         float s = center.transform.position.y;
         float m = s - n;
-        Vector3 b = new Vector3(choosePanel.transform.position.x, choosePanel.transform.position.y - m, choosePanel.transform.position.z);
         /*通过渐通过改变当前选择的组件的y坐标*/
         choosePanelGameObject.transform.position += new Vector3(0, m * Time.deltaTime * MoveToCenterSpeed, 0);
     }

@@ -123,7 +123,7 @@ public class Cropland : MonoBehaviour
             if (!isSpelling)
             {
                 isSpelling = true;
-                Spell spellBook_2 = GameManage.Instance.spellBook.CastSpedd(3);
+                GameManage.Instance.spellBook.CastSpedd(3);
             }
 
             StayTime += Time.deltaTime;

@@ -45,8 +45,7 @@ public class DropManage : MonoSingletonBase<DropManage>
                 float cosValue = 0.4f * Mathf.Cos(rad * Mathf.Deg2Rad);
                 float sinValue = 0.4f * Mathf.Sin(rad * Mathf.Deg2Rad);
 
-                Vector3 moveValue = targetTrans.position;
-                moveValue = targetTrans.position + new Vector3(cosValue, sinValue, 0);
+                Vector3 moveValue = targetTrans.position + new Vector3(cosValue, sinValue, 0);
 
                 createStar.transform.DOMove(moveValue, 0.5f);
 

@@ -24,7 +24,7 @@ public class EffectManage : MonoSingletonBase<EffectManage>
         if (effect != null)
         {
             var createParent = GameObject.Find("Effects").transform;
-            var createObj = GameObject.Instantiate(effect, createPos, Quaternion.identity, createParent);
+            GameObject.Instantiate(effect, createPos, Quaternion.identity, createParent);
         }
     }
     /// <summary>
@@ -35,7 +35,7 @@ public class EffectManage : MonoSingletonBase<EffectManage>
         var effect = GameManage.Instance.effectTempList.Find(x => x.gameObject.GetComponent<Effect>().EffectType == effectTypeEnum);
         if (effect != null)
         {
-            var createObj = GameObject.Instantiate(effect, createPos, Quaternion.identity, Createtransform);
+            GameObject.Instantiate(effect, createPos, Quaternion.identity, Createtransform);
         }
     }
     public void createUIEffect(Effect.EffectTypeEnum effectTypeEnum, Vector3 createPos,Transform ParentTrans)
@@ -43,7 +43,7 @@ public class EffectManage : MonoSingletonBase<EffectManage>
         var effect = GameManage.Instance.effectTempList.Find(x => x.gameObject.GetComponent<Effect>().EffectType == effectTypeEnum);
         if (effect != null)
         {
-            var createObj = GameObject.Instantiate(effect, createPos, Quaternion.identity, ParentTrans);
+            GameObject.Instantiate(effect, createPos, Quaternion.identity, ParentTrans);
         }
     }
 }

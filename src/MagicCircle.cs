@@ -54,9 +54,8 @@ public class MagicCircle : MonoBehaviour
         lastColor = this.GetComponent<SpriteRenderer>().color;
         tweener = this.GetComponent<SpriteRenderer>().DOColor(targetColor, 1.0f).SetLoops(-1, LoopType.Yoyo);
 
-        // The assignment writes MoveSpeed back to itself, so this just captures the player's speed
-        // at spawn.
-        playerMoveSpeed = GameManage.Instance.player.MoveSpeed = GameManage.Instance.player.MoveSpeed;
+        // The player's speed at spawn.
+        playerMoveSpeed = GameManage.Instance.player.MoveSpeed;
 
         // The circle destroys itself after createTime seconds, which runs OnDestroy and restores
         // the speed of a player inside it.

@@ -50,7 +50,7 @@ public class RewardManage : MonoBehaviour {
                     // Needs an object named "Flags" in the scene; GameObject.Find returns null
                     // otherwise and .transform throws. The flag is offset from the altar, but the
                     // respawn point is the altar position itself.
-                    var flagObjPoint = Instantiate(GameManage.Instance.flag, GameManage.Instance.Altar_Curr.transform.position + new Vector3(0.255f, 0.505f, 0), Quaternion.identity, GameObject.Find("Flags").transform);
+                    Instantiate(GameManage.Instance.flag, GameManage.Instance.Altar_Curr.transform.position + new Vector3(0.255f, 0.505f, 0), Quaternion.identity, GameObject.Find("Flags").transform);
                     GameManage.Instance.player.ReStartPos = GameManage.Instance.Altar_Curr.transform.position;
                     break;
                 case "AddHearth":

@@ -29,7 +29,7 @@ public class RuneManage : MonoBehaviour
             GameObject runeItemTemp = GameManage.Instance.runeItemTemp;
             // Changes the shared template, and every call assigns it again.
             runeItemTemp.GetComponent<RunePageItem>().Rune = rune;
-            GameObject runeItemObj = Instantiate(runeItemTemp, runeItemGrid.transform);
+            Instantiate(runeItemTemp, runeItemGrid.transform);
         }
         else
         {

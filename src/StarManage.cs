@@ -57,8 +57,7 @@ public class StarManage : MonoBehaviour
         float x = 10 * Mathf.Cos(angle * Mathf.Deg2Rad);      //sin、cos运算传入弧度值
         float y = 10 * Mathf.Sin(angle * Mathf.Deg2Rad);
 
-        Vector3 v = transform.position;
-        v = transform.position + new Vector3(x, y, 0);      //圆上位置加上自身位置获取随机点
+        Vector3 v = transform.position + new Vector3(x, y, 0);      //圆上位置加上自身位置获取随机点
         transform.DOMove(v, 0.5f);       //使用DOTween移动到随机点
     }
 

@@ -74,7 +74,7 @@ public class TaskManage : MonoBehaviour
             //赋值
             itemTaskObj.GetComponent<TaskItem>().task = task;
             //实例化
-            var taskItem= Instantiate(itemTaskObj, taskItemGrid.transform);
+            Instantiate(itemTaskObj, taskItemGrid.transform);
         }
         else
         {

@@ -371,7 +371,6 @@ public class Weapon : MonoBehaviour
         {
             if (other.gameObject.tag == "Bullet")
             {
-                var enemyBullet = other.gameObject.GetComponent<Bullet>();
                 // Adds 180° to the bullet's z rotation, turning it half a turn.
                 other.gameObject.transform.localEulerAngles = new Vector3(0, 0, other.gameObject.transform.localEulerAngles.z + 180);
                 ChangeWeaponHP(-1);

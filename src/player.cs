@@ -410,7 +410,7 @@ public class player : MonoBehaviour {
                 //开始吟唱，经过场景时，退出吟唱，来到场景后，开始吟唱
                 if (!isSpelling) {
                     isSpelling = true;
-                    var sp = GameManage.Instance.spellBook.CastSpedd(0);
+                    GameManage.Instance.spellBook.CastSpedd(0);
                 }
 
                 //获取时间
@@ -440,7 +440,7 @@ public class player : MonoBehaviour {
                     //开始吟唱，经过场景时，退出吟唱，来到场景后，开始吟唱
                     if (!isSpelling) {
                         isSpelling = true;
-                        var sp = GameManage.Instance.spellBook.CastSpedd(2);
+                        GameManage.Instance.spellBook.CastSpedd(2);
                     }
 
                     //获取时间
