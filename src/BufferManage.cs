@@ -152,7 +152,7 @@ public class BufferManage : MonoSingletonBase<BufferManage>
 
                     if (buffer.BufferValues.Count > i)
                     {
-                        WeaponManage.Instance.SetPlayerWeaponHarm((float)1 / buffer.BufferValues[i]);
+                        WeaponManage.Instance.SetPlayerWeaponHarm(1f / buffer.BufferValues[i]);
                     }
                     break; 
                 case Buffer.BufferTypeEnum.ViewEffect:

@@ -96,7 +96,7 @@ public class Cropland : MonoBehaviour
                 growTimer = 0;
                 // Scale rises linearly from 0.1 to 1.0; e.g. at timer 100 of 200 it is 0.55.
                 // Updated every half second only.
-                SetcropsScale(0.1f + ((float)timer * 0.9f / chooseCrop.MatureTime));
+                SetcropsScale(0.1f + (timer * 0.9f / chooseCrop.MatureTime));
             }
         }
         // Growth stops once mature; timer keeps running until harvest resets it.

@@ -20,7 +20,7 @@ public class EffectManage : MonoSingletonBase<EffectManage>
     /// </summary>
     public void createEffect(Effect.EffectTypeEnum effectTypeEnum, Vector3 createPos)
     {
-        var effect = GameManage.Instance.effectTempList.Find(x => x.gameObject.GetComponent<Effect>().EffectType == effectTypeEnum);
+        var effect = GameManage.Instance.effectTempList.Find(x => x.GetComponent<Effect>().EffectType == effectTypeEnum);
         if (effect != null)
         {
             var createParent = GameObject.Find("Effects").transform;
@@ -32,7 +32,7 @@ public class EffectManage : MonoSingletonBase<EffectManage>
     /// </summary>
     public void createEffect(Effect.EffectTypeEnum effectTypeEnum, Vector3 createPos, Transform Createtransform)
     {
-        var effect = GameManage.Instance.effectTempList.Find(x => x.gameObject.GetComponent<Effect>().EffectType == effectTypeEnum);
+        var effect = GameManage.Instance.effectTempList.Find(x => x.GetComponent<Effect>().EffectType == effectTypeEnum);
         if (effect != null)
         {
             GameObject.Instantiate(effect, createPos, Quaternion.identity, Createtransform);
@@ -40,7 +40,7 @@ public class EffectManage : MonoSingletonBase<EffectManage>
     }
     public void createUIEffect(Effect.EffectTypeEnum effectTypeEnum, Vector3 createPos,Transform ParentTrans)
     {
-        var effect = GameManage.Instance.effectTempList.Find(x => x.gameObject.GetComponent<Effect>().EffectType == effectTypeEnum);
+        var effect = GameManage.Instance.effectTempList.Find(x => x.GetComponent<Effect>().EffectType == effectTypeEnum);
         if (effect != null)
         {
             GameObject.Instantiate(effect, createPos, Quaternion.identity, ParentTrans);

@@ -46,7 +46,7 @@ public class HouseVillager : MonoBehaviour
     {
         // The drop is created slightly below and left of the villager; the hanging sprite is then
         // made fully transparent rather than removed.
-        DropManage.Instance.CreateDropItem(this.gameObject.GetComponent<HouseVillager>().HagingName, this.gameObject.transform.position+new Vector3(-0.1f,-0.2f), true);
+        DropManage.Instance.CreateDropItem(HagingName, this.gameObject.transform.position+new Vector3(-0.1f,-0.2f), true);
         hangingObj.GetComponent<SpriteRenderer>().color = Color.clear;
     }
 }

@@ -20,7 +20,7 @@ public class MagicCircleManage : MonoBehaviour
     /// </summary>
     public void CreateMagicCircle(MagicCircle.MagicTypeEnum magicType,Vector3 createPos)
     {
-        GameObject magicCircle = GameManage.Instance.magicCircleTempList.Find(x => x.gameObject.GetComponent<MagicCircle>().MagicType == magicType);
+        GameObject magicCircle = GameManage.Instance.magicCircleTempList.Find(x => x.GetComponent<MagicCircle>().MagicType == magicType);
         if (magicCircle != null)
         {
 

@@ -110,7 +110,7 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
         if (!File.Exists(targetPath))
         {
             //如果不存在则从Asset中拷贝一份
-            WWW www = new WWW("jar:file://" + Application.dataPath + "!/assets/" + "" + "SurrealAdventuresDB.db");
+            WWW www = new WWW("jar:file://" + Application.dataPath + "!/assets/" + "SurrealAdventuresDB.db");
             // Blocks until the read finishes. This runs from Awake, so the scene waits for it.
             while (!www.isDone)
             { }

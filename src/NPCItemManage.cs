@@ -74,7 +74,7 @@ public class NPCItemManage : MonoBehaviour {
                         List<Task> tasks = GameManage.Instance.taskBook;
                         if (tasks != null && tasks.Count > 0) {
                             // 抽取一个任务
-                            RandomI = (int)Random.Range(0, tasks.Count);
+                            RandomI = Random.Range(0, tasks.Count);
                             GameManage.Instance.GetComponent<TaskManage>().CreateTask(tasks[RandomI].TaskId);
                         }
                     }else{

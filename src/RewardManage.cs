@@ -129,7 +129,7 @@ public class RewardManage : MonoBehaviour {
                 var tempRune = GameManage.Instance.runeBook.Find(x => x.RuneID == rewardId);
                 // Rune ids not in runeBook are ignored.
                 if (tempRune != null) {
-                    GameManage.Instance.gameObject.GetComponent<RuneManage>().AddRune(rewardId);
+                    GameManage.Instance.GetComponent<RuneManage>().AddRune(rewardId);
                 }
             }
         }

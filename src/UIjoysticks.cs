@@ -21,7 +21,7 @@ public class UIjoysticks : MonoBehaviour,IDragHandler,IEndDragHandler
     void Start()
     {
         //获取可移动UI的父物体的初始位置
-        moveBackPos = transform.parent.transform.position;
+        moveBackPos = transform.parent.position;
         Debug.Log("1");
     }
 

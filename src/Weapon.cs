@@ -394,7 +394,7 @@ public class Weapon : MonoBehaviour
                     if (ran.Next(1,(int)CreateBombProb*100) <= 100)
                     {
                         // BombManage must sit on the GameManage object.
-                        GameManage.Instance.gameObject.GetComponent<BombManage>().createBomb(this.transform.position);
+                        GameManage.Instance.GetComponent<BombManage>().createBomb(this.transform.position);
                     }
                 }
                 //设置特殊效果--对碰撞时击中敌人有效果

@@ -212,7 +212,7 @@ public class WeaponManage : MonoSingletonBase<WeaponManage>
                         // The overflow moves on to the next piece. Armor HP 3 against harm 5
                         // leaves the piece at 0 and carries 2 on; if no piece is left, 2 is
                         // returned.
-                        HarmValue =- ResidualHp;
+                        HarmValue = -ResidualHp;
                         //继续往玩家生命值中减 比如是2就是玩家血量-2
                     }
                     else if (ResidualHp == 0)
