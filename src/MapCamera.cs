@@ -15,8 +15,8 @@ public class MapCamera : MonoSingletonBase<MapCamera> {
     bool isCanMove;
     private float DoubleTouchCurrDis = 0;
     private float DoubleTouchLastDis = 0;
-    private Vector3 SingleTouchCurrDis = new Vector3(0, 0, 0);
-    private Vector3 SingleTouchBeginDis = new Vector3(0, 0, 0);
+    private Vector3 SingleTouchCurrPos = new Vector3(0, 0, 0);
+    private Vector3 SingleTouchBeginPos = new Vector3(0, 0, 0);
     private Vector3 CurrCameraPos;//当前摄像机位置
     /// <summary>
     /// Read as [top y, bottom y, left x, right x]. Any length other than 4 blocks all panning.
@@ -79,31 +79,31 @@ public class MapCamera : MonoSingletonBase<MapCamera> {
         if (Input.GetAxis("Mouse ScrollWheel") != 0)
         {
             //滚轮滑动的值
-            float d_size = gameObject.GetComponent<Camera>().fieldOfView;
+            float fieldOfView = gameObject.GetComponent<Camera>().fieldOfView;
             // Scrolling forward gives a positive axis value, which narrows the view and so zooms
             // in.
-            d_size += -Input.GetAxis("Mouse ScrollWheel") * ZoomSpeed;
-            d_size = Mathf.Clamp(d_size, minZoom, maxZoom); //限制镜头视角范围
-            gameObject.GetComponent<Camera>().fieldOfView = d_size;
+            fieldOfView += -Input.GetAxis("Mouse ScrollWheel") * ZoomSpeed;
+            fieldOfView = Mathf.Clamp(fieldOfView, minZoom, maxZoom); //限制镜头视角范围
+            gameObject.GetComponent<Camera>().fieldOfView = fieldOfView;
         }
 
         //PC端按住鼠标拖动进行摄像机移动
         if (Input.GetMouseButtonDown(0))
         {
-            SingleTouchBeginDis = Input.mousePosition;
+            SingleTouchBeginPos = Input.mousePosition;
             // A drag is measured from the press point against the camera position at that moment,
             // so it does not accumulate drift.
             CurrCameraPos = transform.position;
         }
         if (Input.GetMouseButton(0))
         {
-            SingleTouchCurrDis = Input.mousePosition;
+            SingleTouchCurrPos = Input.mousePosition;
             // Pointer travel in pixels is divided by mouseMoveRatio. A 200-pixel drag at ratio 100
             // moves the camera 2 units, opposite to the drag.
-            Vector3 vector3 = (SingleTouchCurrDis - SingleTouchBeginDis) / mouseMoveRatio;
+            Vector3 dragOffset = (SingleTouchCurrPos - SingleTouchBeginPos) / mouseMoveRatio;
             if (CheckMoveLimit())
             {
-                transform.position = CurrCameraPos - vector3;
+                transform.position = CurrCameraPos - dragOffset;
             }
         }
     }
@@ -148,17 +148,17 @@ public class MapCamera : MonoSingletonBase<MapCamera> {
         {
             Touch touch = Input.GetTouch(0);
             // Touch panning uses the same start-point scheme as mouse dragging.
-            SingleTouchBeginDis = touch.position;
+            SingleTouchBeginPos = touch.position;
             CurrCameraPos = transform.position;
         }
         if (Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Moved)
         {
             Touch touch = Input.GetTouch(0);
-            SingleTouchCurrDis = touch.position;
-            Vector3 vector3 = (SingleTouchCurrDis - SingleTouchBeginDis) / mouseMoveRatio;
+            SingleTouchCurrPos = touch.position;
+            Vector3 dragOffset = (SingleTouchCurrPos - SingleTouchBeginPos) / mouseMoveRatio;
             if (CheckMoveLimit())
             {
-                transform.position = CurrCameraPos - vector3;
+                transform.position = CurrCameraPos - dragOffset;
             }
         }
         //手机上地图的缩放实现原理是通过最近两个触摸点的距离的实时变化而及时进行视角缩放，使用的是双指捏屏与放松操作。  
@@ -172,12 +172,12 @@ public class MapCamera : MonoSingletonBase<MapCamera> {
                 // 通过闭合打开双手指对屏幕缩放  
                 DoubleTouchCurrDis = Vector2.Distance(oneTouch.position, twoTouch.position);
                 float distance = DoubleTouchCurrDis - DoubleTouchLastDis;
-                float d_size = gameObject.GetComponent<Camera>().fieldOfView;
+                float fieldOfView = gameObject.GetComponent<Camera>().fieldOfView;
                 // Each pinch frame changes the field of view by exactly one degree, however far
                 // the fingers moved. Spreading the fingers zooms in.
-                d_size += distance > 0 ? -1 : 1;
-                d_size = Mathf.Clamp(d_size, minZoom, maxZoom); //限制镜头视角范围
-                gameObject.GetComponent<Camera>().fieldOfView = d_size;
+                fieldOfView += distance > 0 ? -1 : 1;
+                fieldOfView = Mathf.Clamp(fieldOfView, minZoom, maxZoom); //限制镜头视角范围
+                gameObject.GetComponent<Camera>().fieldOfView = fieldOfView;
                 DoubleTouchLastDis = DoubleTouchCurrDis;
             }
         }

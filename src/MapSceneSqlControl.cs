@@ -67,12 +67,12 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
         BattleInfo.defaultColumnValue = new string[] { string.Empty, string.Empty, "0", "0", "0", "0" };
         tables.Add(BattleInfo);
 
-        Table FlowCondition = new Table("CurrBattle");
-        FlowCondition.columns = new string[] { "Name", "Type", "Num"};
+        Table CurrBattle = new Table("CurrBattle");
+        CurrBattle.columns = new string[] { "Name", "Type", "Num"};
         // Same layout as GameStatistics. Type defaults to Item.
-        FlowCondition.columnTypes = new string[] { "string{20}", "string{20}", "number(10)" };
-        FlowCondition.defaultColumnValue = new string[] { string.Empty, "Item", "0" };
-        tables.Add(FlowCondition);
+        CurrBattle.columnTypes = new string[] { "string{20}", "string{20}", "number(10)" };
+        CurrBattle.defaultColumnValue = new string[] { string.Empty, "Item", "0" };
+        tables.Add(CurrBattle);
 
         Table GameStatistics = new Table("GameStatistics");
         GameStatistics.columns = new string[] { "Name", "Type", "Num" };
@@ -237,25 +237,25 @@ public class MapSceneSqlControl : MonoSingletonBase<MapSceneSqlControl>
                 if (t != null)
                 {
                     // Copies keep the edits below from changing the stored defaults.
-                    string[] inserRow = CloneHelper.DeepCopyByXmlSeri(t.columns);
-                    string[] colValue = CloneHelper.DeepCopyByXmlSeri(t.defaultColumnValue);
+                    string[] insertColumns = CloneHelper.DeepCopyByXmlSeri(t.columns);
+                    string[] insertValues = CloneHelper.DeepCopyByXmlSeri(t.defaultColumnValue);
 
-                    for (int i = 0; i < inserRow.Length; i++)
+                    for (int i = 0; i < insertColumns.Length; i++)
                     {
-                        colValue[i] = QuoteValue(colValue[i]);
+                        insertValues[i] = QuoteValue(insertValues[i]);
                         for (int j = 0; j < updateCol.Length; j++)
                         {
-                            if (inserRow[i] == updateCol[j])
+                            if (insertColumns[i] == updateCol[j])
                             {
-                                colValue[i] = updateColValue[j].Replace(updateCol[j], colValue[i]);
+                                insertValues[i] = updateColValue[j].Replace(updateCol[j], insertValues[i]);
                             }
                         }
-                        if (inserRow[i] == key)
+                        if (insertColumns[i] == key)
                         {
-                            colValue[i] = value;
+                            insertValues[i] = value;
                         }
                     }
-                     sql.InsertValues(tableName, inserRow, colValue);
+                     sql.InsertValues(tableName, insertColumns, insertValues);
 
                 }
             }
