@@ -218,7 +218,7 @@ public class Mercenary : MoveBase {
     private void UseWeapon()
     {
         // A 90° turn over 0.25 s, played forward and back by the two Yoyo loops, is a 0.5 s swing.
-        DoTwnnerRotate(new Vector3(0, 0, 90), 0.25f);
+        DoTweenerRotate(new Vector3(0, 0, 90), 0.25f);
     }
 
 
@@ -252,13 +252,13 @@ public class Mercenary : MoveBase {
         }
     }
 
-    private void DoTwnnerRotate(Vector3 tagRotate, float moveTime)
+    private void DoTweenerRotate(Vector3 tagRotate, float duration)
     {
         // A new swing starts only when none is playing, so calling this every frame does not stack
         // tweens.
         if (tweenerRotate == null|| !tweenerRotate.IsPlaying())
         {
-            tweenerRotate = weaponObj.transform.DORotate(tagRotate, moveTime).SetLoops(2, LoopType.Yoyo);
+            tweenerRotate = weaponObj.transform.DORotate(tagRotate, duration).SetLoops(2, LoopType.Yoyo);
 
         }
     }
@@ -275,7 +275,7 @@ public class Mercenary : MoveBase {
         }
         if (other.gameObject.tag == "Enemy")
         {
-            EndTwnner();
+            EndTweener();
 
         }
     }
@@ -292,7 +292,7 @@ public class Mercenary : MoveBase {
     {
         if (other.gameObject.tag == "Enemy")
         {
-            EndTwnner();
+            EndTweener();
 
         }
     }

@@ -32,7 +32,7 @@ public class MoveBase : MonoBehaviour
     private void Update(){
 
     }
-    protected void EndTwnner()
+    protected void EndTweener()
     { //結束移動方法
         // State is reset only while a tween plays; an idle character keeps its path and index.
         if (Tweener != null && Tweener.IsPlaying())
@@ -44,14 +44,13 @@ public class MoveBase : MonoBehaviour
         }
     }
 
-    protected void DoTwnnerMove(Vector3 tagPos, float moveTime)
+    protected void DoTweenerMove(Vector3 tagPos, float moveSpeed)
     {
-        // Tween duration is distance divided by moveTime, so moveTime acts as a speed: 3 units at
-        // 1.5 gives a 2 second tween.
-        var s = (tagPos - transform.position).magnitude / moveTime;
+        // Tween duration is distance divided by moveSpeed: 3 units at 1.5 gives a 2 second tween.
+        var duration = (tagPos - transform.position).magnitude / moveSpeed;
         if (Tweener == null || !Tweener.IsPlaying())
         {
-            Tweener = transform.DOMove(tagPos, s).SetEase(Ease.Linear);
+            Tweener = transform.DOMove(tagPos, duration).SetEase(Ease.Linear);
         }
     }
 
@@ -80,7 +79,7 @@ public class MoveBase : MonoBehaviour
                 {
                     // Post-increment leaves the index on the next node to visit.
                     var tagPos = MovePathList[CurrMovePathIndex++].pos;
-                    DoTwnnerMove(tagPos, moveSpeed);
+                    DoTweenerMove(tagPos, moveSpeed);
                 }
                 else
                 {

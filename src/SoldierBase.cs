@@ -249,12 +249,12 @@ public class SoldierBase : MoveBase
         if (other.gameObject.tag == "Wall")
         {
             direction -= 180;
-            EndTwnner();
+            EndTweener();
         }
         else if (other.gameObject.tag == "Enemy")
         {
             direction -= 180;
-            EndTwnner();
+            EndTweener();
         }
         else if (other.gameObject.tag == "Weapon")
         {
@@ -267,7 +267,7 @@ public class SoldierBase : MoveBase
             if (other.gameObject.GetComponent<Mercenary>() != null)
             {
                 HP -= other.gameObject.GetComponent<Mercenary>().StayHarm;
-                EndTwnner();
+                EndTweener();
             }
         }
         else
