@@ -123,15 +123,15 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
                 MapSceneSqlControl.Instance.SaveBattleInfo(LevelManage.Instance.BattleId, "CompleteNum", 1);
                 // Star 0 means no deaths, star 1 means zero kills and star 2 means every enemy
                 // killed. Stars 1 and 2 exclude each other, so at most two are awarded.
-                bool[] stars=new bool[3];
+                bool[] earnedStars=new bool[3];
                 if (dieNum == 0)
                 {
-                    stars[0] = true;
+                    earnedStars[0] = true;
                     MapSceneSqlControl.Instance.SaveBattleInfo(LevelManage.Instance.BattleId, "NoInjury", 1);
                 }
                 if(killNum==0)
                 {
-                    stars[1] = true;
+                    earnedStars[1] = true;
                     MapSceneSqlControl.Instance.SaveBattleInfo(LevelManage.Instance.BattleId, "Peace", 1);
                 }
                 if(killNum>0)
@@ -141,12 +141,12 @@ public class FinalSettlement : MonoSingletonBase<FinalSettlement>
                     GameObject[] enemys = GameObject.FindGameObjectsWithTag("Enemy");
                     if (enemys == null ||enemys.Length <= 0)
                     {
-                        stars[2] = true;
+                        earnedStars[2] = true;
                         MapSceneSqlControl.Instance.SaveBattleInfo(LevelManage.Instance.BattleId, "AllDie", 1);
                     }
 
                 }
-                StartCoroutine(SetStarShow(stars));
+                StartCoroutine(SetStarShow(earnedStars));
             }
             SystemNotice.Instance.ShowSystemNotice("数据保存成功！");
             msgTexts[0].text = killNum.ToString();

@@ -49,11 +49,11 @@ public class SpeakDialogManage : MonoBehaviour
     /// </summary>
     public GameObject FindSpeakDialog(GameObject followObj)
     {
-        foreach (Transform settle in speakDialogGrid.transform)
+        foreach (Transform child in speakDialogGrid.transform)
         {
-            if (settle.gameObject.GetComponent<SpeakDialog>().followObj == followObj)
+            if (child.gameObject.GetComponent<SpeakDialog>().followObj == followObj)
             {
-                return settle.gameObject;
+                return child.gameObject;
             }
         }
         return null;
