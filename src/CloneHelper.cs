@@ -35,9 +35,14 @@ public class CloneHelper
         System.Reflection.FieldInfo[] fields = obj.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
         foreach (System.Reflection.FieldInfo field in fields)
         {
-            // A null field stays null; a field that cannot be copied throws to the caller.
+            // A null field stays null. A private field that cannot be made anew (a dictionary's
+            // comparer or key view) keeps what the new instance's constructor gave it; a public
+            // one throws to the caller.
             object value = field.GetValue(obj);
-            if (value != null) field.SetValue(retval, DeepCopy(value));
+            try { if (value != null) field.SetValue(retval, DeepCopy(value)); }
+            catch (MissingMethodException) when (!field.IsPublic)
+            {
+            }
         }
         return (T)retval;
     }

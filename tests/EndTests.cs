@@ -250,8 +250,12 @@ public class EndTests
         var deepList = CloneHelper.DeepCopy(new List<Inner> { new Inner { N = 3 } });
         deepList.Add(new Inner { N = 4 });
         Assert.Equal(new[] { 3, 4 }, deepList.Select(i => i.N));
-        Assert.Equal("a", CloneHelper.DeepCopy(new Dictionary<int, string> { [1] = "a" })[1]);
-        Assert.Throws<MissingMethodException>(() => CloneHelper.DeepCopy(new Outer { Ctor = new NoDefault(1) })); // a field it cannot copy is no silent gap
+        var names = new Dictionary<string, int> { ["x"] = 1, ["y"] = 2 };
+        Assert.Equal(new[] { "x", "y" }, names.Keys);                           // its comparer and key view can't be made anew
+        var namesCopy = CloneHelper.DeepCopy(names);
+        names["x"] = 9;
+        Assert.Equal(new[] { ("x", 1), ("y", 2) }, namesCopy.Select(e => (e.Key, e.Value)));
+        Assert.Throws<MissingMethodException>(() => CloneHelper.DeepCopy(new Outer { Ctor = new NoDefault(1) })); // a public field it cannot copy is no silent gap
         var withArray = (Holder)CloneHelper.Clone(new Holder { Items = new[] { new Inner { N = 6 } } });
         Assert.Equal(6, withArray.Items.Single().N);
         var plain = new Dictionary<string, Inner> { ["k"] = null };
